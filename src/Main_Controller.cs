@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public enum GameState
+{
+    normal,
+    delay,
+    pause,
+    gameover,
+    carStart,
+    carCrazy,
+    playerCrazy,
+    highLayer,
+}
+
+public class MainController : MonoBehaviour
+{
+    /// <summary>
+    /// Shared static game state. It persists across scene loads unless it is reset.
+    /// </summary>
+    public static GameState gameState = GameState.normal;
+    public static string ARActiveCarName;
+
+
+    /// <summary>
+    /// Set every frame by the Platform the player is currently within.
+    /// </summary>
+    public static GameObject currentPlatform;            //当前平台
+    public static PlatformEntity ParkourPlatromEntity; //跑酷时选择的平台地图
+
+    public static bool hasUltPowerupsSkill = false;
+
+    IEnumerator DelayXX(float time)
+    {
+        yield return new WaitForSeconds(time);
+    }
+}

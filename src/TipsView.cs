@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class TipsView : MonoBehaviour {
+
+    public void StartTips(string content)
+    {
+        TweenPosition tween = transform.GetComponent<TweenPosition>() as TweenPosition;
+        TweenAlpha tween2 = transform.GetComponent<TweenAlpha>() as TweenAlpha;
+        UILabel tipsLabel = transform.Find("Label").GetComponent<UILabel>() as UILabel;
+        UISprite tipsSprite = transform.Find("TipsSprite").GetComponent<UISprite>() as UISprite;
+        tipsLabel.text =content;
+        tipsSprite.width = tipsLabel.width + 40;
+        tween2.onFinished.Add(new EventDelegate(ReturnPlayStop));
+        tween.Play(true);
+        tween2.Play(true);
+    }
+
+    private void ReturnPlayStop()
+    {
+        GameObject.Destroy(gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UltPowerups : MonoBehaviour
+{
+    /// <summary>
+    /// Zero unless set in the inspector.
+    /// </summary>
+    public int UltPowerupsType = 0;
+}

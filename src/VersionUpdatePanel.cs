@@ -1,0 +1,197 @@
+using UnityEngine;
+using System.Collections;
+using Assets.Scripts.Game.Model;
+using System.Net;
+using System;
+using System.IO;
+
+public class VersionUpdatePanel : PanelBase
+{
+    private string _title;
+    private string _desc;
+    private string _updateUrl;
+    private int _result;
+    private UILabel mPrecent;//百分比
+    private UISlider precentSlider;//百分比滑动条
+    private UILabel mLabel;//提示
+    private string t;
+    private string path = Application.persistentDataPath + "/ApkCache/";
+
+    #region 重写父类
+    protected override void OnInitFront()
+    {
+        base.OnInitFront();
+        _type = PanelName.VersionUpdatePanel;
+        _maskStyle = PanelMgr.PanelMaskSytle.BlackAlpha;
+        _showStyle = PanelMgr.PanelShowStyle.CenterScaleBigNomal;
+    }
+
+    protected override void OnInitSkinFront()
+    {
+        base.OnInitSkinFront();
+        SetMainSkinPath("Game/Version/VersionUpdatePanel");
+    }
+
+    protected override void OnInitDone()
+    {
+        base.OnInitDone();
+    }
+
+    protected override void OnDestroyDone()
+    {
+        base.OnDestroyDone();
+    }
+
+    protected override void OnDestroyFront()
+    {
+        base.OnDestroyFront();
+    }
+
+    protected override void OnClick(GameObject target)
+    {
+        base.OnClick(target);
+        ButtonClick(target);
+    }
+
+    public override void OnInit(params object[] sceneArgs)
+    {
+        base.OnInit(sceneArgs);
+        InitData(sceneArgs);
+    }
+
+    public override void OnShowed()
+    {
+        base.OnShowed();
+    }
+    #endregion
+
+    #region 自定义方法
+    private void InitData(params object[] sceneArgs)
+    {
+        VersionUpdateModel model = ModelMgr.GetInstance().GetModel<VersionUpdateModel>();
+        UILabel title = skinTransform.Find("Title").GetComponent<UILabel>();
+        UILabel desc = skinTransform.Find("DescPanel/Desc").GetComponent<UILabel>();
+        title.text = model.title + "(" + model.VersionCode + ")";
+        desc.text = model.desc;
+
+        _updateUrl = model.updateUrl;
+        _result = model.Result;
+
+        BoxCollider[] btns = skinTransform.GetComponentsInChildren<BoxCollider>();
+        foreach (BoxCollider b in btns)
+        {
+            UIEventListener listener = UIEventListener.Get(b.gameObject);
+            listener.onClick = ButtonClick;
+        }
+    }
+
+    /// <summary>
+    /// 按钮点击事件监听
+    /// </summary>
+    /// <param name="click"></param>
+    private void ButtonClick(GameObject click)
+    {
+        
+        if (click.name.Equals("BtnCancel"))
+        {
+            if (_result == 1)
+            {
+                LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("当前版本过低必须升级之后才能继续使用！");
+            }
+            else
+            {
+                Close();
+            }
+        }
+        else if (click.name.Equals("BtnOK"))
+        {
+            if (_updateUrl != null)
+            {
+                
+                if (GameSetting.Instance.MobileType == 2)
+                {
+                    Application.OpenURL(_updateUrl);
+                }
+                else if (GameSetting.Instance.MobileType == 1)
+                {
+                    skinTransform.Find("BtnOK").GetComponent<UISprite>().gameObject.SetActive(false);
+                    skinTransform.Find("BtnCancel").GetComponent<UISprite>().gameObject.SetActive(false);
+                    mPrecent = skinTransform.Find("PrecentLabel").GetComponent<UILabel>();
+                    precentSlider = skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
+                    mLabel = skinTransform.Find("LoadingLabel").GetComponent<UILabel>();
+                    mPrecent.gameObject.SetActive(true);
+                    precentSlider.gameObject.SetActive(true);
+                    mLabel.gameObject.SetActive(true);
+                    string saveName = System.Guid.NewGuid().ToString();
+                    if (!Directory.Exists(path))
+                    {
+                        Directory.CreateDirectory(path);
+                    }
+                    StartCoroutine(FPointDown(_updateUrl, path + saveName + ".apk"));
+                }
+            }
+        }
+    }
+
+
+
+    private IEnumerator DelayClose(float time)
+    {
+        yield return new WaitForSeconds(time);
+        Close();
+    }
+
+
+    private IEnumerator FPointDown(string uri, string saveFile)
+    {
+        HttpWebRequest vRquest = (HttpWebRequest)HttpWebRequest.Create(uri);
+        HttpWebRequest vGetCountRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
+        long vContentLength = vGetCountRequest.GetResponse().ContentLength;
+        long vStartPos = 0;
+        FileStream fs;
+        if (File.Exists(saveFile))
+        {
+            fs = File.OpenWrite(saveFile);
+            vStartPos = fs.Length;
+            if (vContentLength - vStartPos <= 0)
+            {
+                fs.Close();
+                t = "已经";
+                yield break;
+            }
+            fs.Seek(vStartPos, SeekOrigin.Current);
+        }
+        else
+        {
+            fs = new FileStream(saveFile, FileMode.Create);
+        }
+
+        if (vStartPos > 0)
+        {
+            vRquest.AddRange((int)vStartPos);
+
+            print(vStartPos);
+        }
+        Stream ns = vRquest.GetResponse().GetResponseStream();
+        int length = 8192;
+        byte[] nbytes = new byte[length];
+        int nReadSize = 0;
+        nReadSize = ns.Read(nbytes, 0, length);
+        while (nReadSize > 0)
+        {
+            fs.Write(nbytes, 0, nReadSize);
+            nReadSize = ns.Read(nbytes, 0, length);
+            t = "已下载:" + fs.Length / 1024 + "kb /" + vContentLength / 1024 + "kb";
+            decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(fs.Length) / System.Convert.ToDouble(vContentLength)), 2);
+            precentSlider.value = float.Parse(z.ToString());
+            mPrecent.text = t;
+            yield return false;//暂停协同程序，然后在下一帧继续运行。
+        }
+        ns.Close();
+        fs.Close();
+        mLabel.text = "下载完成！";
+        yield return new WaitForSeconds(0.5f);
+        Application.OpenURL(saveFile);
+    }
+    #endregion
+}

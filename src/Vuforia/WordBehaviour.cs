@@ -1,0 +1,10 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// 图片扫描类
+    /// </summary>
+    public class WordBehaviour : WordAbstractBehaviour
+    {
+
+    }
+}
