@@ -27,7 +27,7 @@ public class Action3002 : GameAction
         writer.writeString("ClientAppVersion", GameSetting.Instance.ClientAppVersion);
         writer.writeString("DeviceName", GameSetting.Instance.DeviceName);
         writer.writeInt32("ClientAppVersionCode", GameSetting.Instance.ClientAppVersionCode);
-        writer.writeInt32("UserId", actionParam.Get<int>("UserId"));
+        writer.writeInt32("UserId", actionParam.Get<int>("UserID"));
         writer.writeString("SSKey", actionParam.Get<string>("SSKey"));
         writer.writeString("ConnectServerIP", actionParam.Get<string>("ConnectServerIP"));
         writer.writeInt32("ConnectServerGameID", actionParam.Get<int>("ConnectServerGameID"));

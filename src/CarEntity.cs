@@ -3,7 +3,6 @@ using UnityEngine;
 
 using Assets.Scripts.Server.Game.DTO;
 using Assets.Scripts.Server.Game.VO;
-using Com.Renveno.Cartoon;
 /// <summary>
 /// A car record that joins the base stats with its scene object, paired beast, upgrade, inventory
 /// item and ultimate skill.

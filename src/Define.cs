@@ -5,6 +5,7 @@ public enum GameState
     READY_PLAY,
     READY,
     END,
+    normal,
 }
 
 public enum ControlType

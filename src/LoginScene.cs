@@ -1,8 +1,4 @@
-using Assets.Scripts.Game.Common;
 using UnityEngine;
-using Assets.Scripts.Common.Entity;
-using GameLib.Net;
-using GameLib.Thrift;
 
 public class LoginScene : SceneBase
 {
@@ -128,7 +124,7 @@ public class LoginScene : SceneBase
 
     private void LoginReturn(ActionResult action)
     {
-        if(action!=null&&action.Get<int>("LoginFlag")==1)
+        if(action!=null&&action.Get<int>("loginflag")==1)
         {
             PlayerPrefs.SetString("Account", account.value);
             PlayerPrefs.SetString("Password", password.value);

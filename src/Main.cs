@@ -18,6 +18,11 @@ public class Main : MonoBehaviour
         {
             SERVER_IP = severIP;
         }
+        string httpIP = PlayerPrefs.GetString("Config_HttpServerIP");
+        if (!string.IsNullOrEmpty(httpIP))
+        {
+            HTTP_SERVER_IP = httpIP;
+        }
         NetWriter.SetUrl(SERVER_IP);
         NetWriter.setHttpUrl(HTTP_SERVER_IP);
         NetWriter.setSocketUrl(SERVER_IP);

@@ -2,18 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum GameState
-{
-    normal,
-    delay,
-    pause,
-    gameover,
-    carStart,
-    carCrazy,
-    playerCrazy,
-    highLayer,
-}
-
 public class MainController : MonoBehaviour
 {
     /// <summary>

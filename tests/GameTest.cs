@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Server;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the server stand-in on free loopback ports, points the game's settings at it and boots the host.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly GameServer server = new GameServer();
+    protected readonly GameHost host = new GameHost { FrameSleepMs = 2 };
+    protected readonly List<string> output = new List<string>();
+    private readonly string prefsFile = Path.GetTempFileName();
+
+    protected GameTest()
+    {
+        server.Start(0, 0);
+        host.Output = output.Add;
+        Debug.Logged += output.Add;
+        Net.Reset();
+        ModelMgr.GetInstance().Clear();
+        PlayerPrefs.FilePath = prefsFile;
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetString("Config_ServerIP", "127.0.0.1:" + server.SocketPort);
+        PlayerPrefs.SetString("Config_HttpServerIP", "http://127.0.0.1:" + server.HttpPort + "/Service.aspx");
+    }
+
+    protected void Boot()
+    {
+        host.Boot();
+        Assert.True(host.WaitFor(() => Scene("LoginScene")), "the login screen did not come up: " + string.Join("\n", output) + host.Show());
+    }
+
+    protected static bool Scene(string name)
+    {
+        return GameObject.Find("UI Root/Scene/" + name) != null;
+    }
+
+    protected bool Tip(string text)
+    {
+        return output.Contains("[tip] " + text);
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        Net.Reset();
+        File.Delete(prefsFile);
+    }
+}
