@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Com.Renveno.Cartoon;
 
 /// <summary>
 /// Main menu scene: it shows gold, experience, nickname, avatar and the new-mail hint from

@@ -43,7 +43,7 @@ public abstract class GameTest : IDisposable
 
     protected bool Tip(string text)
     {
-        return output.Contains("[tip] " + text);
+        return host.WaitFor(() => output.Contains("[tip] " + text), 2);
     }
 
     public void Dispose()

@@ -25,7 +25,6 @@ public class StartTests : GameTest
     {
         Boot();
         host.Execute("click BtnLogin");
-        host.Wait(0.1f);
         Assert.True(Tip("没有输入账号！"));
     }
 }

@@ -24,7 +24,10 @@ public class GameHost
         camera.tag = "NGUICamera";
         camera.transform.parent = uiRoot.transform;
         camera.AddComponent<Camera>();
-        camera.AddComponent<AudioSource>();
+        AudioSource music = camera.AddComponent<AudioSource>();
+        music.clip = new AudioClip { name = "MenuMusic" };
+        music.loop = true;
+        music.playOnAwake = false;
         new GameObject("UI Root 3D").tag = Tags.UIRoot3D;
         Main main = new GameObject("Main").AddComponent<Main>();
         main.baseFont = new Font();
