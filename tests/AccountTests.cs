@@ -61,7 +61,10 @@ public class AccountTests : GameTest
         Assert.True(host.WaitFor(() => Scene("CreateRoleScene")));
         host.Execute("type NameInput 飞车手");
         host.Execute("click BtnCity");
+        host.Execute("click BtnCancel");
         host.Wait(0.1f);
+        Assert.False(GameObject.Find("UI Root/CityPanel"));
+        host.Execute("click BtnCity");
         host.Execute("click 广东");
         host.Execute("click BtnStart");
         Assert.True(host.WaitFor(() => Scene("MainScene")));
@@ -110,6 +113,21 @@ public class AccountTests : GameTest
         host.Execute("click BtnStart");
         Assert.True(host.WaitFor(() => Tip("昵称已被使用！")));
         Assert.True(Scene("CreateRoleScene"));
+    }
+
+    [Fact]
+    public void LoginWithServerDownStaysOnTheLoginScreen()
+    {
+        server.AddUser("racer01", "secret1");
+        Boot();
+        server.Stop();
+        host.Execute("type AccountInput racer01");
+        host.Execute("type PasswordInput secret1");
+        host.Execute("click BtnLogin");
+        Assert.True(host.WaitFor(() => output.Exists(line => line.StartsWith("[error] Net: HTTP"))));
+        host.Wait(0.2f);
+        Assert.True(Scene("LoginScene"));
+        Assert.Equal("", PlayerPrefs.GetString("Account"));
     }
 
     [Fact]

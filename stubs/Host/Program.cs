@@ -17,6 +17,10 @@ public static class Program
                 PlayerPrefs.SetString(kv[0], kv[1]);
             }
         }
+        if (PlayerPrefs.GetString("Config_HttpServerIP") == "")
+        {
+            PlayerPrefs.SetString("Config_HttpServerIP", "http://127.0.0.1:8088/Service.aspx");
+        }
         BlockingCollection<string> lines = new BlockingCollection<string>();
         new Thread(() =>
         {

@@ -14,14 +14,10 @@ public class PackageHead
 
 public class SocketPackage
 {
-    public PackageHead Head;
-    public byte[] Body;
 }
 
 public class HttpPackage
 {
-    public PackageHead Head;
-    public byte[] Body;
 }
 
 public enum ProtoIndexes
