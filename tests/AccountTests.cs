@@ -63,7 +63,7 @@ public class AccountTests : GameTest
         host.Execute("click BtnCity");
         host.Execute("click BtnCancel");
         host.Wait(0.1f);
-        Assert.False(GameObject.Find("UI Root/CityPanel"));
+        Assert.False(GameObject.Find("UI Root/Panel/CityPanel"));
         host.Execute("click BtnCity");
         host.Execute("click 广东");
         host.Execute("click BtnStart");
@@ -78,9 +78,10 @@ public class AccountTests : GameTest
     [Fact]
     public void MenuShowsTheUser()
     {
-        UserWithRole();
+        UserWithRole().NewMailCount = 2;
         LogIn("racer01", "secret1");
         Assert.True(host.WaitFor(() => Scene("MainScene") && Label("MainScene/MainScene(Clone)/Gold") == "2500"));
+        Assert.Contains("NewMailTips", host.Show());
         Assert.Equal("车神", Label("MainScene/MainScene(Clone)/UserName"));
         Assert.True(host.WaitFor(() => host.Show().Contains("BtnShop")));
         Assert.True(GameObject.FindGameObjectWithTag("NGUICamera").GetComponent<AudioSource>().isPlaying);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 面板管理：面板按打开时的名字保存，关闭后再打开重新创建
+/// 面板管理：面板放在面板层上，按打开时的名字保存，关闭后再打开重新创建
 /// </summary>
 public class PanelMgr
 {
@@ -35,7 +35,7 @@ public class PanelMgr
     {
         HidePanel(name);
         GameObject go = new GameObject(name.ToString());
-        go.transform.parent = GameObject.Find("UI Root").transform;
+        go.transform.parent = LayerBase.GetLayer(LayerType.Panel).transform;
         Type panelClass = typeof(PanelMgr).Assembly.GetType(name.ToString());
         PanelBase panel = go.AddComponent(panelClass) as PanelBase;
         panel.shownName = name;
