@@ -50,6 +50,7 @@ public abstract class GameTest : IDisposable
     {
         server.Stop();
         Net.Reset();
+        Debug.Logged -= output.Add;
         File.Delete(prefsFile);
     }
 }

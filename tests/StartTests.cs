@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,9 +10,18 @@ public class StartTests : GameTest
     {
         host.Boot();
         Assert.True(host.WaitFor(() => Scene("LoadingScene")));
-        UILabel percent = GameObject.Find("UI Root/Scene/LoadingScene").GetComponentInChildren<UISlider>().transform.parent.Find("PrecentLabel").GetComponent<UILabel>();
-        Assert.True(host.WaitFor(() => percent.text == "100%"));
-        Assert.StartsWith("加载中", GameObject.Find("UI Root/Scene/LoadingScene").transform.GetChild(0).Find("LoadingLabel").GetComponent<UILabel>().text);
+        Transform skin = GameObject.Find("UI Root/Scene/LoadingScene").transform.GetChild(0);
+        UILabel percent = skin.Find("PrecentLabel").GetComponent<UILabel>();
+        UILabel loading = skin.Find("LoadingLabel").GetComponent<UILabel>();
+        HashSet<string> seen = new HashSet<string>();
+        Assert.True(host.WaitFor(() =>
+        {
+            seen.Add(percent.text);
+            seen.Add(loading.text);
+            return percent.text == "100%";
+        }));
+        Assert.Contains("加载中.", seen);
+        Assert.True(seen.Count(text => text.EndsWith("%")) > 3);
         Assert.True(host.WaitFor(() => Scene("LoginScene")));
         string screen = host.Show();
         foreach (string name in new[] { "AccountInput", "PasswordInput", "BtnLogin", "BtnRegister" })
