@@ -8,10 +8,6 @@ public class PanelBase : UIBase
     protected PanelMgr.PanelShowStyle _showStyle;
     internal PanelName shownName;
 
-    public PanelBase() : base()
-    {
-    }
-
     protected void Close()
     {
         PanelMgr.GetInstance().HidePanel(shownName);

@@ -4,8 +4,4 @@
 public class SceneBase : UIBase
 {
     protected SceneType _type;
-
-    public SceneBase() : base()
-    {
-    }
 }

@@ -8,10 +8,6 @@ public class UIBase : MonoBehaviour
     protected Transform skinTransform;
     private string mainSkinPath;
 
-    public UIBase()
-    {
-    }
-
     protected void SetMainSkinPath(string path)
     {
         mainSkinPath = path;
