@@ -14,10 +14,7 @@ public class ActionParam
 
     public ActionParam(object value)
     {
-        Value = value;
     }
-
-    public object Value { get; private set; }
 
     public object this[string key]
     {
