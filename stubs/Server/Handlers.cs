@@ -6,8 +6,8 @@ using System.Text;
 
 namespace Server
 {
-    /// <summary>An account and its role.</summary>
-    public class User
+    /// <summary>An account and its role; each area's file adds what it keeps of the user.</summary>
+    public partial class User
     {
         public int UserId;
         public string PassportId;
@@ -26,6 +26,10 @@ namespace Server
         public int NewMailCount;
         /// <summary>0: that guide is still to do (the client keeps them as strings in PlayerPrefs).</summary>
         public int GuideFlag, GuideStep, ARGuideFlag;
+        /// <summary>The package: item id to count.</summary>
+        public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
+        /// <summary>Item ids of the cars this user has activated.</summary>
+        public readonly HashSet<int> ActiveCars = new HashSet<int>();
     }
 
     public partial class GameServer
