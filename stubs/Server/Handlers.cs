@@ -107,6 +107,7 @@ namespace Server
             Handlers[3002] = AccessServer;
             Handlers[1005] = CreateRole;
             Handlers[1008] = UserInfo;
+            Handlers[2008] = SaveGuideFlags;
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty
@@ -175,6 +176,15 @@ namespace Server
                 u.City = r.Str("City") ?? string.Empty;
                 w.Int(0);
             }
+        }
+
+        // 2008 {GuideFlag, GuideStep, ARGuideFlag}: the guide flags the client keeps, stored; empty reply
+        private void SaveGuideFlags(Request r, BodyWriter w)
+        {
+            User u = UserOf(r);
+            u.GuideFlag = r.Int("GuideFlag");
+            u.GuideStep = r.Int("GuideStep");
+            u.ARGuideFlag = r.Int("ARGuideFlag");
         }
 
         // 1008: the player's profile, in Action1008's order
