@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using Assets.Scripts.Game.Model;
-using Common;
 using UnityEngine;
 
 

@@ -117,6 +117,10 @@ namespace Server
 
         private void ServeHttp(HttpListenerContext ctx)
         {
+            if (ServeRelease(ctx))
+            {
+                return;
+            }
             try
             {
                 MemoryStream ms = new MemoryStream();
