@@ -1,5 +1,3 @@
-using Assets.Scripts.Common.Util;
-using Assets.Scripts.Server.Common;
 using Assets.Scripts.Server.Game.VO;
 using System.Collections.Generic;
 

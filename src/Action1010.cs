@@ -1,5 +1,3 @@
-using Assets.Scripts.Common.Util;
-using Assets.Scripts.Server.Common;
 using Assets.Scripts.Server.Game.VO;
 
 public class Action1010 : GameAction
@@ -13,7 +11,7 @@ public class Action1010 : GameAction
 
     protected override void SendParameter(NetWriter writer, ActionParam actionParam)
     {
-        writer.writeString("HeadIconID", actionParam.Get<string>("headIconID"));
+        writer.writeString("HeadIconID", actionParam.Get<string>("HeadIconID"));
     }
 
     protected override void DecodePackage(NetReader reader)

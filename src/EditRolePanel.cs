@@ -1,4 +1,3 @@
-using SuperGame;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

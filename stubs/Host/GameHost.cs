@@ -82,14 +82,17 @@ public class GameHost
             case "type":
                 if (!Type(parts[1], parts.Length > 2 ? parts[2] : "")) Output("no input " + parts[1]);
                 break;
+            case "pick":
+                if (!Pick(parts[1], parts.Length > 2 ? parts[2] : "")) Output("no choice " + line.Trim());
+                break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); Frame(); break;
             case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "quit": Quit = true; break;
-            default: Output("commands: show, click NAME, type NAME TEXT, key KEYCODE, wait SECONDS, quit"); break;
+            default: Output("commands: show, click NAME, type NAME TEXT, pick NAME ITEM, key KEYCODE, wait SECONDS, quit"); break;
         }
     }
 
-    /// <summary>The active screen: object names, label texts, input values and sprite names.</summary>
+    /// <summary>The active screen: object names, label texts, input and popup values and sprite names.</summary>
     public string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -109,6 +112,8 @@ public class GameHost
         if (label != null) sb.Append(" \"").Append(label.text).Append('"');
         UIInput input = t.GetComponent<UIInput>();
         if (input != null) sb.Append(" [").Append(input.value).Append(']');
+        UIPopupList popup = t.GetComponent<UIPopupList>();
+        if (popup != null) sb.Append(" [").Append(popup.value).Append(']');
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
         sb.AppendLine();
@@ -141,6 +146,15 @@ public class GameHost
         GameObject button = FindActive(name, go => go.GetComponent<BoxCollider>() != null && go.GetComponent<BoxCollider>().enabled);
         if (button == null) return false;
         button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+
+    /// <summary>Chooses one of the items of that UIPopupList, as picking it from the opened list.</summary>
+    public bool Pick(string name, string item)
+    {
+        GameObject go = FindActive(name, g => g.GetComponent<UIPopupList>() != null);
+        if (go == null || !go.GetComponent<UIPopupList>().items.Contains(item)) return false;
+        go.GetComponent<UIPopupList>().value = item;
         return true;
     }
 
