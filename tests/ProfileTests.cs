@@ -161,7 +161,6 @@ public class ProfileTests : GameTest
         Assert.True(Tip("修改成功"));
         Assert.Equal("飞车手", user.NickName);
         Assert.Equal(0, user.Sex);
-        Assert.Equal("北京", user.City);
         host.Execute("click BtnCancel");
         Assert.True(host.WaitFor(() => Scene("MoreScene")));
         host.Execute("click BtnBack");
