@@ -52,6 +52,7 @@ public class Action7002 : GameAction
         }
         actionResult["list"] = packItemList;
         ModelMgr.GetInstance().GetModel<UserModel>().PackageItemList = packItemList;
+        ModelMgr.GetInstance().GetModel<UserModel>().gold = actionResult.Get<int>("Gold");
     }
     
     public override ActionResult GetResponseData()

@@ -85,8 +85,7 @@ public class ShopItemListModel : BaseModel
     }   //public void Init(List<ItemBaseInfo> list)
 
     /// <summary>
-    /// Marks the first matching car in series 1 to 3 as active and stops there; a car in series 4
-    /// is never updated.
+    /// Marks the first matching car in series 1 to 4 as active and stops there.
     /// </summary>
     public void UpdateCarActive(int itemID)
     {
@@ -109,6 +108,15 @@ public class ShopItemListModel : BaseModel
         }
 
         foreach (ItemBaseInfo Info in ShopItemSeq3List)
+        {
+            if (Info.ItemID == itemID)
+            {
+                Info.CarIsActive = true;
+                return;
+            }
+        }
+
+        foreach (ItemBaseInfo Info in ShopItemSeq4List)
         {
             if (Info.ItemID == itemID)
             {

@@ -7,7 +7,8 @@ using System.Text;
 namespace Server
 {
     /// <summary>
-    /// Reply body: int32 LE, string (int32 byte length + UTF-8).
+    /// Reply body: int32 LE, string (int32 byte length + UTF-8), bool as a byte, float LE, records led
+    /// by their int32 byte length.
     /// </summary>
     public class BodyWriter
     {
@@ -24,6 +25,30 @@ namespace Server
         public BodyWriter String(string s)
         {
             byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
+            Int(b.Length);
+            ms.Write(b, 0, b.Length);
+            return this;
+        }
+
+        public BodyWriter Bool(bool v)
+        {
+            ms.WriteByte(v ? (byte)1 : (byte)0);
+            return this;
+        }
+
+        public BodyWriter Float(float v)
+        {
+            Span<byte> b = stackalloc byte[4];
+            BinaryPrimitives.WriteSingleLittleEndian(b, v);
+            ms.Write(b);
+            return this;
+        }
+
+        public BodyWriter Record(Action<BodyWriter> fill)
+        {
+            BodyWriter record = new BodyWriter();
+            fill(record);
+            byte[] b = record.ToArray();
             Int(b.Length);
             ms.Write(b, 0, b.Length);
             return this;
