@@ -7,7 +7,8 @@ using System.Text;
 namespace Server
 {
     /// <summary>
-    /// Reply body: int32 LE, string (int32 byte length + UTF-8), byte, records led by their int32 byte length.
+    /// Reply body: int32 LE, string (int32 byte length + UTF-8), bool as a byte, float LE, records
+    /// led by their int32 byte length.
     /// </summary>
     public class BodyWriter
     {
@@ -29,9 +30,17 @@ namespace Server
             return this;
         }
 
-        public BodyWriter Byte(byte v)
+        public BodyWriter Bool(bool v)
         {
-            ms.WriteByte(v);
+            ms.WriteByte(v ? (byte)1 : (byte)0);
+            return this;
+        }
+
+        public BodyWriter Float(float v)
+        {
+            Span<byte> b = stackalloc byte[4];
+            BinaryPrimitives.WriteSingleLittleEndian(b, v);
+            ms.Write(b);
             return this;
         }
 

@@ -109,6 +109,7 @@ namespace Server
             Handlers[2008] = SaveGuideFlags;
             AddVersionHandlers();
             AddProfileHandlers();
+            AddShopHandlers();
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty

@@ -68,7 +68,7 @@ namespace Server
             foreach (CatalogueItem car in cars)
             {
                 w.Record(x => x.Int(car.ItemID).String(car.HeadID).String(car.ItemID + "C")
-                    .Byte(u.ActiveCars.Contains(car.ItemID) ? (byte)1 : (byte)0).Byte(car == chosen ? (byte)1 : (byte)0)
+                    .Bool(u.ActiveCars.Contains(car.ItemID)).Bool(car == chosen)
                     .String(car.Name).String(car.ItemID + "C"));
             }
         }
