@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using Vuforia;
 
 public class GameHost
 {
@@ -32,7 +33,18 @@ public class GameHost
         Main main = new GameObject("Main").AddComponent<Main>();
         main.baseFont = new Font();
         main.baseFont2 = new Font();
+        try
+        {
+            System.IO.Directory.CreateDirectory(ScreenshotFolder);
+        }
+        catch (Exception e)
+        {
+            Output("[phone] no screenshot folder: " + e.Message);
+        }
     }
+
+    /// <summary>The phone's screenshot folder, which the AR screen's capture writes to.</summary>
+    public const string ScreenshotFolder = "/storage/emulated/0/Pictures/Screenshots";
 
     public void Frame()
     {
@@ -77,23 +89,29 @@ public class GameHost
         if (parts.Length == 0) return;
         switch (parts[0])
         {
-            case "show": Output(Show()); break;
+            case "show": Output(Show(line.Trim().Length > 5 ? line.Trim().Substring(5) : "UI Root")); break;
             case "click": if (!Click(parts[1])) Output("no button " + parts[1]); break;
             case "type":
                 if (!Type(parts[1], parts.Length > 2 ? parts[2] : "")) Output("no input " + parts[1]);
                 break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); Frame(); break;
             case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "touch":
+                Input.Tap(new Vector2(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture)));
+                Frame();
+                break;
+            case "card": case "nocard": if (!SeeCard(parts[1], parts[0] == "card")) Output("no card " + parts[1]); break;
+            case "press": case "release": if (!CoverButton(parts[1], parts[0] == "press")) Output("no virtual button " + parts[1]); break;
             case "quit": Quit = true; break;
-            default: Output("commands: show, click NAME, type NAME TEXT, key KEYCODE, wait SECONDS, quit"); break;
+            default: Output("commands: show [ROOT], click NAME, type NAME TEXT, key KEYCODE, touch X Y, card NAME, nocard NAME, press NAME, release NAME, wait SECONDS, quit"); break;
         }
     }
 
-    /// <summary>The active screen: object names, label texts, input values and sprite names.</summary>
-    public string Show()
+    /// <summary>The active screen (or the 3D objects, under "UI Root 3D"): object names, label texts, input values and sprite names.</summary>
+    public string Show(string root = "UI Root")
     {
         StringBuilder sb = new StringBuilder();
-        GameObject uiRoot = GameObject.Find("UI Root");
+        GameObject uiRoot = GameObject.Find(root);
         foreach (Transform child in Children(uiRoot.transform))
         {
             Describe(child, 0, sb);
@@ -142,6 +160,30 @@ public class GameHost
         if (button == null) return false;
         button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return true;
+    }
+
+    /// <summary>The AR camera sees the card of that name, or no longer sees it.</summary>
+    public bool SeeCard(string name, bool inView)
+    {
+        foreach (TrackableBehaviour card in GameObject.Find("UI Root 3D").GetComponentsInChildren<TrackableBehaviour>())
+        {
+            if (card.TrackableName != name) continue;
+            card.OnTrackerUpdate(inView ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>A hand covers (or uncovers) the virtual button of that name on a card the camera sees.</summary>
+    public bool CoverButton(string name, bool pressed)
+    {
+        foreach (VirtualButtonAbstractBehaviour button in GameObject.Find("UI Root 3D").GetComponentsInChildren<VirtualButtonAbstractBehaviour>())
+        {
+            if (button.VirtualButtonName != name) continue;
+            button.OnTrackerUpdated(pressed);
+            return true;
+        }
+        return false;
     }
 
     public bool Type(string name, string text)

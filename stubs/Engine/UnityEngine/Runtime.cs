@@ -43,11 +43,14 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+        static readonly List<Touch> pendingTouches = new List<Touch>(), touches = new List<Touch>();
         /// The host presses a key: GetKeyDown(key) is true during the next frame.
         public static void PressKey(KeyCode key) { lock (pending) pending.Add(key); }
-        internal static void BeginFrame() { lock (pending) { down.UnionWith(pending); pending.Clear(); } }
-        internal static void EndFrame() => down.Clear();
-        internal static void Reset() { lock (pending) pending.Clear(); down.Clear(); }
+        /// The host touches the screen at a point: the next frame has that one touch, Began.
+        public static void Tap(Vector2 position) { lock (pending) pendingTouches.Add(new Touch { position = position, phase = TouchPhase.Began }); }
+        internal static void BeginFrame() { lock (pending) { down.UnionWith(pending); pending.Clear(); touches.AddRange(pendingTouches); pendingTouches.Clear(); } }
+        internal static void EndFrame() { down.Clear(); touches.Clear(); }
+        internal static void Reset() { lock (pending) { pending.Clear(); pendingTouches.Clear(); } down.Clear(); touches.Clear(); }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => down.Contains(key);
@@ -57,8 +60,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => false;
         public static Vector3 mousePosition => Vector3.zero;
         public static float GetAxis(string axisName) => 0;
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => default;
+        public static int touchCount => touches.Count;
+        public static Touch GetTouch(int index) => touches[index];
     }
 
     public static class Screen
