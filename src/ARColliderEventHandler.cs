@@ -63,6 +63,7 @@ public class ARColliderEventHandler : MonoBehaviour
 	{
 		if(!animation.IsPlaying(name))
 		{
+			animation.PlayQueued(name);
 		}
 	}
 
