@@ -112,6 +112,7 @@ public class GameHost
     {
         StringBuilder sb = new StringBuilder();
         GameObject uiRoot = GameObject.Find(root);
+        if (uiRoot == null) return "no object " + root;
         foreach (Transform child in Children(uiRoot.transform))
         {
             Describe(child, 0, sb);
