@@ -83,9 +83,11 @@ public class GameHost
                 if (!Type(parts[1], parts.Length > 2 ? parts[2] : "")) Output("no input " + parts[1]);
                 break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); Frame(); break;
+            case "slide": if (!Slide(parts[1], float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture))) Output("no slider " + parts[1]); break;
+            case "drag": Drag(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "quit": Quit = true; break;
-            default: Output("commands: show, click NAME, type NAME TEXT, key KEYCODE, wait SECONDS, quit"); break;
+            default: Output("commands: show, click NAME, type NAME TEXT, slide NAME VALUE, key KEYCODE, drag DX, wait SECONDS, quit"); break;
         }
     }
 
@@ -142,6 +144,28 @@ public class GameHost
         if (button == null) return false;
         button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return true;
+    }
+
+    /// <summary>Sets the value (0 to 1) of that UISlider, as dragging its thumb would.</summary>
+    public bool Slide(string name, float value)
+    {
+        GameObject slider = FindActive(name, go => go.GetComponent<UISlider>() != null);
+        if (slider == null) return false;
+        slider.GetComponent<UISlider>().value = value;
+        return true;
+    }
+
+    /// <summary>Presses the left button mid-screen, drags dx pixels sideways over 10 frames and lets go.</summary>
+    public void Drag(float dx)
+    {
+        Vector3 start = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        for (int i = 0; i <= 10; i++)
+        {
+            Input.MoveMouse(start + new Vector3(dx * i / 10, 0, 0), true);
+            Frame();
+        }
+        Input.MoveMouse(start + new Vector3(dx, 0, 0), false);
+        Frame();
     }
 
     public bool Type(string name, string text)

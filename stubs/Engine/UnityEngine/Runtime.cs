@@ -43,20 +43,33 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+        static Vector3 mouse, lastMouse, nextMouse;
+        static bool held, wasHeld, nextHeld;
         /// The host presses a key: GetKeyDown(key) is true during the next frame.
         public static void PressKey(KeyCode key) { lock (pending) pending.Add(key); }
-        internal static void BeginFrame() { lock (pending) { down.UnionWith(pending); pending.Clear(); } }
+        /// The host moves the pointer and holds or releases the left button: seen from the next frame on.
+        public static void MoveMouse(Vector3 position, bool buttonHeld) { lock (pending) { nextMouse = position; nextHeld = buttonHeld; } }
+        internal static void BeginFrame()
+        {
+            lock (pending)
+            {
+                down.UnionWith(pending); pending.Clear();
+                lastMouse = mouse; wasHeld = held; mouse = nextMouse; held = nextHeld;
+            }
+        }
         internal static void EndFrame() => down.Clear();
-        internal static void Reset() { lock (pending) pending.Clear(); down.Clear(); }
+        internal static void Reset() { lock (pending) { pending.Clear(); mouse = lastMouse = nextMouse = Vector3.zero; held = wasHeld = nextHeld = false; } down.Clear(); }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static float GetAxis(string axisName) => 0;
+        public static bool GetMouseButton(int button) => button == 0 && held;
+        public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
+        public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
+        public static Vector3 mousePosition => mouse;
+        /// "Mouse X" / "Mouse Y": the pointer's move this frame at the default sensitivity 0.1; other axes 0.
+        public static float GetAxis(string axisName)
+            => axisName == "Mouse X" ? (mouse.x - lastMouse.x) * 0.1f : axisName == "Mouse Y" ? (mouse.y - lastMouse.y) * 0.1f : 0;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
     }
