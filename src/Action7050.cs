@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Base;
 using Assets.Scripts.Server;
 
 using Assets.Scripts.Server.Game.VO;

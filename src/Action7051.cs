@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Base;
 using Assets.Scripts.Server;
 /// <summary>
 /// 执行改装车升级

@@ -15,7 +15,7 @@ public class CarBarnScene : SceneBase
 
         //声明scene（目前采用自行声明）
         base.OnInitFront();
-        this._type = Assets.Scripts.Client.Constants.SceneType.CarBarnScene;
+        this._type = SceneType.CarBarnScene;
 
     }
 
@@ -116,6 +116,12 @@ public class CarBarnScene : SceneBase
         // 初始化车辆
         this.initCar();
 
+        // 用户的车辆（是否激活、强化值）：返回后刷新当前车
+        ActionParam carParam = new ActionParam();
+        carParam["sEQ"] = string.Empty;
+        carParam["type"] = 0;
+        Net.Instance.Send(7005, UserCarsResponse, carParam);
+
         // 数据初始化
         UserModel userModel = ModelMgr.GetInstance().GetModel<UserModel>();
 
@@ -160,6 +166,15 @@ public class CarBarnScene : SceneBase
 
         ShowCurrentCar();
 
+    }
+
+    // 7005 已把用户的车同步进 CarBarnMgr，已摆好的车按它重新显示
+    void UserCarsResponse(ActionResult result)
+    {
+        if (this.currentCarGO != null)
+        {
+            this.initCarTransform();
+        }
     }
 
     // 点击按钮

@@ -14,6 +14,7 @@ using Assets.Scripts.Server.Game.DTO;
 /// </summary>
 public class UserModel : BaseModel
 {
+    public const string GOLD = "gold";
 
 
     private String _icon;

@@ -7,7 +7,8 @@ using System.Text;
 namespace Server
 {
     /// <summary>
-    /// Reply body: int32 LE, string (int32 byte length + UTF-8).
+    /// Reply body: int32 LE, string (int32 byte length + UTF-8), float LE, byte, record (int32 byte
+    /// length + its fields).
     /// </summary>
     public class BodyWriter
     {
@@ -24,6 +25,28 @@ namespace Server
         public BodyWriter String(string s)
         {
             byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
+            Int(b.Length);
+            ms.Write(b, 0, b.Length);
+            return this;
+        }
+
+        public BodyWriter Float(float v)
+        {
+            Span<byte> b = stackalloc byte[4];
+            BinaryPrimitives.WriteSingleLittleEndian(b, v);
+            ms.Write(b);
+            return this;
+        }
+
+        public BodyWriter Byte(byte v)
+        {
+            ms.WriteByte(v);
+            return this;
+        }
+
+        public BodyWriter Record(BodyWriter record)
+        {
+            byte[] b = record.ToArray();
             Int(b.Length);
             ms.Write(b, 0, b.Length);
             return this;
