@@ -110,6 +110,7 @@ namespace Server
             AddVersionHandlers();
             AddProfileHandlers();
             AddShopHandlers();
+            AddCarBarnHandlers();
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty
