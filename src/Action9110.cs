@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Server;
 using Assets.Scripts.Server.Game.DTO;
-using Assets.Scripts.Base;
 
 public class Action9110 : GameAction
 {

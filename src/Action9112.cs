@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Base;
 using Assets.Scripts.Server;
 public class Action9112: GameAction
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Base;
 using Assets.Scripts.Server;
 
 public class Action9201 :GameAction

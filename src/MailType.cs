@@ -5,4 +5,5 @@ public enum MailType
 {
     Friend = 1,
     System = 2,
+    notice = 3,
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Com.Renveno.Cartoon;
 using Newtonsoft.Json.Linq;
 
 /// <summary>

@@ -347,11 +347,19 @@ public class SNSScene : SceneBase {
 				FromUserName.text = mail.FromUserName;
 
 				skinTransform.Find("MailDetailPanel/Panel/BtnToEditMail").gameObject.SetActive(true);
+				MailEditToUserNameLabel.text = mail.FromUserName;
+				MailEditToUserIDLabel.text = mail.FromUserId.ToString();
 			}
 
 			Content.text = mail.Content;
 			SendDate.text = mail.SendDate.ToShortDateString();
 
+		}
+
+		if (click.name.Equals("BtnToEditMail"))
+		{
+			skinTransform.Find("MailEditPanel").gameObject.SetActive(true);
+			MailEditContentInput.value = string.Empty;
 		}
 
 		if (click.name.Equals("BtnMailDetailPanelClose"))
@@ -539,7 +547,7 @@ public class SNSScene : SceneBase {
 			return;
 		}
 
-		int result = action.Get<int>("result");
+		int result = action.Get<int>("Result");
 		
 		if (result == 1)
 		{

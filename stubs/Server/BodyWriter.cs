@@ -7,7 +7,8 @@ using System.Text;
 namespace Server
 {
     /// <summary>
-    /// Reply body: int32 LE, string (int32 byte length + UTF-8).
+    /// Reply body: int32 LE, string (int32 byte length + UTF-8), byte, date (int64 LE unix seconds),
+    /// records led by their int32 byte length.
     /// </summary>
     public class BodyWriter
     {
@@ -24,6 +25,30 @@ namespace Server
         public BodyWriter String(string s)
         {
             byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
+            Int(b.Length);
+            ms.Write(b, 0, b.Length);
+            return this;
+        }
+
+        public BodyWriter Byte(byte v)
+        {
+            ms.WriteByte(v);
+            return this;
+        }
+
+        public BodyWriter Date(DateTime v)
+        {
+            Span<byte> b = stackalloc byte[8];
+            BinaryPrimitives.WriteInt64LittleEndian(b, new DateTimeOffset(v).ToUnixTimeSeconds());
+            ms.Write(b);
+            return this;
+        }
+
+        public BodyWriter Record(Action<BodyWriter> fill)
+        {
+            BodyWriter record = new BodyWriter();
+            fill(record);
+            byte[] b = record.ToArray();
             Int(b.Length);
             ms.Write(b, 0, b.Length);
             return this;
