@@ -154,8 +154,11 @@ public class SocialTests : GameTest
         LogIn("alice01");
         OpenSns("BtnFindFriend");
         Assert.True(Row(Sns + "Panel/ItemsPanel/Items/", 0, "FriendUserName", "小红"));
+        int asked = 0;
+        server.Log = line => asked += line.StartsWith("2006 ") ? 1 : 0;
         host.Execute("click ChangeBtn");
-        host.Wait(0.3f);
+        Assert.True(host.WaitFor(() => asked == 1));
+        host.Wait(0.2f);
         Assert.Equal("小红", Text(Sns + "Panel/ItemsPanel/Items/0/FriendUserName"));
         Assert.Null(GameObject.Find(Sns + "Panel/ItemsPanel/Items/1"));
         host.Execute("type IDInput " + server.FindUser("nobody01").UserId);
