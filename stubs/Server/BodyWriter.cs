@@ -7,7 +7,7 @@ using System.Text;
 namespace Server
 {
     /// <summary>
-    /// Reply body: int32 LE, string (int32 byte length + UTF-8), bool as a byte, float LE, records
+    /// Reply body: int32 LE, string (int32 byte length + UTF-8), bool as a byte, float LE, date (int64 LE unix seconds), records
     /// led by their int32 byte length.
     /// </summary>
     public class BodyWriter
@@ -40,6 +40,14 @@ namespace Server
         {
             Span<byte> b = stackalloc byte[4];
             BinaryPrimitives.WriteSingleLittleEndian(b, v);
+            ms.Write(b);
+            return this;
+        }
+
+        public BodyWriter Date(DateTime v)
+        {
+            Span<byte> b = stackalloc byte[8];
+            BinaryPrimitives.WriteInt64LittleEndian(b, new DateTimeOffset(v).ToUnixTimeSeconds());
             ms.Write(b);
             return this;
         }

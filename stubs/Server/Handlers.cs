@@ -111,6 +111,7 @@ namespace Server
             AddProfileHandlers();
             AddShopHandlers();
             AddCarBarnHandlers();
+            AddSocialHandlers();
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty
