@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Base;
 using Assets.Scripts.Server;
 using Assets.Scripts.Server.Game.DTO;
 /// <summary>

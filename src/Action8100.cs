@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Server;
 using Assets.Scripts.Server.Game.VO;
-using Assets.Scripts.Base;
 
 public class Action8100 : GameAction
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Server;
-using Assets.Scripts.Base;
 
 public class Action8101 :GameAction
 {

@@ -203,7 +203,7 @@ public class TaskScene : SceneBase
             return;
         }
 
-        userTaskVO = action.Get<UserTaskVO>("userTaskVO");
+        userTaskVO = action.Get<UserTaskVO>("UserTaskVO");
         GoldDesc.text = userTaskVO.NGoldDesc;
         GoldAward.text = "" + userTaskVO.NGoldAward;
         GoldRateDesc.text = userTaskVO.GoldRate;
