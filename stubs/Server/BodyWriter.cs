@@ -7,7 +7,7 @@ using System.Text;
 namespace Server
 {
     /// <summary>
-    /// Reply body: int32 LE, string (int32 byte length + UTF-8).
+    /// Reply body: int32 LE, string (int32 byte length + UTF-8), byte, record (int32 byte length + its fields).
     /// </summary>
     public class BodyWriter
     {
@@ -24,6 +24,22 @@ namespace Server
         public BodyWriter String(string s)
         {
             byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
+            Int(b.Length);
+            ms.Write(b, 0, b.Length);
+            return this;
+        }
+
+        public BodyWriter Byte(bool v)
+        {
+            ms.WriteByte(v ? (byte)1 : (byte)0);
+            return this;
+        }
+
+        public BodyWriter Record(Action<BodyWriter> fields)
+        {
+            BodyWriter record = new BodyWriter();
+            fields(record);
+            byte[] b = record.ToArray();
             Int(b.Length);
             ms.Write(b, 0, b.Length);
             return this;

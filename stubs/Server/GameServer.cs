@@ -121,7 +121,7 @@ namespace Server
             {
                 MemoryStream ms = new MemoryStream();
                 ctx.Request.InputStream.CopyTo(ms);
-                byte[] reply = Handle(ms.ToArray(), null);
+                byte[] reply = ctx.Request.HttpMethod == "GET" ? Files[ctx.Request.Url.AbsolutePath] : Handle(ms.ToArray(), null);
                 ctx.Response.ContentType = "application/octet-stream";
                 ctx.Response.ContentLength64 = reply.Length;
                 ctx.Response.OutputStream.Write(reply, 0, reply.Length);

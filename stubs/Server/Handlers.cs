@@ -100,7 +100,6 @@ namespace Server
             Handlers[1] = (r, w) => { };                 // heartbeat
             Handlers[2007] = (r, w) => w.Int(0);         // version check: no update
             Handlers[1090] = (r, w) => w.Int(1);         // show shop, exchange, ranking
-            Handlers[2009] = (r, w) => w.Int(0);         // no lottery
             Handlers[1080] = (r, w) => w.String(LastCaptcha = NewCode(4));
             Handlers[1070] = Register;
             Handlers[3001] = PassportLogin;
@@ -108,6 +107,7 @@ namespace Server
             Handlers[1005] = CreateRole;
             Handlers[1008] = UserInfo;
             Handlers[2008] = SaveGuideFlags;
+            AddRewardHandlers();
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty
