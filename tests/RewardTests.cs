@@ -71,8 +71,8 @@ public class RewardTests : GameTest
         Assert.True(host.WaitFor(() => Find(week + "3/IconLoading").GetComponent<UITexture>().mainTexture != null));
 
         host.Execute("click BtnSignInBG");
-        Assert.True(host.WaitFor(() => output.Contains("[tip] 签到成功！")));
-        Assert.True(Active(week + "3/IsSignToday") && Active(week + "3/IsSignIn"));
+        Assert.True(host.WaitFor(() => output.Contains("[tip] 签到成功！") && Active(week + "3/IsSignToday")));
+        Assert.True(Active(week + "3/IsSignIn"));
         Assert.Equal("今天已经签到，以后再接再厉哦！", Label(SignIn + "Panel/TipsLabel"));
         Assert.Equal(2, user.Items[GameServer.SpeedUpHitPowerup]);
         UserPackageItem item = ModelMgr.GetInstance().GetModel<UserModel>().PackageItemList.Single();
@@ -125,11 +125,12 @@ public class RewardTests : GameTest
         Assert.True(host.WaitFor(() => Find(Wheel + "LotteryPanel/LotteryGift5").GetComponent<UITexture>().mainTexture != null));
 
         host.Execute("click BtnStart");
-        Assert.True(host.WaitFor(() => Active(Wheel + "TipPanel/TipPanel1")));
+        Transform needle = Find(Wheel + "LotteryPanel/Needle").transform;
+        Assert.True(host.WaitFor(() => Active(Wheel + "TipPanel/TipPanel1") && needle.GetComponents<TweenRotation>().Length == 1));
         string won = Label(Wheel + "TipPanel/TipPanel1/GiftLable1");
         int top = Array.FindIndex(GameServer.LotteryPrizes, p => p.Name == won);
         AwardsData slot = XmlMgr.GetInstance().GetTopInfo(top);
-        float angle = Find(Wheel + "LotteryPanel/Needle").transform.localEulerAngles.z;
+        float angle = needle.localEulerAngles.z;
         Assert.InRange(angle, slot.min - 0.01f, slot.max + 0.01f);
         Assert.Equal(1, user.LotteryDrawsUsed);
         Reward prize = GameServer.LotteryPrizes[top];
@@ -192,7 +193,7 @@ public class RewardTests : GameTest
         host.Execute("click SignInItemWeek5/BtnIsFuturaDay");
         Assert.True(Tip("还未能签到！"));
         host.Execute("click BtnSignInBG");
-        Assert.True(host.WaitFor(() => output.Contains("[tip] 签到成功！")));
+        Assert.True(host.WaitFor(() => output.Contains("[tip] 签到成功！") && Active(SignIn + "Panel/ItemsPanel/Items/SignInItemWeek3/IsSignToday")));
 
         output.Clear();
         host.Execute("click BtnSignInBG");
