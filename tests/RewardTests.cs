@@ -133,7 +133,7 @@ public class RewardTests : GameTest
         float angle = needle.localEulerAngles.z;
         Assert.InRange(angle, slot.min - 0.01f, slot.max + 0.01f);
         Assert.Equal(1, user.LotteryDrawsUsed);
-        Reward prize = GameServer.LotteryPrizes[top];
+        DailyReward prize = GameServer.LotteryPrizes[top];
         Assert.Equal(2500 + prize.Gold, user.Gold);
         Assert.Equal(prize.Count, user.Items.GetValueOrDefault(prize.ItemId));
 

@@ -18,7 +18,7 @@ namespace Server
     }
 
     /// <summary>What a sign-in day or a lottery slot gives: gold, or a count of a catalogue item into the package.</summary>
-    public class Reward
+    public class DailyReward
     {
         public string Name;
         public int Gold;
@@ -53,7 +53,7 @@ namespace Server
         private static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
 
         /// <summary>The sign-in reward of each weekday, Monday first.</summary>
-        public static readonly Reward[] SignInRewards =
+        public static readonly DailyReward[] SignInRewards =
         {
             ItemReward(SpeedUpHitPowerup, 1, "signin_1"),
             ItemReward(PickupPowerup, 1, "signin_2"),
@@ -65,12 +65,12 @@ namespace Server
         };
 
         /// <summary>The wheel's five slots, in the order of the client's wheel table (LotteryTops 0 to 4).</summary>
-        public static readonly Reward[] LotteryPrizes =
+        public static readonly DailyReward[] LotteryPrizes =
         {
-            new Reward { Name = "100晶钻", Gold = 100, Image = "lottery_gold100", Weight = 30 },
+            new DailyReward { Name = "100晶钻", Gold = 100, Image = "lottery_gold100", Weight = 30 },
             ItemReward(SpeedUpHitPowerup, 1, "lottery_speedup", 30),
             ItemReward(PickupPowerup, 1, "lottery_pickup", 25),
-            new Reward { Name = "500晶钻", Gold = 500, Image = "lottery_gold500", Weight = 10 },
+            new DailyReward { Name = "500晶钻", Gold = 500, Image = "lottery_gold500", Weight = 10 },
             ItemReward(5101, 1, "lottery_car", 5),
         };
 
@@ -84,15 +84,15 @@ namespace Server
             new TaskTrack { Desc = "累计签到{0}天", Goals = new[] { 1, 7, 15, 30 }, Awards = new[] { 100, 300, 600, 1200 }, Progress = u => u.SignInDays.Count },
         };
 
-        private static Reward ItemReward(int itemId, int count, string image, int weight = 0)
+        private static DailyReward ItemReward(int itemId, int count, string image, int weight = 0)
         {
-            return new Reward { Name = Item(itemId).Name + (count > 1 ? "×" + count : ""), ItemId = itemId, Count = count, Image = image, Weight = weight };
+            return new DailyReward { Name = Item(itemId).Name + (count > 1 ? "×" + count : ""), ItemId = itemId, Count = count, Image = image, Weight = weight };
         }
 
         private void AddRewardHandlers()
         {
-            foreach (Reward reward in SignInRewards) Files["/images/" + reward.Image + ".png"] = BlankPng;
-            foreach (Reward reward in LotteryPrizes) Files["/images/" + reward.Image + ".png"] = BlankPng;
+            foreach (DailyReward reward in SignInRewards) Files["/images/" + reward.Image + ".png"] = BlankPng;
+            foreach (DailyReward reward in LotteryPrizes) Files["/images/" + reward.Image + ".png"] = BlankPng;
             Handlers[8001] = SignInWeek;
             Handlers[8002] = SignInToday;
             Handlers[8100] = TaskDetail;
@@ -102,12 +102,12 @@ namespace Server
             if (!Handlers.ContainsKey(7002)) Handlers[7002] = PackageList;
         }
 
-        private string ImageUrl(Reward reward)
+        private string ImageUrl(DailyReward reward)
         {
             return "http://127.0.0.1:" + HttpPort + "/images/" + reward.Image + ".png";
         }
 
-        private void Give(User u, Reward reward)
+        private void Give(User u, DailyReward reward)
         {
             u.Gold += reward.Gold;
             if (reward.ItemId != 0)
@@ -136,7 +136,7 @@ namespace Server
                 DateTime day = today.AddDays(week - todayWeek);
                 bool signed = u.SignInDays.Contains(day);
                 int status = week < todayWeek ? (signed ? 3 : 0) : week == todayWeek ? (signed ? 2 : 1) : 4;
-                Reward reward = SignInRewards[week - 1];
+                DailyReward reward = SignInRewards[week - 1];
                 w.Record(x => x.Int(week).Int(week).String(ImageUrl(reward)).Int(status).String(reward.ItemId + ":" + reward.Count));
             }
         }
@@ -216,13 +216,13 @@ namespace Server
                 return;
             }
             w.Int(1).Int(remain).String("幸运大转盘").Int(LotteryFreeDraws);
-            foreach (Reward prize in LotteryPrizes) w.String(prize.Name);
-            foreach (Reward prize in LotteryPrizes) w.String(ImageUrl(prize));
-            foreach (Reward prize in LotteryPrizes) w.String(PrizeCode(prize));
-            foreach (Reward prize in LotteryPrizes) w.Int(prize.Weight);
+            foreach (DailyReward prize in LotteryPrizes) w.String(prize.Name);
+            foreach (DailyReward prize in LotteryPrizes) w.String(ImageUrl(prize));
+            foreach (DailyReward prize in LotteryPrizes) w.String(PrizeCode(prize));
+            foreach (DailyReward prize in LotteryPrizes) w.Int(prize.Weight);
         }
 
-        private static string PrizeCode(Reward prize)
+        private static string PrizeCode(DailyReward prize)
         {
             return prize.ItemId != 0 ? prize.ItemId + ":" + prize.Count : "gold:" + prize.Gold;
         }
@@ -247,12 +247,12 @@ namespace Server
             else u.Gold -= LotteryPrice * times;
             w.Int(LotteryRemain(u)).Int(times);
             int total = 0;
-            foreach (Reward prize in LotteryPrizes) total += prize.Weight;
+            foreach (DailyReward prize in LotteryPrizes) total += prize.Weight;
             for (int i = 0; i < times; i++)
             {
                 int pick = Random.Shared.Next(total), top = 0;
                 while (pick >= LotteryPrizes[top].Weight) pick -= LotteryPrizes[top++].Weight;
-                Reward prize = LotteryPrizes[top];
+                DailyReward prize = LotteryPrizes[top];
                 Give(u, prize);
                 w.Record(x => x.Int(top).Int(type).String(prize.Name).String(PrizeCode(prize)).String(ImageUrl(prize)));
             }
