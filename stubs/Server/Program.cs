@@ -1,23 +1,24 @@
-// Stands in for the game server's host program: dotnet run --project stubs/Server -- [--socket 9001] [--http 8088]
+// Stands in for the game server's host program: dotnet run --project stubs/Server -- [--socket 9001] [--http 8088] [--lottery-draws N]
 //   [--update FILE [--update-code 2] [--update-title TEXT] [--update-desc TEXT]] announces FILE as a new version and serves it.
 using System;
 using System.IO;
 using System.Threading;
 using Server;
 
-int socketPort = 9001, httpPort = 8088;
+int socketPort = 9001, httpPort = 8088, lotteryDraws = 0;
 string updateFile = null;
 Release release = new Release { VersionCode = 2 };
 for (int i = 0; i + 1 < args.Length; i += 2)
 {
     if (args[i] == "--socket") socketPort = int.Parse(args[i + 1]);
     else if (args[i] == "--http") httpPort = int.Parse(args[i + 1]);
+    else if (args[i] == "--lottery-draws") lotteryDraws = int.Parse(args[i + 1]);
     else if (args[i] == "--update") updateFile = args[i + 1];
     else if (args[i] == "--update-code") release.VersionCode = int.Parse(args[i + 1]);
     else if (args[i] == "--update-title") release.Title = args[i + 1];
     else if (args[i] == "--update-desc") release.Desc = args[i + 1];
 }
-GameServer server = new GameServer { Log = Console.WriteLine };
+GameServer server = new GameServer { Log = Console.WriteLine, LotteryFreeDraws = lotteryDraws };
 if (updateFile != null)
 {
     release.FileName = Path.GetFileName(updateFile);
