@@ -145,6 +145,7 @@ public class ARTests : GameTest
         host.Wait(0.35f);
         Assert.False(model.activeSelf);
         Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
+        Assert.True(host.WaitFor(() => host.Show().Contains("CarNameLabel \"超音战蝠\"")));
         Assert.Contains("[log] modelGO.name=ZHANFU", output);
         Assert.Null(GameObject.Find(Camera3D));
     }
