@@ -11,15 +11,9 @@ public class ARTests : GameTest
 
     private User LogInToMenu(int arGuideFlag)
     {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
+        User user = UserWithRole();
         user.ARGuideFlag = arGuideFlag;
-        Boot();
-        host.Execute("type AccountInput racer01");
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene") && PlayerPrefs.GetString("ARGuideFlag") != ""));
+        LogInToMenu();
         return user;
     }
 

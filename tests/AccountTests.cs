@@ -17,15 +17,6 @@ public class AccountTests : GameTest
         return GameObject.Find("UI Root/Scene/" + path).GetComponent<UILabel>().text;
     }
 
-    private User UserWithRole()
-    {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
-        user.Gold = 2500;
-        return user;
-    }
-
     [Fact]
     public void RegisterSavesTheAccount()
     {
@@ -78,7 +69,9 @@ public class AccountTests : GameTest
     [Fact]
     public void MenuShowsTheUser()
     {
-        UserWithRole().NewMailCount = 2;
+        User user = UserWithRole();
+        user.Gold = 2500;
+        user.NewMailCount = 2;
         LogIn("racer01", "secret1");
         Assert.True(host.WaitFor(() => Scene("MainScene") && Label("MainScene/MainScene(Clone)/Gold") == "2500"));
         Assert.Contains("NewMailTips", host.Show());

@@ -7,16 +7,10 @@ public class CarBarnTests : GameTest
 {
     private User LogInToBarn(int gold, params int[] activeCars)
     {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
+        User user = UserWithRole();
         user.Gold = gold;
         user.ActiveCars.UnionWith(activeCars);
-        Boot();
-        host.Execute("type AccountInput racer01");
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene") && Text("Gold") == gold.ToString()));
+        LogInToMenu();
         host.Execute("click BtnGame");
         Assert.True(host.WaitFor(() => Scene("CarBarnScene") && Text("CarNameLabel") == "练习车"));
         Assert.True(host.WaitFor(() => ModelMgr.GetInstance().GetModel<UserModel>().CarItemList != null));

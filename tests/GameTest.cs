@@ -36,6 +36,27 @@ public abstract class GameTest : IDisposable
         Assert.True(host.WaitFor(() => Scene("LoginScene")), "the login screen did not come up: " + string.Join("\n", output) + host.Show());
     }
 
+    /// <summary>An account (password "secret1") whose role is already made.</summary>
+    protected User UserWithRole(string account = "racer01", string nickName = "车神")
+    {
+        User user = server.AddUser(account, "secret1");
+        user.HasRole = true;
+        user.NickName = nickName;
+        return user;
+    }
+
+    /// <summary>Starts the game and logs in; waits for the menu with the user's name and the buttons 1090 shows.</summary>
+    protected void LogInToMenu(string account = "racer01")
+    {
+        Boot();
+        host.Execute("type AccountInput " + account);
+        host.Execute("type PasswordInput secret1");
+        host.Execute("click BtnLogin");
+        string name = server.FindUser(account).NickName;
+        Assert.True(host.WaitFor(() => Scene("MainScene") && GameObject.Find("UI Root/Scene/MainScene/MainScene(Clone)/UserName").GetComponent<UILabel>().text == name
+            && GameObject.Find("UI Root/Scene/MainScene/MainScene(Clone)/BtnShop") != null), "the menu did not come up: " + host.Show());
+    }
+
     protected static bool Scene(string name)
     {
         return GameObject.Find("UI Root/Scene/" + name) != null;

@@ -4,23 +4,12 @@ using Xunit;
 
 public class ProfileTests : GameTest
 {
-    private User UserWithRole()
+    private User UserFromBeijing()
     {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
+        User user = UserWithRole();
         user.City = "北京";
         user.Sex = 1;
         return user;
-    }
-
-    private void LogInToMenu()
-    {
-        Boot();
-        host.Execute("type AccountInput racer01");
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene") && ModelMgr.GetInstance().GetModel<UserModel>().userId > 0));
     }
 
     private static GameObject Find(string path)
@@ -41,7 +30,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void EditRolePanelSavesNameSexAndCity()
     {
-        User user = UserWithRole();
+        User user = UserFromBeijing();
         LogInToMenu();
         host.Execute("click BtnUserName");
         Assert.True(host.WaitFor(() => Panel("EditRolePanel")));
@@ -71,7 +60,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void PasswordChangeKeepsTheNewPassword()
     {
-        User user = UserWithRole();
+        User user = UserFromBeijing();
         LogInToMenu();
         host.Execute("click BtnUserName");
         host.Execute("click BtnEditPassword");
@@ -89,7 +78,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void HeadIconChosenFromTheActiveCars()
     {
-        User user = UserWithRole();
+        User user = UserFromBeijing();
         user.ActiveCars.Add(5102);
         user.ActiveCars.Add(5201);
         user.Icon = "FEILONG";
@@ -117,7 +106,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void ExitLogsOutAndQuits()
     {
-        User user = UserWithRole();
+        User user = UserFromBeijing();
         LogInToMenu();
         host.Execute("key Escape");
         Assert.True(host.WaitFor(() => Panel("ExitGamePanel")));
@@ -145,7 +134,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void ScreensOutsideTheMenuOpenAndAct()
     {
-        User user = UserWithRole();
+        User user = UserFromBeijing();
         LogInToMenu();
         SceneMgr.GetInstance().SwitchingScene(SceneType.MoreScene);
         host.Execute("click BtnMore");
@@ -183,7 +172,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void MenuCloudDriftsAndWraps()
     {
-        UserWithRole();
+        UserFromBeijing();
         LogInToMenu();
         Cloud cloud = Find("Scene/MainScene/MainScene(Clone)/Cloud").GetComponent<Cloud>();
         float x = cloud.transform.position.x;
@@ -198,7 +187,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void RefusalsShowTheirTips()
     {
-        User user = UserWithRole();
+        User user = UserFromBeijing();
         server.AddUser("other01", "secret1").HasRole = true;
         server.FindUser("other01").NickName = "飞车手";
         LogInToMenu();

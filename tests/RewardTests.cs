@@ -14,17 +14,11 @@ public class RewardTests : GameTest
     /// <summary>A Wednesday: Monday and Tuesday are past, Thursday to Sunday to come.</summary>
     private static readonly DateTime Wednesday = new DateTime(2026, 12, 16);
 
-    private User LogInToMenu()
+    private User LogInWith2500Gold()
     {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
+        User user = UserWithRole();
         user.Gold = 2500;
-        Boot();
-        host.Execute("type AccountInput racer01");
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene")));
+        LogInToMenu();
         return user;
     }
 
@@ -59,7 +53,7 @@ public class RewardTests : GameTest
     public void SigningInTodayMarksTheSlotAndAddsTheReward()
     {
         server.Today = () => Wednesday;
-        User user = LogInToMenu();
+        User user = LogInWith2500Gold();
         user.SignInDays.Add(Wednesday.AddDays(-2));
         OpenSignIn();
         string week = SignIn + "Panel/ItemsPanel/Items/SignInItemWeek";
@@ -86,7 +80,7 @@ public class RewardTests : GameTest
     [Fact]
     public void ClaimingAMetTaskShowsTheNextLevel()
     {
-        User user = LogInToMenu();
+        User user = LogInWith2500Gold();
         host.Execute("click BtnTask");
         Assert.True(host.WaitFor(() => Active("TaskScene") && Label(Task + "Gold/GoldRateDesc") == "2000/2000"));
         Assert.Equal("拥有2000晶钻", Label(Task + "Gold/GoldDesc"));
@@ -115,7 +109,7 @@ public class RewardTests : GameTest
     public void TheWheelDrawsFreeThenPaid()
     {
         server.LotteryFreeDraws = 1;
-        User user = LogInToMenu();
+        User user = LogInWith2500Gold();
         Assert.True(host.WaitFor(() => Active(Wheel + "LotteryPanel/Needle")));
         for (int i = 0; i < 5; i++)
         {
@@ -186,7 +180,7 @@ public class RewardTests : GameTest
     public void RefusalsLeaveTheUserAsItWas()
     {
         server.Today = () => Wednesday;
-        User user = LogInToMenu();
+        User user = LogInWith2500Gold();
         OpenSignIn();
         host.Execute("click SignInItemWeek2/BtnIsOutOfDay");
         Assert.True(Tip("签到已过期！"));

@@ -9,15 +9,9 @@ public class ShopTests : GameTest
 
     private User LogInToMenu(int gold)
     {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
+        User user = UserWithRole();
         user.Gold = gold;
-        Boot();
-        host.Execute("type AccountInput racer01");
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene") && host.Show().Contains("BtnShop")));
+        LogInToMenu();
         return user;
     }
 

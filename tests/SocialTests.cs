@@ -10,11 +10,9 @@ public class SocialTests : GameTest
     private const string Sns = "UI Root/Scene/SNSScene/SNSScene(Clone)/";
     private const string Ranking = "UI Root/Panel/RankingPanel/RankingPanel(Clone)/";
 
-    private User UserWithRole(string account, string name, string city, int gold = 1000)
+    private User Player(string account, string name, string city, int gold = 1000)
     {
-        User user = server.AddUser(account, "secret1");
-        user.HasRole = true;
-        user.NickName = name;
+        User user = UserWithRole(account, name);
         user.City = city;
         user.Gold = gold;
         return user;
@@ -25,12 +23,7 @@ public class SocialTests : GameTest
     {
         Net.Reset();
         ModelMgr.GetInstance().Clear();
-        Boot();
-        host.Execute("type AccountInput " + account);
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        string name = server.FindUser(account).NickName;
-        Assert.True(host.WaitFor(() => Text("UI Root/Scene/MainScene/MainScene(Clone)/UserName") == name && Active("UI Root/Scene/MainScene/MainScene(Clone)/BtnSort")));
+        LogInToMenu(account);
     }
 
     private static string Text(string path)
@@ -68,8 +61,8 @@ public class SocialTests : GameTest
     [Fact]
     public void FriendIsFoundAddedMailedAndRemoved()
     {
-        User alice = UserWithRole("alice01", "阿丽", "广东");
-        User bob = UserWithRole("bobby01", "小波", "北京");
+        User alice = Player("alice01", "阿丽", "广东");
+        User bob = Player("bobby01", "小波", "北京");
         LogIn("alice01");
         OpenSns("BtnFindFriend");
         Assert.True(Row(Sns + "Panel/ItemsPanel/Items/", 0, "FriendUserName", "小波"));
@@ -116,8 +109,8 @@ public class SocialTests : GameTest
     [Fact]
     public void MailboxTellsSentFromReceivedAndAnswersTheSender()
     {
-        User alice = UserWithRole("alice01", "阿丽", "广东");
-        User bob = UserWithRole("bobby01", "小波", "北京");
+        User alice = Player("alice01", "阿丽", "广东");
+        User bob = Player("bobby01", "小波", "北京");
         server.Mails.Add(new Mail { MailId = 1, From = alice, To = bob, Title = "去跑吗", Content = "去跑吗", SendDate = DateTime.Now.AddHours(-1) });
         server.Mails.Add(new Mail { MailId = 2, From = bob, To = alice, Title = "好的", Content = "好的，周六", SendDate = DateTime.Now });
         alice.NewMailCount = 1;
@@ -146,9 +139,9 @@ public class SocialTests : GameTest
     [Fact]
     public void FindFriendRecommendsOnlyOthersAndTellsWhenNoneFound()
     {
-        User alice = UserWithRole("alice01", "阿丽", "广东");
-        User bob = UserWithRole("bobby01", "小波", "北京");
-        UserWithRole("carol01", "小红", "上海");
+        User alice = Player("alice01", "阿丽", "广东");
+        User bob = Player("bobby01", "小波", "北京");
+        Player("carol01", "小红", "上海");
         server.AddUser("nobody01", "secret1");
         alice.Friends.Add(bob.UserId);
         LogIn("alice01");
@@ -169,9 +162,9 @@ public class SocialTests : GameTest
     [Fact]
     public void DeletingAMailTakesItFromThatUsersListOnly()
     {
-        User alice = UserWithRole("alice01", "阿丽", "广东");
-        User bob = UserWithRole("bobby01", "小波", "北京");
-        User carol = UserWithRole("carol01", "小红", "上海");
+        User alice = Player("alice01", "阿丽", "广东");
+        User bob = Player("bobby01", "小波", "北京");
+        User carol = Player("carol01", "小红", "上海");
         server.Mails.Add(new Mail { MailId = 7, From = alice, To = bob, Title = "嗨", Content = "嗨", SendDate = DateTime.Now });
         server.Mails.Add(new Mail { MailId = 8, From = bob, To = carol, Title = "嗨", Content = "嗨", SendDate = DateTime.Now });
         LogIn("alice01");
@@ -190,8 +183,8 @@ public class SocialTests : GameTest
     [Fact]
     public void RankingListsBothAccountsInOrderAndFiltersByCity()
     {
-        UserWithRole("alice01", "阿丽", "广东", 3000);
-        User bob = UserWithRole("bobby01", "小波", "北京");
+        Player("alice01", "阿丽", "广东", 3000);
+        User bob = Player("bobby01", "小波", "北京");
         server.RecordScore(bob, 1, 800);
         LogIn("alice01");
         ActionParam param = new ActionParam();
@@ -222,8 +215,8 @@ public class SocialTests : GameTest
     [Fact]
     public void RankingByMonthOrWeekLeavesOutOlderScores()
     {
-        User alice = UserWithRole("alice01", "阿丽", "广东");
-        User bob = UserWithRole("bobby01", "小波", "北京");
+        User alice = Player("alice01", "阿丽", "广东");
+        User bob = Player("bobby01", "小波", "北京");
         alice.Scores.Add(new ScoreRecord { RankingType = 1, Score = 900, Time = DateTime.Now.AddDays(-40) });
         server.RecordScore(alice, 1, 100);
         bob.Scores.Add(new ScoreRecord { RankingType = 1, Score = 700, Time = DateTime.Now.AddDays(-40) });
