@@ -46,6 +46,7 @@ public enum ImpartDir
 	BACK = 5,
 	UP = 6,
 	UP_FORWARD = 7,
+	FORWARD = 8,
 }
 
 /// <summary>

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
-using UI2DSample.CarDisplay;
 using UnityEngine;
-using Stamp;
 
 public class GameObjectNames
 {

@@ -312,7 +312,7 @@ public class Platform : MonoBehaviour
         }
 
         //从配置中获取当前位置生成什么类型
-        int type = EvnGoConfMgr.GetInstance().GetEvnGoType((int)(startZ + positionZ));
+        int type = EnvGoConfMgr.GetInstance().GetEvnGoType((int)(startZ + positionZ));
         if (type == EvnGoType.None)
             return;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityAssets;
 
 /// <summary>
 /// Keeps two live segments and recycles the older one as the next segment ahead.

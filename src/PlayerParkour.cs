@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Framework;
-using GameRanking.Proto;
 
 //玩家控制类
 public class PlayerParkour : MonoBehaviour

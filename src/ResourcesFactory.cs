@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 
 //资源工厂类，创建对象统一由工厂类来处理，方便后续调整
 public class ResourcesFactory:MonoBehaviour

@@ -1,5 +1,4 @@
 using System;
-using Framework;
 
 public class UltSkillEnergyMgr
 {

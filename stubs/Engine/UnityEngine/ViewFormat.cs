@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    /// One object a line, indented 2 spaces per level: `Name [!] [#Tag] Component(field=value; ...) ...`.
+    /// One object a line, indented 2 spaces per level: `Name [!] [#Tag] Component(field=value; ...) ...` ("Name" when it holds spaces).
     public static class ViewFormat
     {
         internal static bool building;
@@ -78,8 +78,17 @@ namespace UnityEngine
             finally { building = was; }
         }
 
+        // A word up to the next space; a "quoted" name may hold spaces.
         static string Word(string s, ref int pos)
         {
+            if (pos < s.Length && s[pos] == '"')
+            {
+                int close = s.IndexOf('"', pos + 1);
+                if (close < 0) close = s.Length;
+                var quoted = s.Substring(pos + 1, close - pos - 1);
+                pos = Math.Min(close + 1, s.Length);
+                return quoted;
+            }
             int start = pos;
             while (pos < s.Length && s[pos] != ' ') pos++;
             return s.Substring(start, pos - start);
