@@ -259,12 +259,11 @@ public class PlayerParkour : MonoBehaviour
 				transform.position.z);
 			if (jumpUpTime <= 0)
 			{
-				// The rise lasts 0.34 s at 70 units/s, about 23.8 units; the fall then runs 0.45 s
-				// at the same speed, about 31.5 units, so the body ends below its start height
-				// until DelayTranCollider resets y to 0.
+				// The fall runs as long as the rise (0.34 s at 70 units/s, about 23.8 units), so the
+				// body lands back at its start height.
 				CameraDistance += 150.0f;
 				moveSpeed += 140;
-				jumpUpTime = 0.45f;
+				jumpUpTime = 0.34f;
 				isJumpUp = false;
 				isJumpDown = true;
 			}
@@ -328,6 +327,8 @@ public class PlayerParkour : MonoBehaviour
 		if (animationMgr.isTran == false)
 		{
 			animationMgr.Jump();
+			// A new jump starts with the rise that DoJump runs.
+			if (!isJumping) isJumpUp = true;
 			isJumping = true;
 		}
 

@@ -52,4 +52,34 @@ public class RunTests : GameTest
         Assert.True(int.Parse(Hud("energy/Distance")) > 100, string.Join("\n", output));
         Assert.DoesNotContain(output, l => l.StartsWith("[error]"));
     }
+
+    /// <summary>Waits for PLAYING and takes the obstacle cars laid so far off the track.</summary>
+    private void ClearTrackAndPlay()
+    {
+        Assert.True(host.WaitFor(() => Scene("ParkourScene") && MainController.gameState == GameState.PLAYING), string.Join("\n", output));
+        foreach (GameObject car in GameObject.FindGameObjectsWithTag("Obst"))
+        {
+            car.SetActive(false);
+        }
+    }
+
+    [Fact]
+    public void ButtonsChangeLaneAndJump()
+    {
+        Racer();
+        StartRun("YING");
+        ClearTrackAndPlay();
+        host.Execute("click BtnLeft");
+        Assert.True(host.WaitFor(() => Mathf.Abs(Player().transform.position.x + 15) < 0.01f));
+        host.Execute("click BtnLeft");
+        Assert.True(host.WaitFor(() => Mathf.Abs(Player().transform.position.x + 29) < 0.01f));
+        host.Execute("click BtnRight");
+        Assert.True(host.WaitFor(() => Mathf.Abs(Player().transform.position.x + 15) < 0.01f));
+        host.Execute("click BtnJump");
+        Assert.True(host.WaitFor(() => Player().transform.position.y > 20));
+        Assert.True(host.WaitFor(() => Player().transform.position.y < 0.01f));
+        host.Wait(0.5f);
+        Assert.True(Mathf.Abs(Player().transform.position.y) < 0.01f);
+        Assert.Equal(GameState.PLAYING, MainController.gameState);
+    }
 }
