@@ -47,6 +47,9 @@ public class UserParkourData : BaseModel
         energyThunder = userModel.energyThunder;
         energyIce = userModel.energyIce;
         energyFire = userModel.energyFire;
+        // The run counts from here: the energy held at the start, and the car whose type doubles.
+        UpdateProEnergy();
+        currentCar = userModel.currentCar;
 
         if (package != null)
         {

@@ -82,4 +82,51 @@ public class RunTests : GameTest
         Assert.True(Mathf.Abs(Player().transform.position.y) < 0.01f);
         Assert.Equal(GameState.PLAYING, MainController.gameState);
     }
+
+    /// <summary>Puts a copy of a track item that many units ahead of the player, in its lane.</summary>
+    private static GameObject Place(string item, float ahead, float y = 0)
+    {
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Evn/Items/" + item));
+        Vector3 p = Player().transform.position;
+        go.transform.position = new Vector3(p.x, y, p.z + ahead);
+        return go;
+    }
+
+    [Fact]
+    public void TriggersFollowTheRunRules()
+    {
+        Racer().EnergyWind = 7;
+        StartRun("YING");
+        ClearTrackAndPlay();
+
+        // energy: one each, doubled for the car's own type (YING is WIND); the HUD counts this run only
+        GameObject wind = Place("EnergyWind", 40, 1);
+        Place("EnergyFire", 80, 1);
+        Assert.True(host.WaitFor(() => Hud("energy/FireCount") == "1"), Hud("energy/WindCount"));
+        Assert.Equal("2", Hud("energy/WindCount"));
+        Assert.False(wind.activeSelf);
+
+        // bomb car: the track's cars up to 350 ahead of it are blown away
+        GameObject listed = MainController.currentPlatform.GetComponent<Platform>().getObstList()[0];
+        listed.SetActive(true);
+        GameObject bomb = Place("BombCar", 40);
+        listed.transform.position = bomb.transform.position + new Vector3(0, 0, 150);
+        Assert.True(host.WaitFor(() => !listed.GetComponent<BoxCollider>().enabled && listed.transform.position.y > 10));
+
+        // bomb ball: once touched it rushes ahead and knocks out the car in its way
+        GameObject ball = Place("BombBall", 40);
+        GameObject car = Place("ObstCar", 160);
+        Assert.True(host.WaitFor(() => !car.activeSelf));
+        Assert.True(ball.transform.position.z > car.transform.position.z - 10);
+
+        // ult power-up 11: speed-up and hit for a while, obstacle cars are knocked away
+        Place("UltSpeedUpHit", 40);
+        Assert.True(host.WaitFor(() => Player().GetComponent<PlayerParkour>().UltIsHitting));
+        GameObject hit = Place("ObstCar", 60);
+        Assert.True(host.WaitFor(() => !hit.GetComponent<BoxCollider>().enabled));
+        host.Wait(0.5f);
+        Assert.Equal(GameState.PLAYING, MainController.gameState);
+        Assert.True(hit.transform.position.y > 10);
+        Assert.DoesNotContain(output, l => l.StartsWith("[error]"));
+    }
 }
