@@ -129,4 +129,45 @@ public class RunTests : GameTest
         Assert.True(hit.transform.position.y > 10);
         Assert.DoesNotContain(output, l => l.StartsWith("[error]"));
     }
+
+    private static string Result(string name)
+    {
+        return GameObject.Find("UI Root/Scene/GameOverScene/GameOverScene(Clone)/" + name).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void CrashEndsTheRunAndTheResultIsKept()
+    {
+        User user = Racer();
+        StartRun("YING");
+        ClearTrackAndPlay();
+        Place("EnergyWind", 40, 1);
+        Place("EnergyFire", 60, 1);
+        host.Wait(1);
+        Place("ObstCar", 40);
+        Assert.True(host.WaitFor(() => MainController.gameState == GameState.END));
+        Assert.True(host.WaitFor(() => Scene("GameOverScene")));
+        int distance = int.Parse(Result("Distance"));
+        int score = 3 * 20 + distance;
+        Assert.Equal("2", Result("WindCount"));
+        Assert.Equal("1", Result("FireCount"));
+        Assert.Equal(score.ToString(), Result("Exp"));
+        Assert.Equal(score, ModelMgr.GetInstance().GetModel<UserModel>().exp);
+        Assert.True(host.WaitFor(() => user.BestScore == score), string.Join("\n", output));
+        Assert.Equal(score, user.Exp);
+
+        // a shorter second run: the best score stays, the exp adds up
+        host.Execute("click BtnContinue");
+        Assert.True(host.WaitFor(() => Scene("ReadyScene")));
+        ClearTrackAndPlay();
+        Place("ObstCar", 40);
+        Assert.True(host.WaitFor(() => Scene("GameOverScene")));
+        int second = int.Parse(Result("Exp"));
+        Assert.True(host.WaitFor(() => user.Exp == score + second));
+        Assert.Equal(score, user.BestScore);
+
+        host.Execute("click BtnBack");
+        Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
+        Assert.True(host.WaitFor(() => GameObject.Find("UI Root 3D").transform.childCount == 0));
+    }
 }

@@ -108,6 +108,7 @@ namespace Server
             Handlers[1005] = CreateRole;
             Handlers[1008] = UserInfo;
             Handlers[2008] = SaveGuideFlags;
+            AddRunHandlers();
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty
