@@ -170,4 +170,36 @@ public class RunTests : GameTest
         Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
         Assert.True(host.WaitFor(() => GameObject.Find("UI Root 3D").transform.childCount == 0));
     }
+
+    [Fact]
+    public void PauseStopsTheRunUntilResumed()
+    {
+        Racer();
+        StartRun("YING");
+        ClearTrackAndPlay();
+        AudioSource music = Camera.main.GetComponent<AudioSource>();
+        Assert.True(host.WaitFor(() => music.isPlaying));
+        host.Execute("click BtnStop");
+        Assert.Contains("StopGamePanel", host.Show());
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(music.isPlaying);
+        host.Wait(0.1f);
+        string distance = Hud("energy/Distance");
+        host.Wait(1);
+        Assert.Equal(distance, Hud("energy/Distance"));
+
+        host.Execute("click BtnOK");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(music.isPlaying);
+        Assert.Equal(GameState.READY, MainController.gameState);
+        Assert.True(host.WaitFor(() => MainController.gameState == GameState.PLAYING, 5));
+        Assert.DoesNotContain("StopGamePanel", host.Show());
+        host.Wait(0.5f);
+        Assert.NotEqual(distance, Hud("energy/Distance"));
+
+        host.Execute("click BtnStop");
+        host.Execute("click BtnExit");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(host.WaitFor(() => Scene("GameOverScene")));
+    }
 }

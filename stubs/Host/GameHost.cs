@@ -48,11 +48,11 @@ public class GameHost
         }
     }
 
-    /// <summary>Lets that much game time pass, a frame at a time.</summary>
+    /// <summary>Lets that much game time pass, a frame at a time (counted unscaled, so it ends while the game is paused too).</summary>
     public void Wait(float seconds)
     {
-        float end = Time.time + seconds;
-        while (Time.time < end && !Quit)
+        float end = Time.unscaledTime + seconds;
+        while (Time.unscaledTime < end && !Quit)
         {
             Frame();
             Thread.Sleep(FrameSleepMs >= 0 ? FrameSleepMs : 1000 / Application.targetFrameRate);
