@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -201,5 +202,76 @@ public class RunTests : GameTest
         host.Execute("click BtnExit");
         Assert.Equal(1f, Time.timeScale);
         Assert.True(host.WaitFor(() => Scene("GameOverScene")));
+    }
+
+    private static bool Shown(string path)
+    {
+        Transform t = GameObject.Find("UI Root/Scene/ParkourScene/ParkourScene(Clone)").transform.Find(path);
+        return t.gameObject.activeInHierarchy;
+    }
+
+    [Fact]
+    public void PowerupsAndTransformWork()
+    {
+        User user = Racer();
+        user.Items[GameServer.SpeedUpHitPowerup] = 3;
+        user.Items[GameServer.PickupPowerup] = 8;
+        StartRun("YING");
+        // what the package screen (7002) leaves in the model
+        List<UserPackageItem> package = new List<UserPackageItem>
+        {
+            new UserPackageItem { ItemID = GameServer.SpeedUpHitPowerup, Num = 3, IsSpeedUpHitPowerup = true },
+            new UserPackageItem { ItemID = GameServer.PickupPowerup, Num = 8, IsPickupPowerup = true },
+        };
+        ModelMgr.GetInstance().GetModel<UserModel>().PackageItemList = package;
+        ClearTrackAndPlay();
+        PlayerParkour player = Player().GetComponent<PlayerParkour>();
+        Assert.Equal("3", Hud("buttons/BtnSpeedUpHit/SpeedUpHitCount"));
+        Assert.Equal("5", Hud("buttons/BtnPickup/PickupCount"));
+
+        host.Execute("click BtnSpeedUpHit");
+        Assert.Equal("2", Hud("buttons/BtnSpeedUpHit/SpeedUpHitCount"));
+        Assert.True(host.WaitFor(() => player.UltIsHitting));
+        host.Execute("click BtnSpeedUpHit");
+        Assert.Equal("2", Hud("buttons/BtnSpeedUpHit/SpeedUpHitCount"));
+        host.Execute("click BtnPickup");
+        Assert.Equal("4", Hud("buttons/BtnPickup/PickupCount"));
+        Assert.True(host.WaitFor(() => player.UltIsPickup));
+        host.Wait(5);
+        host.Execute("click BtnSpeedUpHit");
+        Assert.Equal("1", Hud("buttons/BtnSpeedUpHit/SpeedUpHitCount"));
+
+        // the gauge is empty: no transform button until the ult power-up fills it
+        Assert.False(Shown("buttons/BtnTran"));
+        Place("UltHasSkill", 40);
+        Assert.True(host.WaitFor(() => Shown("buttons/BtnTran")));
+        Assert.Equal("100%", Hud("energy/energyPercent"));
+        host.Execute("click BtnTran");
+        Assert.True(Player().transform.Find("BeastCollider").gameObject.activeSelf);
+        Assert.False(Player().transform.Find("CarCollider").gameObject.activeSelf);
+        Assert.True(Player().GetComponentInChildren<Animation>().IsPlaying("TranBeast"));
+        Assert.True(host.WaitFor(() => !Shown("buttons/BtnTran")));
+
+        host.Execute("click BtnStop");
+        host.Execute("click BtnExit");
+        Assert.True(host.WaitFor(() => user.Items[GameServer.SpeedUpHitPowerup] == 1));
+        Assert.Equal(7, user.Items[GameServer.PickupPowerup]);
+        Assert.True(host.WaitFor(() => package[1].Num == 7));
+        Assert.Equal(1, package[0].Num);
+    }
+
+    [Fact]
+    public void PracticeCarShowsItsTipInsteadOfTransforming()
+    {
+        Racer();
+        StartRun("LIANXI");
+        ClearTrackAndPlay();
+        Place("UltHasSkill", 40);
+        Assert.True(host.WaitFor(() => Shown("buttons/BtnTran")));
+        host.Execute("click BtnTran");
+        Assert.True(Shown("TipsImg"));
+        Assert.False(Player().transform.Find("BeastCollider").gameObject.activeSelf);
+        host.Wait(3.5f);
+        Assert.False(Shown("TipsImg"));
     }
 }
