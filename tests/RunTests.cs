@@ -22,7 +22,7 @@ public class RunTests : GameTest
         host.Execute("type AccountInput racer01");
         host.Execute("type PasswordInput secret1");
         host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene")), string.Join("\n", output));
+        Assert.True(host.WaitFor(() => Scene("MainScene") && ModelMgr.GetInstance().GetModel<UserModel>().nickName == "车神"), string.Join("\n", output));
         Object.Destroy(CarBarnMgr.GetInstance().getInitCarByName(car).carGameObject);
         MainController.ParkourPlatromEntity = PlatformMgr.GetInstance().CurrentPlatform();
         SceneMgr.GetInstance().SwitchingScene(SceneType.ReadyScene);
@@ -58,6 +58,11 @@ public class RunTests : GameTest
     private void ClearTrackAndPlay()
     {
         Assert.True(host.WaitFor(() => Scene("ParkourScene") && MainController.gameState == GameState.PLAYING), string.Join("\n", output));
+        ClearObstacles();
+    }
+
+    private static void ClearObstacles()
+    {
         foreach (GameObject car in GameObject.FindGameObjectsWithTag("Obst"))
         {
             car.SetActive(false);
@@ -273,5 +278,39 @@ public class RunTests : GameTest
         Assert.False(Player().transform.Find("BeastCollider").gameObject.activeSelf);
         host.Wait(3.5f);
         Assert.False(Shown("TipsImg"));
+    }
+
+    private bool GuideShows(string tip)
+    {
+        return host.WaitFor(() => host.Show().Contains("TrainingGuidePanel") && host.Show().Contains(tip));
+    }
+
+    [Fact]
+    public void FirstRunShowsTheTrainingGuide()
+    {
+        Racer().GuideFlag = 0;
+        StartRun("XIE");
+        Assert.True(GuideShows("TipsPic1"));
+        Assert.Equal(0f, Time.timeScale);
+        host.Execute("click BtnOK");
+        Assert.True(GuideShows("TipsPic3"));
+        Assert.Equal(GameState.PLAYING, MainController.gameState);
+        ClearObstacles();
+        host.Execute("click BtnOK");
+        Assert.True(GuideShows("TipsPic5"));
+        host.Execute("click BtnOK");
+        // step 3 transforms the car by itself, then asks again until the player has seen it
+        Assert.True(host.WaitFor(() => Player().transform.Find("BeastCollider").gameObject.activeSelf));
+        Assert.True(GuideShows("TipsPic4"));
+        host.Execute("click BtnOK");
+        Assert.True(GuideShows("TipsPic2"));
+        host.Execute("click BtnOK");
+        Assert.True(host.WaitFor(() => Scene("TrainingGuideEndScene")));
+        Assert.Equal("1", PlayerPrefs.GetString("GuideFlag"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(host.WaitFor(() => GameObject.Find("UI Root 3D").transform.childCount == 0));
+
+        host.Execute("click BtnTraining");
+        Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
     }
 }
