@@ -313,4 +313,43 @@ public class RunTests : GameTest
         host.Execute("click BtnTraining");
         Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
     }
+
+    private void DriveTo(float z)
+    {
+        Transform player = Player().transform;
+        player.position = new Vector3(player.position.x, player.position.y, z);
+        ClearObstacles();
+        host.Wait(0.1f);
+    }
+
+    [Fact]
+    public void TrackIsLaidAheadAndRecycledBehind()
+    {
+        Racer();
+        StartRun("YING");
+        ClearTrackAndPlay();
+        Assert.True(host.WaitFor(() => MainController.currentPlatform != null));
+        GameObject first = MainController.currentPlatform;
+        Assert.Equal(3400f, first.transform.position.z);
+        Assert.NotEmpty(first.GetComponent<Platform>().getEnergyList());
+
+        // a traffic car swerves once the player comes within about 235
+        GameObject car = Place("ObstCar", 300);
+        car.transform.position += new Vector3(15, 0, 0);
+        Assert.True(host.WaitFor(() => car.transform.position.x < 10));
+        car.SetActive(false);
+
+        DriveTo(2500);
+        Platform[] segments = GameObject.Find("UI Root 3D/Parkour3DScene(Clone)").GetComponentsInChildren<Platform>();
+        Assert.Equal(2, segments.Length);
+        Assert.Equal(6800f, segments[1].transform.position.z);
+        Assert.NotEmpty(segments[1].getEnergyList());
+        DriveTo(3600);
+        Assert.False(first.activeSelf);
+        Assert.Same(segments[1].gameObject, MainController.currentPlatform);
+        DriveTo(5900);
+        Assert.True(first.activeSelf);
+        Assert.Equal(10200f, first.transform.position.z);
+        Assert.Equal(GameState.PLAYING, MainController.gameState);
+    }
 }
