@@ -47,6 +47,8 @@ public class RunTests : GameTest
         Assert.StartsWith("加载中", GameObject.Find("UI Root/Scene/ReadyScene/ReadyScene(Clone)/LoadingLabel").GetComponent<UILabel>().text);
         Assert.True(host.WaitFor(() => Scene("ParkourScene")), string.Join("\n", output));
         Assert.NotNull(GameObject.Find("UI Root 3D/Parkour3DScene(Clone)/Player/CarBeast(Clone)"));
+        Assert.Equal(1, GameObject.Find("UI Root 3D").transform.childCount);
+        Assert.False(GameObject.FindGameObjectWithTag("NGUICamera").GetComponent<AudioSource>().isPlaying);
         Assert.Equal(GameState.READY, MainController.gameState);
         Assert.True(host.WaitFor(() => MainController.gameState == GameState.PLAYING, 5));
         host.Wait(1);
