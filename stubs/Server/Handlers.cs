@@ -112,6 +112,7 @@ namespace Server
             AddCarBarnHandlers();
             AddSocialHandlers();
             AddRewardHandlers();
+            AddRunHandlers();
         }
 
         // 1070 {PassportID, Password (DES), Captcha}: result 0 ok, 1 taken, 2 wrong captcha, 3 empty

@@ -10,8 +10,6 @@ namespace Server
         public readonly HashSet<DateTime> SignInDays = new HashSet<DateTime>();
         /// <summary>Task levels claimed, by task type (1 gold, 2 active cars, 3 score, 4 sign-in).</summary>
         public readonly int[] TaskLevels = new int[5];
-        /// <summary>The best score of a run.</summary>
-        public int BestScore;
         /// <summary>Free lottery draws used on LotteryDay.</summary>
         public DateTime LotteryDay;
         public int LotteryDrawsUsed;

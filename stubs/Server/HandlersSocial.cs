@@ -11,6 +11,12 @@ namespace Server
         public readonly List<int> Friends = new List<int>();
         /// <summary>The scores this user posted (9202, the run's end).</summary>
         public readonly List<ScoreRecord> Scores = new List<ScoreRecord>();
+
+        /// <summary>The best score of the user's runs, on the endless board.</summary>
+        public int BestScore
+        {
+            get { return Scores.Where(s => s.RankingType == GameServer.EndlessRanking).Select(s => s.Score).DefaultIfEmpty().Max(); }
+        }
     }
 
     /// <summary>A score posted to a ranking.</summary>
@@ -47,7 +53,7 @@ namespace Server
         public const int RecommendCount = 6;
         public const int MailPageSize = 20;
         /// <summary>The ranking type of the gold board, ranked by the users' gold rather than posted scores.</summary>
-        public const int GoldRanking = 3;
+        public const int EndlessRanking = 1, GoldRanking = 3;
 
         public readonly List<Mail> Mails = new List<Mail>();
         private int nextMailId = 1;
