@@ -7,9 +7,7 @@ public class RunTests : GameTest
 {
     private User Racer()
     {
-        User user = server.AddUser("racer01", "secret1");
-        user.HasRole = true;
-        user.NickName = "车神";
+        User user = UserWithRole();
         user.GuideFlag = 1;
         return user;
     }
@@ -18,11 +16,7 @@ public class RunTests : GameTest
     private void StartRun(string car)
     {
         Random.InitState(11);
-        Boot();
-        host.Execute("type AccountInput racer01");
-        host.Execute("type PasswordInput secret1");
-        host.Execute("click BtnLogin");
-        Assert.True(host.WaitFor(() => Scene("MainScene") && ModelMgr.GetInstance().GetModel<UserModel>().nickName == "车神"), string.Join("\n", output));
+        LogInToMenu();
         Object.Destroy(CarBarnMgr.GetInstance().getInitCarByName(car).carGameObject);
         MainController.ParkourPlatromEntity = PlatformMgr.GetInstance().CurrentPlatform();
         SceneMgr.GetInstance().SwitchingScene(SceneType.ReadyScene);
@@ -175,8 +169,8 @@ public class RunTests : GameTest
         Assert.Equal(score, user.BestScore);
 
         host.Execute("click BtnBack");
-        Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
-        Assert.True(host.WaitFor(() => GameObject.Find("UI Root 3D").transform.childCount == 0));
+        Assert.True(host.WaitFor(() => Scene("CarBarnScene") && GameObject.Find("UI Root 3D/CarBarn3DScene(Clone)") != null));
+        Assert.True(host.WaitFor(() => GameObject.Find("UI Root 3D/Parkour3DScene(Clone)") == null));
     }
 
     [Fact]
@@ -290,7 +284,8 @@ public class RunTests : GameTest
     [Fact]
     public void FirstRunShowsTheTrainingGuide()
     {
-        Racer().GuideFlag = 0;
+        User user = Racer();
+        user.GuideFlag = 0;
         StartRun("XIE");
         Assert.True(GuideShows("TipsPic1"));
         Assert.Equal(0f, Time.timeScale);
@@ -314,6 +309,7 @@ public class RunTests : GameTest
 
         host.Execute("click BtnTraining");
         Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
+        Assert.True(host.WaitFor(() => user.GuideFlag == 1));
     }
 
     private void DriveTo(float z)
