@@ -114,7 +114,7 @@ public class Platform : MonoBehaviour
     EnvCacheMember DoCreateEnvGo(int type)
     {
         GameObject newGameObj = null;
-        if (type == EvnGoType.Energy)
+        if (type == EnumEnvGOType.Energy)
         {
             GameObject GoObj = cloneEnergy[UnityEngine.Random.Range(0, cloneEnergy.Length)];
             newGameObj = (GameObject)Instantiate(GoObj, Vector3.zero, Quaternion.identity);
@@ -126,19 +126,19 @@ public class Platform : MonoBehaviour
             }
         }
 
-        if (type == EvnGoType.ObstStatic)
+        if (type == EnumEnvGOType.Obst)
         {
             GameObject GoObj = cloneObst[UnityEngine.Random.Range(0, cloneObst.Length)];
             newGameObj = (GameObject)Instantiate(GoObj, Vector3.zero, Quaternion.identity);
         }
 
-        if (type == EvnGoType.ObstAround)
+        if (type == EnumEnvGOType.AroundObst)
         {
             GameObject GoObj = cloneAroundObst[UnityEngine.Random.Range(0, cloneAroundObst.Length)];
             newGameObj = (GameObject)Instantiate(GoObj, Vector3.zero, Quaternion.identity);
         }
 
-        if (type == EvnGoType.BombCar)
+        if (type == EnumEnvGOType.Bomb)
         {
             GameObject GoObj = cloneBombCar[UnityEngine.Random.Range(0, cloneBombCar.Length)];
             newGameObj = (GameObject)Instantiate(GoObj, Vector3.zero, Quaternion.identity);
@@ -149,22 +149,22 @@ public class Platform : MonoBehaviour
             }
         }
 
-        if (type == EvnGoType.SpeedupHitObstUlt)
+        if (type == EnumEnvGOType.UltSpeedUpHit)
         {
             newGameObj = (GameObject)Instantiate(cloneSpeedupHitObstUltPowerups, Vector3.zero, Quaternion.identity);
         }
 
-        if (type == EvnGoType.PickUpUlt)
+        if (type == EnumEnvGOType.UltPickup)
         {
             newGameObj = (GameObject)Instantiate(clonePickupUltPowerups, Vector3.zero, Quaternion.identity);
         }
 
-        if (type == EvnGoType.HasSkillUlt)
+        if (type == EnumEnvGOType.UltHasSkill)
         {
             newGameObj = (GameObject)Instantiate(cloneHasSkillUltPowerups, Vector3.zero, Quaternion.identity);
         }
 
-        if (type == EvnGoType.BombBall)
+        if (type == EnumEnvGOType.Ball)
         {
             newGameObj = (GameObject)Instantiate(cloneBallBomb, Vector3.zero, Quaternion.identity);
         }
@@ -246,18 +246,18 @@ public class Platform : MonoBehaviour
         // World z of this segment's near end; spawn offsets are added to it.
         float srcZ = this.transform.position.z - platformLength; //实际Z轴 相对于世界坐标0
         //buff
-        int[][] powerUps = new int[12][]{new int[]{0,0,0,EvnGoType.ObstStatic,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.ObstStatic,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.ObstStatic,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.ObstStatic,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.ObstStatic,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.ObstStatic,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.ObstAround,0,0,0},                
+        int[][] powerUps = new int[12][]{new int[]{0,0,0,EnumEnvGOType.Obst,0,0,0},
+                                     new int[]{0,0,0,EnumEnvGOType.Obst,0,0,0},
+                                     new int[]{0,0,0,EnumEnvGOType.Obst,0,0,0},
+                                     new int[]{0,0,0,EnumEnvGOType.Obst,0,0,0},
+                                     new int[]{0,0,0,EnumEnvGOType.Obst,0,0,0},
+                                     new int[]{0,0,0,EnumEnvGOType.Obst,0,0,0},
+                                     new int[]{0,0,0,EnumEnvGOType.AroundObst,0,0,0},                
                                      new int[]{0,0,0,3,0,0,0},
-                                     new int[]{0,0,0,EvnGoType.BombBall,0,0,0},
-                                     new int[]{EvnGoType.BombCar,0,0,0,EvnGoType.ObstStatic,0,0,EvnGoType.Energy,EvnGoType.Energy,EvnGoType.Energy,EvnGoType.Energy},
-                                     new int[]{EvnGoType.ObstStatic,0,0,0,0,EvnGoType.Energy,EvnGoType.Energy,EvnGoType.Energy,EvnGoType.Energy},
-                                     new int[]{EvnGoType.ObstStatic,0,0,0,0,EvnGoType.Energy,EvnGoType.Energy,EvnGoType.Energy,EvnGoType.Energy}};
+                                     new int[]{0,0,0,EnumEnvGOType.Ball,0,0,0},
+                                     new int[]{EnumEnvGOType.Bomb,0,0,0,EnumEnvGOType.Obst,0,0,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy},
+                                     new int[]{EnumEnvGOType.Obst,0,0,0,0,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy},
+                                     new int[]{EnumEnvGOType.Obst,0,0,0,0,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy}};
 
         int siez = 130;
         //人为调整  
@@ -313,10 +313,10 @@ public class Platform : MonoBehaviour
 
         //从配置中获取当前位置生成什么类型
         int type = EnvGoConfMgr.GetInstance().GetEvnGoType((int)(startZ + positionZ));
-        if (type == EvnGoType.None)
+        if (type == EnumEnvGOType.Empty)
             return;
 
-        if (type == EvnGoType.PickUpUlt || type == EvnGoType.HasSkillUlt || type == EvnGoType.SpeedupHitObstUlt)
+        if (type == EnumEnvGOType.UltPickup || type == EnumEnvGOType.UltHasSkill || type == EnumEnvGOType.UltSpeedUpHit)
         {
             //超级加速道具 1个 //拾取类型 1个
             if (ultGoCount >= 1)
@@ -324,7 +324,7 @@ public class Platform : MonoBehaviour
         }
 
         //炸弹球 和炸弹车 子弹只生成4个
-        if (type == EvnGoType.BombCar || type == EvnGoType.BombBall)
+        if (type == EnumEnvGOType.Bomb || type == EnumEnvGOType.Ball)
         {
             if (powerupGoCount >= 4)
                 return;
@@ -345,7 +345,7 @@ public class Platform : MonoBehaviour
             var offSetz = startZ + positionZ + offset;
 
             //能量转圈
-            if (type == EvnGoType.Energy)
+            if (type == EnumEnvGOType.Energy)
             {
                 int round = UnityEngine.Random.Range(0, 100);
                 // 70% of the time the energy is a straight row of 4 spaced 20 apart. Otherwise it
@@ -392,7 +392,7 @@ public class Platform : MonoBehaviour
                 }
             }
 
-            if (type == EvnGoType.ObstStatic)     //普通碰撞道具生成  
+            if (type == EnumEnvGOType.Obst)     //普通碰撞道具生成  
             {
                 var newGameObj = GetEnvGoByType(type);
                 CarObstControll carController = newGameObj.GetComponent<CarObstControll>();
@@ -418,7 +418,7 @@ public class Platform : MonoBehaviour
             }
 
             //周围碰撞障碍物
-            if (type == EvnGoType.ObstAround)
+            if (type == EnumEnvGOType.AroundObst)
             {
                 int forbidBuffProbability = UnityEngine.Random.Range(0, 10);
                 // Skipped for a roll of 0 to 5, so these spawn 40% of the time.
@@ -445,7 +445,7 @@ public class Platform : MonoBehaviour
             }
 
             //炸弹车
-            if (type == EvnGoType.BombCar)
+            if (type == EnumEnvGOType.Bomb)
             {
                 var newGameObj = GetEnvGoByType(type);
 
@@ -457,7 +457,7 @@ public class Platform : MonoBehaviour
             }
 
             //超级加速道具生成
-            if (type == EvnGoType.SpeedupHitObstUlt)
+            if (type == EnumEnvGOType.UltSpeedUpHit)
             {
                 ultGoCount += 1;
                 var newGameObj = GetEnvGoByType(type);
@@ -468,7 +468,7 @@ public class Platform : MonoBehaviour
             }
 
             //拾取类型道具生成
-            if (type == EvnGoType.PickUpUlt)
+            if (type == EnumEnvGOType.UltPickup)
             {
                 ultGoCount += 1;
                 var newGameObj = GetEnvGoByType(type);
@@ -478,7 +478,7 @@ public class Platform : MonoBehaviour
                 newGameObj.transform.parent = transform;
             }
 
-            if (type == EvnGoType.HasSkillUlt)
+            if (type == EnumEnvGOType.UltHasSkill)
             {
                 ultGoCount += 1;
                 var newGameObj = GetEnvGoByType(type);
@@ -488,7 +488,7 @@ public class Platform : MonoBehaviour
             }
 
             //炸弹球
-            if (type == EvnGoType.BombBall)
+            if (type == EnumEnvGOType.Ball)
             {
                 var randRand = UnityEngine.Random.Range(0, 10);
                 // Bomb balls spawn only for a roll of 0 to 2, which is 30% of the time.
