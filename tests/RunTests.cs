@@ -12,12 +12,16 @@ public class RunTests : GameTest
         return user;
     }
 
-    /// <summary>Logs in, picks the car and the first track as the car barn and track picker do, and asks for ReadyScene.</summary>
+    /// <summary>Logs in, picks the car and the first track (永恒隧道, 3400 long) as the car barn and track picker do, and asks for ReadyScene.</summary>
     private void StartRun(string car)
     {
         Random.InitState(11);
         LogInToMenu();
         Object.Destroy(CarBarnMgr.GetInstance().getInitCarByName(car).carGameObject);
+        while (PlatformMgr.GetInstance().CurrentPlatform().name != "Platform2")
+        {
+            PlatformMgr.GetInstance().ForwardPlatform();
+        }
         MainController.ParkourPlatromEntity = PlatformMgr.GetInstance().CurrentPlatform();
         SceneMgr.GetInstance().SwitchingScene(SceneType.ReadyScene);
     }
