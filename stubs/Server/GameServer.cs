@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GameRanking.Pack;
 using ProtoBuf;
@@ -27,6 +28,8 @@ namespace Server
         public readonly object Sync = new object();
         /// <summary>Gets a line per request when set (the program prints them).</summary>
         public Action<string> Log;
+        /// <summary>Files served on GET by their path: the images the replies name.</summary>
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
 
         private TcpListener tcp;
         private HttpListener http;
@@ -117,7 +120,7 @@ namespace Server
 
         private void ServeHttp(HttpListenerContext ctx)
         {
-            if (ServeRelease(ctx))
+            if (ServeFile(ctx))
             {
                 return;
             }
@@ -125,7 +128,7 @@ namespace Server
             {
                 MemoryStream ms = new MemoryStream();
                 ctx.Request.InputStream.CopyTo(ms);
-                byte[] reply = ctx.Request.HttpMethod == "GET" ? Files[ctx.Request.Url.AbsolutePath] : Handle(ms.ToArray(), null);
+                byte[] reply = Handle(ms.ToArray(), null);
                 ctx.Response.ContentType = "application/octet-stream";
                 ctx.Response.ContentLength64 = reply.Length;
                 ctx.Response.OutputStream.Write(reply, 0, reply.Length);
@@ -135,6 +138,54 @@ namespace Server
                 ctx.Response.StatusCode = 400;
             }
             try { ctx.Response.Close(); } catch (Exception) { }
+        }
+
+        /// <summary>
+        /// GET of a file this server serves (the announced release, the images its replies name), from
+        /// the start the Range header asks ("bytes=N-"); false for other requests.
+        /// </summary>
+        private bool ServeFile(HttpListenerContext ctx)
+        {
+            Release release = Release;
+            string path = ctx.Request.Url.AbsolutePath;
+            byte[] file = release != null && path == "/update/" + release.FileName ? release.File : Files.GetValueOrDefault(path);
+            if (ctx.Request.HttpMethod != "GET" || file == null)
+            {
+                return false;
+            }
+            string range = ctx.Request.Headers["Range"];
+            Match m = Regex.Match(range ?? string.Empty, @"^bytes=(\d+)-$");
+            long from = m.Success ? long.Parse(m.Groups[1].Value) : 0;
+            Log?.Invoke("GET " + path + (m.Success ? " " + range : ""));
+            try
+            {
+                if (from >= file.Length)
+                {
+                    ctx.Response.StatusCode = 416;
+                    ctx.Response.Headers["Content-Range"] = "bytes */" + file.Length;
+                }
+                else
+                {
+                    if (file == release?.File)
+                    {
+                        lock (ReleaseReads) ReleaseReads.Add(from);
+                    }
+                    if (m.Success)
+                    {
+                        ctx.Response.StatusCode = 206;
+                        ctx.Response.Headers["Content-Range"] = "bytes " + from + "-" + (file.Length - 1) + "/" + file.Length;
+                    }
+                    ctx.Response.ContentType = "application/octet-stream";
+                    ctx.Response.ContentLength64 = file.Length - from;
+                    ctx.Response.OutputStream.Write(file, (int)from, (int)(file.Length - from));
+                }
+                ctx.Response.Close();
+            }
+            catch (Exception)
+            {
+                ctx.Response.Abort();
+            }
+            return true;
         }
 
         /// <summary>

@@ -30,6 +30,12 @@ namespace Server
         public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
         /// <summary>Item ids of the cars this user has activated.</summary>
         public readonly HashSet<int> ActiveCars = new HashSet<int>();
+
+        /// <summary>Puts that many of an item into the package.</summary>
+        public void AddItem(int itemId, int count)
+        {
+            Items[itemId] = Items.GetValueOrDefault(itemId) + count;
+        }
     }
 
     public partial class GameServer

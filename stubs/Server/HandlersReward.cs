@@ -45,8 +45,6 @@ namespace Server
         public int LotteryFreeDraws;
         /// <summary>Gold a paid draw costs.</summary>
         public const int LotteryPrice = 100;
-        /// <summary>Files served on GET by their path: the images the replies name.</summary>
-        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
 
         private static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
 
@@ -109,8 +107,7 @@ namespace Server
             u.Gold += reward.Gold;
             if (reward.ItemId != 0)
             {
-                u.Items.TryGetValue(reward.ItemId, out int count);
-                u.Items[reward.ItemId] = count + reward.Count;
+                u.AddItem(reward.ItemId, reward.Count);
             }
         }
 

@@ -66,7 +66,7 @@ namespace Server
             else
             {
                 u.Gold -= item.Price * num;
-                u.Items[item.ItemID] = u.Items.GetValueOrDefault(item.ItemID) + num;
+                u.AddItem(item.ItemID, num);
                 w.Int(1);
             }
         }
@@ -103,7 +103,7 @@ namespace Server
                 usedCodes.Add(code);
                 foreach (int id in items)
                 {
-                    u.Items[id] = u.Items.GetValueOrDefault(id) + 1;
+                    u.AddItem(id, 1);
                 }
                 w.Int(1).String("兑换成功：" + string.Join("、", items.Select(id => Item(id).Name)));
             }

@@ -1,8 +1,6 @@
 // Stands in for the game server's version check (2007) and the download of the version it announces.
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Text.RegularExpressions;
 
 namespace Server
 {
@@ -44,46 +42,6 @@ namespace Server
                 return;
             }
             w.Int(1).String(release.Title).String(release.Desc).String(ReleaseUrl).String(ReleaseUrl).String(release.VersionCode.ToString());
-        }
-
-        /// <summary>GET /update/NAME: the release file, from the start the Range header asks ("bytes=N-"); false for other requests.</summary>
-        private bool ServeRelease(HttpListenerContext ctx)
-        {
-            Release release = Release;
-            if (ctx.Request.HttpMethod != "GET" || release == null || ctx.Request.Url.AbsolutePath != "/update/" + release.FileName)
-            {
-                return false;
-            }
-            string range = ctx.Request.Headers["Range"];
-            Match m = Regex.Match(range ?? string.Empty, @"^bytes=(\d+)-$");
-            long from = m.Success ? long.Parse(m.Groups[1].Value) : 0;
-            Log?.Invoke("GET " + ctx.Request.Url.AbsolutePath + (m.Success ? " " + range : ""));
-            try
-            {
-                if (from >= release.File.Length)
-                {
-                    ctx.Response.StatusCode = 416;
-                    ctx.Response.Headers["Content-Range"] = "bytes */" + release.File.Length;
-                }
-                else
-                {
-                    lock (ReleaseReads) ReleaseReads.Add(from);
-                    if (m.Success)
-                    {
-                        ctx.Response.StatusCode = 206;
-                        ctx.Response.Headers["Content-Range"] = "bytes " + from + "-" + (release.File.Length - 1) + "/" + release.File.Length;
-                    }
-                    ctx.Response.ContentType = "application/vnd.android.package-archive";
-                    ctx.Response.ContentLength64 = release.File.Length - from;
-                    ctx.Response.OutputStream.Write(release.File, (int)from, (int)(release.File.Length - from));
-                }
-                ctx.Response.Close();
-            }
-            catch (Exception)
-            {
-                ctx.Response.Abort();
-            }
-            return true;
         }
     }
 }
