@@ -35,7 +35,6 @@ public class Action1008 : GameAction
         PlayerPrefs.SetString("GuideFlag", user.GuideFlag.ToString());
         PlayerPrefs.SetString("GuideStep", user.GuideStep.ToString());
         PlayerPrefs.SetString("ARGuideFlag", user.ARGuideFlag.ToString());
-        actionResult["UserID"] = user.userId;
     }
 
     public override ActionResult GetResponseData()

@@ -274,6 +274,8 @@ public class StrongScene : SceneBase
                 // buttons stay disabled until that response re-enables them for stats still below
                 // their top level.
                 StartCoroutine(DelayCarStrongDetailRequest());
+                // The reply carries only Result: 1008 reloads UserModel, whose gold change updates the labels.
+                Net.Instance.Send(1008, null, null, true, false);
                 LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("升级成功！");
             }
             else if (success == 2)

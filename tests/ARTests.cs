@@ -139,6 +139,8 @@ public class ARTests : GameTest
         host.Wait(0.35f);
         Assert.False(model.activeSelf);
         Assert.True(host.WaitFor(() => Scene("CarBarnScene")));
+        ParticleSystem effect = null;
+        Assert.True(host.WaitFor(() => (effect = GameObject.Find("UI Root 3D/CarBarn3DScene(Clone)/TransferEffect/Effect")?.GetComponent<ParticleSystem>()) != null && effect.isPlaying));
         Assert.True(host.WaitFor(() => host.Show().Contains("CarNameLabel \"超音战蝠\"")));
         Assert.Contains("[log] modelGO.name=ZHANFU", output);
         Assert.Null(GameObject.Find(Camera3D));
@@ -171,8 +173,6 @@ public class ARTests : GameTest
         Transform card = Card("VirtualButtons");
         Renderer model = card.Find("ARObject/CarBeast").GetComponent<Renderer>();
         WireframeBehaviour outline = card.Find("Outline").GetComponent<WireframeBehaviour>();
-        host.Execute("card VirtualButtons");
-        host.Execute("nocard VirtualButtons");
         Assert.False(model.enabled);
         Assert.False(outline.enabled);
         host.Execute("card VirtualButtons");

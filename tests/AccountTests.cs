@@ -36,20 +36,12 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void NewAccountLogsInToCreateRole()
-    {
-        server.AddUser("newbie01", "secret1");
-        LogIn("newbie01", "secret1");
-        Assert.True(host.WaitFor(() => Scene("CreateRoleScene")));
-        Assert.Equal("newbie01", PlayerPrefs.GetString("Account"));
-    }
-
-    [Fact]
     public void CreateRoleWithCityReachesMenu()
     {
         server.AddUser("newbie01", "secret1");
         LogIn("newbie01", "secret1");
         Assert.True(host.WaitFor(() => Scene("CreateRoleScene")));
+        Assert.Equal("newbie01", PlayerPrefs.GetString("Account"));
         host.Execute("type NameInput 飞车手");
         host.Execute("click BtnCity");
         host.Execute("click BtnCancel");
@@ -81,6 +73,18 @@ public class AccountTests : GameTest
         Assert.Equal("0", PlayerPrefs.GetString("GuideFlag"));
         ModelMgr.GetInstance().GetModel<UserModel>().gold = 2400;
         Assert.Equal("2400", Label("MainScene/MainScene(Clone)/Gold"));
+    }
+
+    [Fact]
+    public void VersionUnderReviewSeesNoShopExchangeOrRanking()
+    {
+        UserWithRole();
+        server.ReviewCode = GameSetting.Instance.ClientAppVersionCode;
+        LogIn("racer01", "secret1");
+        Assert.True(host.WaitFor(() => Scene("MainScene")));
+        host.Wait(1f);
+        Assert.DoesNotContain("BtnShop", host.Show());
+        Assert.DoesNotContain("BtnExchange", host.Show());
     }
 
     [Fact]

@@ -127,17 +127,6 @@ public class CarBarnTests : GameTest
     }
 
     [Fact]
-    public void CarFromARIsShownWithTheTransferEffect()
-    {
-        LogInToBarn(1000);
-        SceneMgr.GetInstance().SwitchingScene(SceneType.CarBarnScene, "NIU");
-        ParticleSystem effect = null;
-        Assert.True(host.WaitFor(() => (effect = GameObject.Find("UI Root 3D/CarBarn3DScene(Clone)/TransferEffect/Effect")?.GetComponent<ParticleSystem>()) != null && effect.isPlaying));
-        Assert.True(host.WaitFor(() => Text("CarNameLabel") == "烈火狂牛" && Mount().transform.childCount == 1));
-        Forward("翡翠石龙");
-    }
-
-    [Fact]
     public void UpgradeRaisesItsLevelAndLowersTheGold()
     {
         User user = LogInToBarn(1000, 5101);
@@ -156,12 +145,11 @@ public class CarBarnTests : GameTest
         Assert.True(Tip("升级成功！"));
         Assert.Equal(700, user.Gold);
         Assert.Equal(2, user.StrongLevelsOf(5101)[0]);
-        Assert.True(host.WaitFor(() => Text("UltTime/UltTimeLV") == "2" && Text("NextUltTimePrice") == "600"));
-        ModelMgr.GetInstance().GetModel<UserModel>().gold = 700;
-        Assert.Equal("700", Text("TotalPanel/Gold"));
+        Assert.True(host.WaitFor(() => Text("UltTime/UltTimeLV") == "2" && Text("NextUltTimePrice") == "600" && Text("TotalPanel/Gold") == "700"));
 
         host.Execute("click BtnClose");
         Assert.True(host.WaitFor(() => Scene("CarBarnScene") && Text("CarNameLabel") == "风暴猎鹰"));
+        Assert.Equal("700", Text("Gold"));
     }
 
     [Fact]

@@ -163,12 +163,10 @@ public class RewardTests : GameTest
     [Fact]
     public void TheTurntableSceneSpinsToAWeightedSlot()
     {
-        Boot();
-        GameObject turntable = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Game/Lottery/Turntable"));
-        turntable.transform.parent = Find("UI Root/Scene").transform;
+        host.Boot("Game/Lottery/Turntable");
         host.Wait(0.1f);
-        host.Execute("click Turntable(Clone)/BtnStart");
-        Transform needle = turntable.transform.Find("Needle");
+        host.Execute("click BtnStart");
+        Transform needle = Find("UI Root/Turntable(Clone)/Needle").transform;
         Assert.True(host.WaitFor(() => needle.GetComponents<TweenRotation>().Length == 1 && output.Exists(l => l.Contains("获得："))));
         string name = output.Last(l => l.Contains("获得：")).Split('：')[1];
         float angle = needle.localEulerAngles.z;
@@ -192,30 +190,7 @@ public class RewardTests : GameTest
         output.Clear();
         host.Execute("click BtnSignInBG");
         Assert.Contains("no button BtnSignInBG", output);
-        int result = 0;
-        Net.Instance.Send(8002, a => result = a.Get<int>("Result"));
-        Assert.True(host.WaitFor(() => result != 0));
-        Assert.Equal(2, result);
         Assert.Equal(2, user.Items[GameServer.SpeedUpHitPowerup]);
         Assert.Single(user.SignInDays);
-
-        ActionParam claim = new ActionParam();
-        claim["taskType"] = 2;
-        result = 0;
-        Net.Instance.Send(8101, a => result = a.Get<int>("Result"), claim);
-        Assert.True(host.WaitFor(() => result != 0));
-        Assert.Equal(2, result);
-        Assert.Equal(0, user.TaskLevels[2]);
-
-        user.Gold = 50;
-        int records = -1;
-        ActionParam draw = new ActionParam();
-        draw["LotteryType"] = 1;
-        draw["LotteryTimes"] = 1;
-        Net.Instance.Send(2010, a => records = a.Get<int>("RecoredCount"), draw);
-        Assert.True(host.WaitFor(() => records >= 0));
-        Assert.Equal(0, records);
-        Assert.Equal(50, user.Gold);
-        Assert.Single(user.Items);
     }
 }

@@ -14,8 +14,9 @@ public class GameHost
     public bool Quit;
     private readonly HashSet<TipsView> seenTips = new HashSet<TipsView>();
 
-    /// <summary>Builds what the boot scene held: UI Root with Scene, UI Root 3D, the NGUI camera and Main with its fonts.</summary>
-    public void Boot()
+    /// <summary>Builds what the boot scene held: UI Root with Scene, UI Root 3D, the NGUI camera and Main with its fonts,
+    /// or, given a scene (a view's resource path), that view under UI Root instead of Main.</summary>
+    public void Boot(string scene = null)
     {
         Player.Reset();
         GameObject uiRoot = new GameObject("UI Root");
@@ -30,6 +31,11 @@ public class GameHost
         music.loop = true;
         music.playOnAwake = false;
         new GameObject("UI Root 3D").tag = Tags.UIRoot3D;
+        if (scene != null)
+        {
+            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(scene))).transform.parent = uiRoot.transform;
+            return;
+        }
         Main main = new GameObject("Main").AddComponent<Main>();
         main.baseFont = new Font();
         main.baseFont2 = new Font();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's start: `Host [--pref KEY=VALUE]...` boots the game and reads commands on standard input.
+// Stand-in for the Unity player's start: `Host [--pref KEY=VALUE]... [--scene VIEW]` boots the game (or opens that view as the scene) and reads commands on standard input.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -8,9 +8,11 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        string scene = null;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--prefs") PlayerPrefs.FilePath = args[i + 1];
+            if (args[i] == "--scene") scene = args[i + 1];
             if (args[i] == "--pref")
             {
                 string[] kv = args[i + 1].Split(new[] { '=' }, 2);
@@ -30,7 +32,7 @@ public static class Program
         }) { IsBackground = true }.Start();
 
         GameHost host = new GameHost();
-        host.Boot();
+        host.Boot(scene);
         while (!host.Quit && !Application.QuitRequested)
         {
             string line;

@@ -48,6 +48,8 @@ namespace Server
         public readonly List<User> Users = new List<User>();
         /// <summary>The last captcha 1080 gave; 1070 must bring it.</summary>
         public string LastCaptcha;
+        /// <summary>The client version code under review: 1090 hides the shop, exchange and ranking from it.</summary>
+        public int? ReviewCode;
         private int nextUserId = 10001;
 
         public User FindUser(string passportId)
@@ -104,7 +106,7 @@ namespace Server
         private void AddHandlers()
         {
             Handlers[1] = (r, w) => { };                 // heartbeat
-            Handlers[1090] = (r, w) => w.Int(1);         // show shop, exchange, ranking
+            Handlers[1090] = (r, w) => w.Int(r.Int("versionCode") == ReviewCode ? 0 : 1); // show shop, exchange, ranking
             Handlers[1080] = (r, w) => w.String(LastCaptcha = NewCode(4));
             Handlers[1070] = Register;
             Handlers[3001] = PassportLogin;

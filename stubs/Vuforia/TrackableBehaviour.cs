@@ -26,6 +26,8 @@ namespace Vuforia
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
             mHandlers.Add(handler);
+            // As the camera does at start, a new handler hears the card's current status.
+            handler.OnTrackableStateChanged(mStatus, mStatus);
         }
 
         /// <summary>The camera sees the card in a new way: each handler hears the old and the new status.</summary>

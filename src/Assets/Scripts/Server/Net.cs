@@ -156,9 +156,6 @@ public class Net
                 Debug.LogError("Net: Action" + head.ActionId + " failed (" + head.StatusCode + "): " + head.Description);
                 return;
             }
-            request.Action.Head.StatusCode = head.StatusCode;
-            request.Action.Head.Description = head.Description;
-            request.Action.Head.StrTime = head.StrTime;
             request.Action.Decode(body);
             if (request.Callback != null)
             {
