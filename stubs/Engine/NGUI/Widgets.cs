@@ -6,10 +6,8 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    protected int mWidth = 100, mHeight = 100;
+    protected int mWidth = 100;
     public virtual int width { get => mWidth; set => mWidth = value; }
-    public virtual int height { get => mHeight; set => mHeight = value; }
-    public int depth;
     public float alpha { get; set; } = 1f;
 }
 
@@ -49,7 +47,7 @@ public class UIInput : MonoBehaviour
     public static UIInput current;
     public UILabel label;
     public int characterLimit;
-    public List<EventDelegate> onChange = new List<EventDelegate>(), onSubmit = new List<EventDelegate>();
+    public List<EventDelegate> onChange = new List<EventDelegate>();
     string mValue = "";
     public string value
     {
@@ -64,7 +62,6 @@ public class UIInput : MonoBehaviour
             current = this; EventDelegate.Execute(onChange); current = null;
         }
     }
-    public void Submit() { current = this; EventDelegate.Execute(onSubmit); current = null; }
 }
 
 public class UISlider : MonoBehaviour
@@ -90,7 +87,6 @@ public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
     public int group;
-    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     bool mValue;
     public bool value { get => mValue; set => Set(value); }
@@ -104,7 +100,7 @@ public class UIToggle : MonoBehaviour
                 if (t != this && t.group == group) t.Set(false);
         current = this; EventDelegate.Execute(onChange); current = null;
     }
-    void OnClick() { if (!(mValue && group != 0 && !optionCanBeNone)) Set(!mValue); }
+    void OnClick() { if (!(mValue && group != 0)) Set(!mValue); }
 }
 
 public class UIPopupList : MonoBehaviour
@@ -124,16 +120,8 @@ public class UIPopupList : MonoBehaviour
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
-    public object parameter;
-    public VoidDelegate onClick, onDoubleClick, onSubmit;
-    public BoolDelegate onPress, onHover, onSelect;
+    public VoidDelegate onClick;
     void OnClick() => onClick?.Invoke(gameObject);
-    void OnDoubleClick() => onDoubleClick?.Invoke(gameObject);
-    void OnSubmit() => onSubmit?.Invoke(gameObject);
-    void OnPress(bool isPressed) => onPress?.Invoke(gameObject, isPressed);
-    void OnHover(bool isOver) => onHover?.Invoke(gameObject, isOver);
-    void OnSelect(bool selected) => onSelect?.Invoke(gameObject, selected);
     public static UIEventListener Get(GameObject go) => go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
 }
 
@@ -149,7 +137,6 @@ public class EventDelegate
     public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
     public MonoBehaviour target => mTarget ?? callback?.Target as MonoBehaviour;
     public string methodName => mMethodName ?? callback?.Method.Name;
-    public bool isValid => callback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName));
     public override string ToString() => (target != null ? target.GetType().Name + "/" : "") + methodName;
 
     public bool Execute()
@@ -172,8 +159,6 @@ public class EventDelegate
             if (d.oneShot) list.Remove(d);
         }
     }
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { var d = new EventDelegate(callback); list.Add(d); return d; }
-    public static void Set(List<EventDelegate> list, Callback callback) { list.Clear(); Add(list, callback); }
 }
 
 public static class NGUITools
@@ -187,19 +172,4 @@ public static class NGUITools
             child.parent = null;
         }
     }
-    public static GameObject AddChild(GameObject parent) => AddChild(parent, null);
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
-    {
-        var go = prefab == null ? new GameObject() : (GameObject)Object.Instantiate(prefab);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-            go.transform.localPosition = Vector3.zero;
-            go.transform.localRotation = Quaternion.identity;
-            go.transform.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -90,19 +90,14 @@ namespace UnityEngine
     public class Font : Object
     {
         public Material material { get; set; } = new Material { name = "Font Material", mainTexture = new Texture2D(256, 256) };
-        public Font() { }
-        public Font(string name) { this.name = name; }
         public void RequestCharactersInTexture(string characters, int size = 0) { }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 
@@ -112,7 +107,6 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool done;
         byte[] data;
-        string err;
 
         public string url { get; }
         public WWW(string url)
@@ -121,7 +115,7 @@ namespace UnityEngine
             Task.Run(() =>
             {
                 try { data = url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? File.ReadAllBytes(LocalPath(url)) : client.GetByteArrayAsync(url).GetAwaiter().GetResult(); }
-                catch (Exception e) { err = e.Message; data = new byte[0]; }
+                catch (Exception) { data = new byte[0]; }
                 done = true;
             });
         }
@@ -133,10 +127,6 @@ namespace UnityEngine
             return p;
         }
         public bool isDone => done;
-        public float progress => done ? 1 : 0;
-        public string error => done ? err : null;
-        public byte[] bytes => done ? data : null;
-        public string text => done ? Encoding.UTF8.GetString(data) : null;
         public Texture2D texture { get { var t = new Texture2D(8, 8); if (done) t.LoadImage(data); return t; } }
         public void Dispose() { }
     }
@@ -155,13 +145,6 @@ namespace UnityEngine
             return Directory.GetCurrentDirectory();
         }
 
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path, Type type)
-        {
-            var o = Load(path);
-            if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
-            return type.IsInstanceOfType(o) ? o : null;
-        }
         public static Object Load(string path)
         {
             if (cache.TryGetValue(path, out var hit) && hit) return hit;
@@ -179,7 +162,6 @@ namespace UnityEngine
             if (!(obj is GameObject)) obj.name = name;
             return cache[path] = obj;
         }
-        public static void UnloadUnusedAssets() { }
 
         // Case-insensitive lookup of src/Assets/Resources/<path>.<any extension but .meta>.
         static string Locate(string path)

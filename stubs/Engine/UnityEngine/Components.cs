@@ -132,12 +132,6 @@ namespace UnityEngine
                 }
             return found;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) => Raycast(ray, out hit, maxDistance);
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity) => Raycast(ray, out _, maxDistance);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity)
-            => Raycast(new Ray(origin, direction), out hit, maxDistance);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
-            => Raycast(new Ray(origin, direction), out _, maxDistance);
 
         static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)
         {
@@ -161,17 +155,15 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
     }
 
-    public enum PlayMode { StopSameLayer, StopAll }
+    public enum PlayMode { StopSameLayer }
     public enum QueueMode { CompleteOthers, PlayNow }
 
     public class AnimationState
     {
         public string name { get; internal set; }
         public float length { get; internal set; }
-        public float speed { get; set; } = 1;
         public float time { get; set; }
         public bool enabled { get; set; }
     }
@@ -203,7 +195,6 @@ namespace UnityEngine
             }
         }
 
-        public bool Play() => Play(clip ?? (clips.Count > 0 ? new List<string>(clips.Keys)[0] : null));
         public bool Play(string name)
         {
             if (name == null || !clips.ContainsKey(name)) return false;
@@ -211,9 +202,6 @@ namespace UnityEngine
             Begin(name, Time.timeAsDouble);
             return true;
         }
-        public bool Play(string name, PlayMode mode) => Play(name);
-        public void CrossFade(string name) => Play(name);
-        public void CrossFade(string name, float fadeLength) => Play(name);
         public AnimationState PlayQueued(string name) => PlayQueued(name, QueueMode.CompleteOthers);
         public AnimationState PlayQueued(string name, QueueMode mode, PlayMode playMode = PlayMode.StopSameLayer)
         {
@@ -226,8 +214,6 @@ namespace UnityEngine
         public bool IsPlaying(string name) { Advance(); return current == name; }
         public bool isPlaying { get { Advance(); return current != null; } }
         public void Stop() { current = null; queue.Clear(); }
-        public void Stop(string name) { queue.Remove(name); if (current == name) Stop(); }
-        public int GetClipCount() => clips.Count;
         public AnimationState this[string name]
         {
             get
@@ -262,10 +248,7 @@ namespace UnityEngine
             playing = false;
             if (withChildren) foreach (var p in Children()) p.Stop(false);
         }
-        public void Clear(bool withChildren = true) { }
         public bool isPlaying => playing && (loop || Time.timeAsDouble + 1e-6 < end);
-        public bool isStopped => !isPlaying;
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {
             if (isPlaying) return true;
@@ -284,14 +267,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop, playOnAwake = true;
         bool playing, paused;
         double start, pausedAt;
 
         internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
         public void Play() { playing = clip != null; paused = false; start = Time.unscaledTime; }
-        public void Play(ulong delay) => Play();
         public void Stop() { playing = paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.unscaledTime; } }
         public void UnPause() { if (paused) { paused = false; start += Time.unscaledTime - pausedAt; } }
@@ -306,8 +288,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public bool orthographic;
+        public float fieldOfView = 60f;
         public RenderTexture targetTexture { get; set; }
 
         /// The first enabled Camera on an active object tagged "MainCamera".
@@ -332,7 +313,7 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float shadowStrength = 1f, intensity = 1f;
+        public float shadowStrength = 1f;
     }
 }
 
@@ -350,8 +331,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0;
@@ -370,5 +349,5 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     // Only here so that `using UnityEngine.UI;` compiles.
-    public class Text : Behaviour { public string text; }
+    public class Text : Behaviour { }
 }

@@ -21,19 +21,11 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Player.coroutines) if (c.owner == this && c.stack.Count > 0 && c.stack.ToArray()[^1] == routine) c.done = true;
-        }
         public void StopAllCoroutines() { foreach (var c in Player.coroutines) if (c.owner == this) c.done = true; }
 
-        public void Invoke(string method, float time) => Player.invokes.Add(new Player.Timer { owner = this, method = method, next = Time.timeAsDouble + time, rate = -1 });
         public void InvokeRepeating(string method, float time, float repeatRate)
             => Player.invokes.Add(new Player.Timer { owner = this, method = method, next = Time.timeAsDouble + time, rate = repeatRate });
-        public void CancelInvoke() => Player.invokes.RemoveAll(t => t.owner == this);
         public void CancelInvoke(string method) => Player.invokes.RemoveAll(t => t.owner == this && t.method == method);
-        public bool IsInvoking(string method) => Player.invokes.Exists(t => t.owner == this && t.method == method);
 
         public static void print(object message) => Debug.Log(message);
     }

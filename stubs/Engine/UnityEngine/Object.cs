@@ -28,7 +28,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
 
         public static void Destroy(Object obj) => Player.QueueDestroy(obj);
-        public static void DestroyImmediate(Object obj) => Player.DestroyNow(obj);
         public static Object Instantiate(Object original) => Cloner.Clone(original, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
             => Cloner.Clone(original, t => { t.position = position; t.rotation = rotation; });
@@ -47,15 +46,11 @@ namespace UnityEngine
         public bool CompareTag(string t) => go != null && go.tag == t;
 
         public T GetComponent<T>() => go == null ? default : go.GetComponent<T>();
-        public Component GetComponent(Type t) => go?.GetComponent(t);
         public T[] GetComponents<T>() => go == null ? new T[0] : go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go == null ? default : go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go == null ? new T[0] : go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go == null ? default : go.GetComponentInParent<T>();
         public void SendMessage(string method) => go?.SendMessage(method);
-        public void SendMessage(string method, object value) => go?.SendMessage(method, value);
-        public void SendMessage(string method, object value, SendMessageOptions options) => go?.SendMessage(method, value, options);
-        public void SendMessage(string method, SendMessageOptions options) => go?.SendMessage(method, options);
 
         // Called once when the component first lives on an active scene object (engine components' own Awake).
         internal virtual void EngineAwake() { }
@@ -64,7 +59,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled => enabled && go != null && go.activeInHierarchy;
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -201,7 +195,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag)
         {
             var all = FindGameObjectsWithTag(tag);

@@ -57,9 +57,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
-        public static bool HasKey(string key) { lock (gate) return Data().ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) { if (Data().Remove(key)) Write(); } }
         public static void DeleteAll() { lock (gate) { Data().Clear(); Write(); } }
-        public static void Save() { }
     }
 }

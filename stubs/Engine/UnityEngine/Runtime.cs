@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float time => (float)t;
         public static double timeAsDouble => t;
         public static float unscaledTime => (float)ut;
-        public static float realtimeSinceStartup => (float)ut;
         public static int frameCount => frames;
         internal static void Advance() { frames++; t += deltaTime; ut += Step; }
         internal static void Reset() { t = ut = 0; frames = 0; timeScale = 1; }
@@ -25,18 +24,14 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2,
+        Escape = 27, A = 97, D = 100, E = 101, W = 119,
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
+        public Vector2 position;
         public TouchPhase phase;
     }
 
@@ -65,8 +60,6 @@ namespace UnityEngine
         internal static void Reset() { lock (pending) { pending.Clear(); pendingTouches.Clear(); mouse = lastMouse = nextMouse = Vector3.zero; held = wasHeld = nextHeld = false; } down.Clear(); touches.Clear(); }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
         public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
@@ -84,17 +77,14 @@ namespace UnityEngine
         public static int height => 720;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11 }
+    public enum NetworkReachability { ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = 30;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static string version { get; set; } = "1.0";
         /// What the phone was asked to do ("Quit", "OpenURL http://...", "CaptureScreenshot f", "AndroidJava ..."), in order.
         public static readonly List<string> PhoneRequests = new List<string>();
         public static bool QuitRequested { get; private set; }
@@ -106,9 +96,7 @@ namespace UnityEngine
             return d;
         }
         public static string persistentDataPath => Dir("files");
-        public static string temporaryCachePath => Dir("cache");
         public static string dataPath => Dir("data");
-        public static string streamingAssetsPath => Dir("data");
 
         public static void Quit() { QuitRequested = true; Record("Quit"); }
         public static void OpenURL(string url) => Record("OpenURL " + url);
@@ -138,12 +126,8 @@ namespace UnityEngine
         /// Set false to keep log lines off the console (the event still fires).
         public static bool Echo { get; set; } = true;
         public static void Log(object message) => Write("[log] ", message);
-        public static void Log(object message, Object context) => Write("[log] ", message);
         public static void LogWarning(object message) => Write("[warning] ", message);
-        public static void LogWarning(object message, Object context) => Write("[warning] ", message);
         public static void LogError(object message) => Write("[error] ", message);
-        public static void LogError(object message, Object context) => Write("[error] ", message);
-        public static void LogException(Exception e) => Write("[error] ", e);
         static void Write(string prefix, object message)
         {
             var line = prefix + (message?.ToString() ?? "Null");
@@ -154,23 +138,15 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
     }
 
     public class AndroidJavaObject : IDisposable
     {
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        public void Call(string method, params object[] args) => Ask(method, args);
-        public T Call<T>(string method, params object[] args) => Result<T>(Ask(method, args));
         public void CallStatic(string method, params object[] args) => Ask(method, args);
-        public T CallStatic<T>(string method, params object[] args) => Result<T>(Ask(method, args));
-        public T Get<T>(string field) => Result<T>(className + "." + field);
         public T GetStatic<T>(string field) => Result<T>(className + "." + field);
-        public void Set<T>(string field, T value) => Ask("set " + field, new object[] { value });
-        public void SetStatic<T>(string field, T value) => Ask("set " + field, new object[] { value });
         public void Dispose() { }
         public override string ToString() => className;
 
