@@ -21,7 +21,7 @@ public class EditPasswordPanel : PanelBase
     protected override void OnInitFront()
     {
         base.OnInitFront();
-        _type = PanelName.CarActivePanel;
+        _type = PanelName.EditPasswordPanel;
         _maskStyle = PanelMgr.PanelMaskSytle.BlackAlpha;
         _showStyle = PanelMgr.PanelShowStyle.CenterScaleBigNomal;
     }

@@ -15,7 +15,7 @@ public class ExitGamePanel : PanelBase
     protected override void OnInitFront()
     {
         base.OnInitFront();
-        _type = PanelName.CarActivePanel;
+        _type = PanelName.ExitGamePanel;
         _maskStyle = PanelMgr.PanelMaskSytle.BlackAlpha;
         _showStyle = PanelMgr.PanelShowStyle.CenterScaleBigNomal;
     }

@@ -62,7 +62,7 @@ public class LoginScene : SceneBase
         if (PlayerPrefs.GetString("Password") != null
             && PlayerPrefs.GetString("Password") != string.Empty)
         {
-            password.value = PlayerPrefs.GetString("Password");
+            password.value = new DESAlgorithmNew().DecodePwd(PlayerPrefs.GetString("Password"), GameSetting.Instance.DeviceID);
         }
 
         BoxCollider[] colliders = skinTransform.GetComponentsInChildren<BoxCollider>();
@@ -86,7 +86,7 @@ public class LoginScene : SceneBase
                 LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips(ip +"设置IP成功，请重启游戏！");
                 return;
             }
-            else if (account.value.StartsWith("clear"))
+            else if (account.value.Equals("clear"))
             {
                 PlayerPrefs.SetString("Config_ServerIP", string.Empty);
                 Main.SERVER_IP = Main.SERVER_IP_TMP;
@@ -127,7 +127,7 @@ public class LoginScene : SceneBase
         if(action!=null&&action.Get<int>("loginflag")==1)
         {
             PlayerPrefs.SetString("Account", account.value);
-            PlayerPrefs.SetString("Password", password.value);
+            PlayerPrefs.SetString("Password", new DESAlgorithmNew().EncodePwd(password.value, GameSetting.Instance.DeviceID));
             PlayerPrefs.SetString("UpdateTipsFlag", "0");
             PlayerPrefs.SetString("LotteryCheck", "0");
 

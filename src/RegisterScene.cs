@@ -195,7 +195,7 @@ public class RegisterScene : SceneBase {
         {
             Debug.Log("用户注册成功！");
             PlayerPrefs.SetString("Account", account.value);
-            PlayerPrefs.SetString("Password", password.value);
+            PlayerPrefs.SetString("Password", new DESAlgorithmNew().EncodePwd(password.value, GameSetting.Instance.DeviceID));
 
             PlayerPrefs.SetString("CaptchaCodes", string.Empty);
 

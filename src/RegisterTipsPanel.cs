@@ -17,7 +17,7 @@ public class RegisterTipsPanel : PanelBase
     protected override void OnInitFront()
     {
        base.OnInitFront();
-        _type = PanelName.CarActivePanel;
+        _type = PanelName.RegisterTipsPanel;
         _maskStyle = PanelMgr.PanelMaskSytle.BlackAlpha;
         _showStyle = PanelMgr.PanelShowStyle.CenterScaleBigNomal;
     }

@@ -20,7 +20,7 @@ public class StopGamePanel : PanelBase
 	{
 		base.OnInitFront();
 		// This panel registers under the CarActivePanel type.
-		_type = PanelName.CarActivePanel;
+		_type = PanelName.StopGamePanel;
 		_maskStyle = PanelMgr.PanelMaskSytle.BlackAlpha;
 		_showStyle = PanelMgr.PanelShowStyle.CenterScaleBigNomal;
 	}

@@ -1,3 +1,4 @@
+using System.IO;
 using Server;
 using UnityEngine;
 using Xunit;
@@ -30,9 +31,11 @@ public class AccountTests : GameTest
         Assert.True(host.WaitFor(() => Scene("RegisterOKScene")));
         Assert.Equal("secret1", server.FindUser("newbie01").Password);
         Assert.Equal("newbie01", PlayerPrefs.GetString("Account"));
+        Assert.DoesNotContain("secret1", File.ReadAllText(PlayerPrefs.FilePath));
         host.Execute("click BtnOK");
         Assert.True(host.WaitFor(() => Scene("LoginScene")));
         Assert.Contains("AccountInput [newbie01]", host.Show());
+        Assert.Contains("PasswordInput [secret1]", host.Show());
     }
 
     [Fact]
@@ -42,6 +45,7 @@ public class AccountTests : GameTest
         LogIn("newbie01", "secret1");
         Assert.True(host.WaitFor(() => Scene("CreateRoleScene")));
         Assert.Equal("newbie01", PlayerPrefs.GetString("Account"));
+        Assert.DoesNotContain("secret1", File.ReadAllText(PlayerPrefs.FilePath));
         host.Execute("type NameInput 飞车手");
         host.Execute("click BtnCity");
         host.Execute("click BtnCancel");
@@ -140,5 +144,14 @@ public class AccountTests : GameTest
         host.Execute("click BtnLogin");
         Assert.True(Tip("IP初始化完成，请重启游戏！"));
         Assert.Equal("", PlayerPrefs.GetString("Config_ServerIP"));
+
+        // an account that only begins with that word logs in
+        server.AddUser("clearsky01", "secret1");
+        PlayerPrefs.SetString("Config_ServerIP", "127.0.0.1:" + server.SocketPort);
+        host.Execute("type AccountInput clearsky01");
+        host.Execute("type PasswordInput secret1");
+        host.Execute("click BtnLogin");
+        Assert.True(host.WaitFor(() => Scene("CreateRoleScene")));
+        Assert.Equal("127.0.0.1:" + server.SocketPort, PlayerPrefs.GetString("Config_ServerIP"));
     }
 }

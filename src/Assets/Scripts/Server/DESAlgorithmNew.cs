@@ -18,4 +18,26 @@ public class DESAlgorithmNew
             return Convert.ToBase64String(des.EncryptCbc(src, k, PaddingMode.PKCS7));
         }
     }
+
+    /// <summary>
+    /// The password that EncodePwd gave with the same key; empty for a value it did not give (a
+    /// password stored in plain text before).
+    /// </summary>
+    public string DecodePwd(string pwd, string key)
+    {
+        byte[] k = Encoding.UTF8.GetBytes(key);
+        Array.Resize(ref k, 8);
+        using (DES des = DES.Create())
+        {
+            des.Key = k;
+            try
+            {
+                return Encoding.UTF8.GetString(des.DecryptCbc(Convert.FromBase64String(pwd ?? string.Empty), k, PaddingMode.PKCS7));
+            }
+            catch (Exception e) when (e is FormatException || e is CryptographicException)
+            {
+                return string.Empty;
+            }
+        }
+    }
 }
