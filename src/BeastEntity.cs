@@ -13,8 +13,8 @@ public class BeastEntity : BaseCarBeastEnity
     public BeastEntity(int id, string name, string cName, string desc, string identity, string resPrefab, string material,
                         string magicPro, int life, float speed,
                         float moveHorizontalSpeed, float accSpeed, 
-                        float jumpHeight, float jumpSpeed) : base(id, name, cName, desc, material, identity,
-                                                        resPrefab, magicPro, life, speed, moveHorizontalSpeed, accSpeed, 
+                        float jumpHeight, float jumpSpeed) : base(id, name, cName, desc, identity, resPrefab,
+                                                        material, magicPro, life, speed, moveHorizontalSpeed, accSpeed, 
                                                         jumpHeight, jumpSpeed)
     {
 

@@ -16,7 +16,7 @@ public class HitRotation : MonoBehaviour {
 	public string energyType;
 	private float DistanceToPlayer;
     private bool isJumpUp = true;
-    private bool isJumpDown = true;
+    private bool isJumpDown = false;
     private float jumpUpTime = 0.65f;
     private float jumpSpeed = 80;
 

@@ -45,6 +45,7 @@ public class ModelMgr
     {
         Clear();
         dictionary = null;
+        hasInstance = false;
     }
 
     public void Clear()

@@ -224,7 +224,7 @@ public class PlayerColliderEvent : MonoBehaviour
             {
                 playAudioSource.PlayOneShot(ImpartCarAudioClip);
                 //玩家正在前方且左侧障碍车
-                if (playX - objX > -1.0f)
+                if (playX - objX > -1.0f && playX != objX)
                 {
                     // A player more than 4 units ahead in z sends the car forward as well as
                     // sideways. For example, playZ 10 and objZ 5 give 5 > 4, so the result is

@@ -152,6 +152,7 @@ public class RunTests : GameTest
         host.Wait(1);
         Place("ObstCar", 40);
         Assert.True(host.WaitFor(() => MainController.gameState == GameState.END));
+        Assert.DoesNotContain("[log] RIGHT", output);
         Assert.True(host.WaitFor(() => Scene("GameOverScene")));
         int distance = int.Parse(Result("Distance"));
         int score = 3 * 20 + distance;
