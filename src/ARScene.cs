@@ -18,7 +18,7 @@ public class ARScene : SceneBase
 
     private string STATISTIC_SCREENSHOT= "statistic.png";
     public static string GetDefaultFilePath() {
-        string path = string.Empty;
+        string path = Application.persistentDataPath + "/";
         return path;
     }
     public static bool IsFileExist(string name)

@@ -23,7 +23,7 @@ public class Capture : MonoBehaviour {
     /// </summary>
     public static string GetDefaultFilePath()
     {
-        string path = "d:/";
+        string path = Application.persistentDataPath + "/";
         return path;
     }
     public static bool IsFileExist(string name)

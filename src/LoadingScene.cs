@@ -157,7 +157,7 @@ public class LoadingScene : SceneBase {
         Net.Instance.Send((int)ProtoIndexes.S_CheckLocalVersion, this.VersionUpdateRespone, null, true, true);
     }
 
-    private void VersionUpdateRespone(ActionResult action)
+    private async void VersionUpdateRespone(ActionResult action)
     {
         Debug.Log("versionUpdate:" + action["result"]);
         int result = action.Get<int>("result");
@@ -165,7 +165,6 @@ public class LoadingScene : SceneBase {
         if (0 != result)    //本地版本不是最新
         {
             updateConfirmPanel.gameObject.SetActive(true);
-            skinTransform.Find("BtnOK").GetComponent<UISprite>().gameObject.SetActive(true);
             skinTransform.Find("BtnCancel").GetComponent<UISprite>().gameObject.SetActive(true);
 
             VersionUpdateModel versionUpdateModel = ModelMgr.GetInstance().GetModel<VersionUpdateModel>();
@@ -192,11 +191,20 @@ public class LoadingScene : SceneBase {
             }
             tip1.text = "当前环境为：" + mobileType;
 
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(_updateUrl);
-            long fileSize = httpWebRequest.GetResponse().ContentLength;
-            versionUpdateModel.fileSize = fileSize;
-            decimal fileSizeChanged = Math.Round(Convert.ToDecimal(Convert.ToDouble(fileSize) / (1024 * 1024)), 2); //大小。
-            tip2.text = "更新包大小：" + fileSizeChanged.ToString() + "M";
+            try
+            {
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(_updateUrl);
+                long fileSize = (await httpWebRequest.GetResponseAsync()).ContentLength;
+                versionUpdateModel.fileSize = fileSize;
+                decimal fileSizeChanged = Math.Round(Convert.ToDecimal(Convert.ToDouble(fileSize) / (1024 * 1024)), 2); //大小。
+                tip2.text = "更新包大小：" + fileSizeChanged.ToString() + "M";
+                // 下载要用到包的大小，取到之后才能下载
+                skinTransform.Find("BtnOK").GetComponent<UISprite>().gameObject.SetActive(true);
+            }
+            catch (WebException e)
+            {
+                Debug.Log(e.Message);
+            }
         }
         else
         {

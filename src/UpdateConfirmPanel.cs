@@ -61,7 +61,7 @@ public class UpdateConfirmPanel : PanelBase
     #endregion
 
     #region 自定义方法
-    private void InitData(params object[] sceneArgs)
+    private async void InitData(params object[] sceneArgs)
     {
         VersionUpdateModel model = ModelMgr.GetInstance().GetModel<VersionUpdateModel>();
         tip1 = skinTransform.Find("tip1").GetComponent<UILabel>();
@@ -77,10 +77,17 @@ public class UpdateConfirmPanel : PanelBase
         { mobileMode = "无网络"; }
         tip1.text = "当前环境为：" + mobileMode ;
 
-        HttpWebRequest vGetCountRequest = (HttpWebRequest)HttpWebRequest.Create(_updateUrl);
-        long vContentLengthtemp = vGetCountRequest.GetResponse().ContentLength;
-        decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(vContentLengthtemp) / (1024.0 * 1024.0)), 2);
-        tip2.text = "更新包大小：" + z.ToString() + "M";
+        try
+        {
+            HttpWebRequest vGetCountRequest = (HttpWebRequest)HttpWebRequest.Create(_updateUrl);
+            long vContentLengthtemp = (await vGetCountRequest.GetResponseAsync()).ContentLength;
+            decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(vContentLengthtemp) / (1024.0 * 1024.0)), 2);
+            tip2.text = "更新包大小：" + z.ToString() + "M";
+        }
+        catch (WebException e)
+        {
+            Debug.Log(e.Message);
+        }
 
         BoxCollider[] btns = skinTransform.GetComponentsInChildren<BoxCollider>();
         foreach (BoxCollider b in btns)

@@ -87,6 +87,8 @@ public class ARTests : GameTest
         Assert.True(effects.Find("ARObjectAroundEffect").GetComponent<ParticleSystem>().isPlaying);
         AudioSource transformMusic = GameObject.Find(Camera3D + "/Audio/TranBGAudio").GetComponent<AudioSource>();
         Assert.True(host.WaitFor(() => model.IsPlaying("TranBeast") && transformMusic.isPlaying));
+        Card("FEILONG").GetComponent<TrackableBehaviour>().OnTrackerUpdate(TrackableBehaviour.Status.EXTENDED_TRACKED);
+        Assert.False(effects.Find("ARObjectShowEffect").gameObject.activeSelf);
         Assert.True(host.WaitFor(() => model.IsPlaying("FlyMoveUp")));
         Assert.True(host.WaitFor(() => model.IsPlaying("TranCar")));
 

@@ -17,12 +17,12 @@ public class UpdateTests : GameTest
         server.Release = new Release { VersionCode = 2, Title = "新版本", Desc = "更快的赛车", FileName = "car.apk", File = apk };
     }
 
-    /// <summary>Starts the game until the loading screen offers the update.</summary>
+    /// <summary>Starts the game until the loading screen offers the update with its size.</summary>
     private void Offer(Action booted = null)
     {
         host.Boot();
         booted?.Invoke();
-        Assert.True(host.WaitFor(() => host.Show().Contains("UpdateConfirm")), string.Join("\n", output));
+        Assert.True(host.WaitFor(() => host.Show().Contains("UpdateConfirm") && host.Show().Contains("BtnOK")), string.Join("\n", output));
     }
 
     private static UILabel Label(string path)
@@ -128,12 +128,26 @@ public class UpdateTests : GameTest
         Offer();
         PanelMgr.GetInstance().ShowPanel(PanelName.UpdateConfirmPanel);
         Assert.Equal("当前环境为：WIFI模式", Label("Panel/UpdateConfirmPanel/UpdateConfirmPanel(Clone)/tip1").text);
-        Assert.Equal("更新包大小：1.5M", Label("Panel/UpdateConfirmPanel/UpdateConfirmPanel(Clone)/tip2").text);
+        Assert.True(host.WaitFor(() => Label("Panel/UpdateConfirmPanel/UpdateConfirmPanel(Clone)/tip2").text == "更新包大小：1.5M"));
         host.Execute("click UpdateConfirmPanel(Clone)/BtnOK");
         Assert.True(host.WaitFor(() => Scene("VersionUpdateScene") && !Scene("LoadingScene")));
         host.Execute("click UpdateConfirmPanel(Clone)/BtnCancel");
         Assert.True(Application.QuitRequested);
         File.Delete(Path.Combine(Application.persistentDataPath, "ApkCache", PlayerPrefs.GetString("apkName")));
+    }
+
+    [Fact]
+    public void UnservedUpdateFileLeavesTheOfferWithoutItsSize()
+    {
+        server.Release.File = null;
+        host.Boot();
+        Assert.True(host.WaitFor(() => host.Show().Contains("UpdateConfirm") && output.Exists(l => l.Contains("(400)"))), string.Join("\n", output));
+        PanelMgr.GetInstance().ShowPanel(PanelName.UpdateConfirmPanel);
+        Assert.True(host.WaitFor(() => output.Count(l => l.Contains("(400)")) == 2));
+        Assert.DoesNotContain(output, l => l.StartsWith("[error]"));
+        Assert.DoesNotContain("BtnOK", host.Show("UI Root/Scene"));
+        host.Execute("click UpdateConfirmPanel(Clone)/BtnCancel");
+        Assert.True(Application.QuitRequested);
     }
 
     [Fact]

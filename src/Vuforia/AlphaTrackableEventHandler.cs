@@ -170,6 +170,8 @@ namespace Vuforia
         //发现动画模型以后
         private void ARObjectFound()
         {
+            // A change between found states (detected, tracked, extended) is no new detection.
+            if (hasFound) { return; }
             hasFound = true;
             if (isFirsFound == false)
             {
@@ -184,7 +186,7 @@ namespace Vuforia
                 
             }
 
-            // Each detection restarts the sequence from the start. ARObjectLost stops it midway.
+            // Each detection after a loss restarts the sequence from the start. ARObjectLost stops it midway.
             StartCoroutine(DoARPlay());
             if (ARSceneGO != null)
             {

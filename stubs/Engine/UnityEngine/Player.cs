@@ -1,8 +1,10 @@
 // Stand-in for the Unity player loop: frames, Awake/Start/Update, messages, Instantiate and Destroy (not the real engine).
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -12,11 +14,13 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Timer> invokes = new List<Timer>();
         static readonly List<Object> destroyQueue = new List<Object>();
+        static readonly MainThreadContext context = new MainThreadContext();
         internal class Timer { public MonoBehaviour owner; public string method; public double next; public float rate; }
 
-        /// Runs one frame: time, Start, Update, invokes, coroutines, triggers, destroys, then clears one-frame input.
+        /// Runs one frame: time, Start, Update, invokes, coroutines, awaited continuations, triggers, destroys, then clears one-frame input.
         public static void Frame()
         {
+            SynchronizationContext.SetSynchronizationContext(context);
             Input.BeginFrame();
             Time.Advance();
             var behaviours = ActiveBehaviours();
@@ -31,6 +35,7 @@ namespace UnityEngine
                 if (Live(b) && b.started) Messages.Call(b, "Update", null);
             RunInvokes();
             RunCoroutines();
+            context.Run();
             Physics.StepTriggers();
             FlushDestroys();
             Input.EndFrame();
@@ -40,7 +45,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in roots.ToArray()) DestroyNow(g);
-            roots.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+            roots.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); context.Clear();
             Physics.Reset(); Time.Reset(); Input.Reset(); Application.Reset();
         }
 
@@ -166,6 +171,19 @@ namespace UnityEngine
                 if (wasAwake) Messages.Call(mb, "OnDestroy", null);
             }
         }
+    }
+
+    // The player thread's SynchronizationContext, as Unity's: what an await posts to it runs in a later frame, on that thread.
+    sealed class MainThreadContext : SynchronizationContext
+    {
+        readonly ConcurrentQueue<(SendOrPostCallback call, object state)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+        public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
+        internal void Run()
+        {
+            for (int n = posted.Count; n > 0 && posted.TryDequeue(out var p); n--)
+                try { p.call(p.state); } catch (Exception e) { Debug.LogError(e.ToString()); }
+        }
+        internal void Clear() { while (posted.TryDequeue(out _)) { } }
     }
 
     // Finds and calls message methods by name (private ones too), caching per type.
