@@ -15,7 +15,7 @@ public class LotteryPanel : PanelBase
     /// Cached images are stored here under the file name url.GetHashCode(), so the same URL always
     /// maps to the same file name within one runtime.
     /// </summary>
-    private string path = Application.persistentDataPath + "/cache3/";
+    private string path { get { return Application.persistentDataPath + "/cache3/"; } }
     private GameObject needle;
     private GameObject btnStart;
     private GameObject btnStart10;
@@ -450,15 +450,15 @@ public class LotteryPanel : PanelBase
         copy.from = new Vector3(0, 0, container.transform.localEulerAngles.z);
         copy.to = new Vector3(0, 0, -1800f + area);
         copy.duration = 5.0f;
-        // DesTween is registered both by name and as a delegate. It destroys only the tween held
-        // in mNowTween, which is the latest one.
+        // DesTween is registered both by name and as a delegate. It destroys the tween held in
+        // mNowTween, which is the only one running.
         copy.callWhenFinished = "DesTween";
         copy.onFinished.Add(new EventDelegate(DesTween));
         copy.animationCurve = container.animationCurve;
 
         copy.Play(true);
-        // A new spin overwrites this reference before the previous tween finishes, if one is still
-        // running.
+        // A new spin replaces the previous tween if that one is still running.
+        if (mNowTween != null) Destroy(mNowTween);
         mNowTween = copy;
 
         Debug.LogError("获得：" + award.name);
@@ -496,6 +496,8 @@ public class LotteryPanel : PanelBase
 
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+            yield break;
 
         Texture2D image = www.texture;
         // The downloaded image is re-encoded as PNG before saving, whatever format the server

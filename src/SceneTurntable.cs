@@ -33,6 +33,7 @@ public class SceneTurntable : MonoBehaviour {
         tween.onFinished.Add(new EventDelegate(DesTween));
         tween.animationCurve = tween_source.animationCurve;
         tween.Play(true);
+        if (mNowTween != null) UnityEngine.Object.Destroy(mNowTween);
         mNowTween = tween;
 
         Debug.LogError("获得："+data.name);

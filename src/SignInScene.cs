@@ -22,7 +22,7 @@ public class SignInScene : SceneBase
     /// <summary>
     /// Cached images are stored under the hash of their URL in this folder.
     /// </summary>
-    string path = Application.persistentDataPath + "/ImageCache/";
+    string path { get { return Application.persistentDataPath + "/ImageCache/"; } }
 
     #region 必要的过程
 
@@ -329,6 +329,8 @@ public class SignInScene : SceneBase
         Debug.Log("downloading new image:" + path + url.GetHashCode());
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+            yield break;
 
         Texture2D image = www.texture;
         // The file is written as PNG whatever the source format, and LoadLocalImage reads that

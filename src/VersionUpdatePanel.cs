@@ -15,7 +15,7 @@ public class VersionUpdatePanel : PanelBase
     private UISlider precentSlider;//百分比滑动条
     private UILabel mLabel;//提示
     private string t;
-    private string path = Application.persistentDataPath + "/ApkCache/";
+    private string path { get { return Application.persistentDataPath + "/ApkCache/"; } }
 
     #region 重写父类
     protected override void OnInitFront()

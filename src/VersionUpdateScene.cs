@@ -22,7 +22,7 @@ public class VersionUpdateScene : SceneBase
             "..",
             "...",
         };
-    private string path = Application.persistentDataPath + "/" + "ApkCache/";
+    private string path { get { return Application.persistentDataPath + "/" + "ApkCache/"; } }
     private long fileSize;
     private string apkName;
     private string t;

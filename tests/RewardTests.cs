@@ -55,6 +55,7 @@ public class RewardTests : GameTest
         server.Today = () => Wednesday;
         User user = LogInWith2500Gold();
         user.SignInDays.Add(Wednesday.AddDays(-2));
+        server.Files.Remove("/images/" + GameServer.SignInRewards[3].Image + ".png");
         OpenSignIn();
         string week = SignIn + "Panel/ItemsPanel/Items/SignInItemWeek";
         Assert.Equal("今天是星期三啦，记得签到哦！", Label(SignIn + "Panel/TipsLabel"));
@@ -63,6 +64,8 @@ public class RewardTests : GameTest
         Assert.False(Active(week + "3/BtnIsOutOfDay") || Active(week + "3/IsSignIn"));
         Assert.True(Active(week + "4/BtnIsFuturaDay") && Active(week + "7/BtnIsFuturaDay"));
         Assert.True(host.WaitFor(() => Find(week + "3/IconLoading").GetComponent<UITexture>().mainTexture != null));
+        host.Wait(0.5f);
+        Assert.Null(Find(week + "4/IconLoading").GetComponent<UITexture>().mainTexture);
 
         host.Execute("click BtnSignInBG");
         Assert.True(host.WaitFor(() => output.Contains("[tip] 签到成功！") && Active(week + "3/IsSignToday")));
@@ -109,6 +112,7 @@ public class RewardTests : GameTest
     public void TheWheelDrawsFreeThenPaid()
     {
         server.LotteryFreeDraws = 1;
+        server.Files.Remove("/images/" + GameServer.LotteryPrizes[3].Image + ".png");
         User user = LogInWith2500Gold();
         Assert.True(host.WaitFor(() => Active(Wheel + "LotteryPanel/Needle")));
         for (int i = 0; i < 5; i++)
@@ -117,6 +121,9 @@ public class RewardTests : GameTest
         }
         Assert.Equal("NN516_2", Sprite(Wheel + "LotteryPanel/RemainNum/Num1"));
         Assert.True(host.WaitFor(() => Find(Wheel + "LotteryPanel/LotteryGift5").GetComponent<UITexture>().mainTexture != null));
+        // a picture the server does not serve is not shown
+        host.Wait(0.5f);
+        Assert.Null(Find(Wheel + "LotteryPanel/LotteryGift4").GetComponent<UITexture>().mainTexture);
 
         host.Execute("click BtnStart");
         Transform needle = Find(Wheel + "LotteryPanel/Needle").transform;
@@ -150,6 +157,17 @@ public class RewardTests : GameTest
         Assert.False(Active(Wheel + "TipPanel/TipPanel2"));
         Assert.True(host.WaitFor(() => Active(Wheel + "TipPanel/TipPanel2")));
         Assert.Equal(gold - 10 * GameServer.LotteryPrice + GoldWonInTen(), user.Gold);
+
+        // a draw while the needle still turns takes the turn over
+        user.Gold = 5000;
+        int spins = output.Count(l => l.Contains("获得："));
+        host.Execute("click BtnOK2");
+        host.Execute("click BtnStart10");
+        host.Execute("click BtnOK3");
+        host.Wait(3.2f);
+        host.Execute("click BtnStart10");
+        host.Execute("click BtnOK3");
+        Assert.True(host.WaitFor(() => output.Count(l => l.Contains("获得：")) == spins + 2 && needle.GetComponents<TweenRotation>().Length == 1));
         host.Execute("click BtnCancel");
         host.Wait(0.1f);
         Assert.False(Find("UI Root/Panel/LotteryPanel"));
@@ -165,6 +183,8 @@ public class RewardTests : GameTest
     {
         host.Boot("Game/Lottery/Turntable");
         host.Wait(0.1f);
+        host.Execute("click BtnStart");
+        host.Wait(2f);
         host.Execute("click BtnStart");
         Transform needle = Find("UI Root/Turntable(Clone)/Needle").transform;
         Assert.True(host.WaitFor(() => needle.GetComponents<TweenRotation>().Length == 1 && output.Exists(l => l.Contains("获得："))));

@@ -115,7 +115,7 @@ namespace UnityEngine
             Task.Run(() =>
             {
                 try { data = url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? File.ReadAllBytes(LocalPath(url)) : client.GetByteArrayAsync(url).GetAwaiter().GetResult(); }
-                catch (Exception) { data = new byte[0]; }
+                catch (Exception e) { data = new byte[0]; error = e.Message; }
                 done = true;
             });
         }
@@ -127,6 +127,7 @@ namespace UnityEngine
             return p;
         }
         public bool isDone => done;
+        public string error { get; private set; }
         public Texture2D texture { get { var t = new Texture2D(8, 8); if (done) t.LoadImage(data); return t; } }
         public void Dispose() { }
     }
