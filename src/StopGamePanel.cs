@@ -19,7 +19,6 @@ public class StopGamePanel : PanelBase
 	protected override void OnInitFront()
 	{
 		base.OnInitFront();
-		// This panel registers under the CarActivePanel type.
 		_type = PanelName.StopGamePanel;
 		_maskStyle = PanelMgr.PanelMaskSytle.BlackAlpha;
 		_showStyle = PanelMgr.PanelShowStyle.CenterScaleBigNomal;
