@@ -192,6 +192,8 @@ public class ARScene : SceneBase
 		Camera arCamera = Camera.main;
 		if (arCamera == null) {
 			// Without a main camera nothing is saved.
+			Destroy(rt);
+			Destroy(thumb2d);
 			yield break;
 		}
 		// The camera's own target is kept so it renders to the screen again afterwards.
@@ -210,6 +212,9 @@ public class ARScene : SceneBase
 		arCamera.targetTexture = tmp;
 
 		byte[] b = thumb2d.EncodeToPNG ();
+		RenderTexture.active = null;
+		Destroy(rt);
+		Destroy(thumb2d);
 		string path = "/storage/emulated/0/Pictures/Screenshots/"+picNamme;
 		System.IO.File.WriteAllBytes (path, b);
 		

@@ -43,9 +43,9 @@ public class BombBall : MonoBehaviour
         if (IsMoving && !IsOver)
         {
             transform.position = Vector3.Lerp(transform.position, targetPos, MoveSpeed * Time.deltaTime);
-            // A leg counts as done once the bomb is within 5 units of the target z, since Lerp
-            // only approaches the target and would never quite reach it.
-            if (targetPos.z-transform.position.z<5f) {
+            // A leg counts as done once the bomb is within 5 units of the target z and x, since
+            // Lerp only approaches the target and would never quite reach it.
+            if (targetPos.z-transform.position.z<5f && Mathf.Abs(targetPos.x-transform.position.x)<5f) {
                 MoveCount--;
                 if (MoveCount == 0)
                 {

@@ -73,6 +73,7 @@ public class CarBarnMgr  {
         // This runs before carNameList is refilled, so it only clears the flags for names already
         // in the list. On the first call the list is empty and nothing is cleared.
         this.clearPlayerPref();
+        this.carNameList.Clear();
         this.cars = new Dictionary<string, CarEntity>();
         this.beasts = new Dictionary<string, BeastEntity>();
         // The practice car is only added when MobileType is 1, so the car count and every index

@@ -15,6 +15,8 @@ public class CarObstControll : MonoBehaviour
     private float moveSpeed = 5;
     public bool isMovable = true;
     public bool isHoriMove = false;
+    // The view's isHoriMove, which Init draws from again for each spawn.
+    private bool canHoriMove;
     private GameObject player;
     private int laneIndex =0;
 
@@ -32,6 +34,11 @@ public class CarObstControll : MonoBehaviour
     private float hitFlyTime = 1f;
     private int FlyDir = 1;
 
+    void Awake()
+    {
+        canHoriMove = isHoriMove;
+    }
+
     /// <summary>
     /// Pool reset. Lanes with a lower index drive faster, e.g. lane 1 gives 25 plus 0..2, and lane
     /// 6 gives 0 plus 0..2.
@@ -44,6 +51,8 @@ public class CarObstControll : MonoBehaviour
         moveSpeed = (6 - laneIndex) * 5;
         isMoving = false;
         moveSpeed+=Random.Range(0, 3);
+        MoveHorizontalDist = 14f;
+        isHoriMove = canHoriMove;
         if(isHoriMove){
             // About 30% of the cars meant to move sideways are made static for this spawn.
             int ramdom = Random.Range(0, 10);
@@ -164,8 +173,8 @@ public class CarObstControll : MonoBehaviour
     }
 
     /// <summary>
-    /// Slides sideways at 50 units/s. MoveHorizontalDist is never reset, so each car makes at most
-    /// one 14-unit shift per activation; after it, lane speed becomes (6 - laneIndex) * 8.
+    /// Slides sideways at 50 units/s. Init resets MoveHorizontalDist, so each car makes at most
+    /// one 14-unit shift per spawn; after it, lane speed becomes (6 - laneIndex) * 8.
     /// </summary>
     private void moveHorizontal(){
         if (isMoving && MoveHorizontalDist > 0)

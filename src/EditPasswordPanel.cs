@@ -138,9 +138,8 @@ public class EditPasswordPanel : PanelBase
         else
         {           
             LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("修改成功！");
-            // The stored password is replaced only after the server confirms, and it takes the
-            // confirmation field, which equals the new field at this point.
-            GameSetting.Instance.Password = PasswordInputNew2.value;
+            // The stored password is replaced only after the server confirms, with the one sent.
+            GameSetting.Instance.Password = password;
             Close();
         }
     }

@@ -14,6 +14,10 @@ public class EditRolePanel : PanelBase
     private UIPopupList sexPopup;
     private UILabel cityLabel;
     private UISprite headIconImg;
+    // What Save sent, stored in the model once the server accepts it.
+    private string nickNameTmp;
+    private int sexTmp;
+    private string cityTmp;
     public EditRolePanel() { }
 
     #region 生命周期
@@ -112,11 +116,14 @@ public class EditRolePanel : PanelBase
         if (click.name.Equals("BtnSave"))
         {
             ActionParam action = new ActionParam();
-            action["NickName"] = nameInput.value;
+            nickNameTmp = nameInput.value;
             // The selector text maps back to 1 for male and 0 for anything else, matching the
             // display rule above.
-            action["Sex"] = "男".Equals(sexPopup.value) ? 1 : 0;
-            action["City"] = cityLabel.text;
+            sexTmp = "男".Equals(sexPopup.value) ? 1 : 0;
+            cityTmp = cityLabel.text;
+            action["NickName"] = nickNameTmp;
+            action["Sex"] = sexTmp;
+            action["City"] = cityTmp;
             Net.Instance.Send(1006, EditRoleResopnse, action);
 
         }
@@ -141,11 +148,9 @@ public class EditRolePanel : PanelBase
         {
             LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("修改成功");
             UserModel model = ModelMgr.GetInstance().GetModel<UserModel>();
-            // The values are read from the widgets again, so edits made after Save was pressed are
-            // stored too.
-            model.nickName = nameInput.value;
-            model.sex = "男".Equals(sexPopup.value) ? 1 : 0;
-            model.city = cityLabel.text;
+            model.nickName = nickNameTmp;
+            model.sex = sexTmp;
+            model.city = cityTmp;
         }
         else if (result == 2)
         {

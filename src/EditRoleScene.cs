@@ -185,10 +185,6 @@ public class EditRoleScene : SceneBase
         {
             LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("修改成功");
 
-            // Re-reads sex at reply time, so a sex click made while the request was pending is
-            // saved instead of the value that was sent.
-            sexTmp = sex;
-
             UserModel user = ModelMgr.GetInstance().GetModel<UserModel>();
             user.nickName = nickNameTmp;
             user.sex = sexTmp; 

@@ -194,7 +194,9 @@ public class LoadingScene : SceneBase {
             try
             {
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(_updateUrl);
-                long fileSize = (await httpWebRequest.GetResponseAsync()).ContentLength;
+                WebResponse response = await httpWebRequest.GetResponseAsync();
+                long fileSize = response.ContentLength;
+                response.Close();
                 versionUpdateModel.fileSize = fileSize;
                 decimal fileSizeChanged = Math.Round(Convert.ToDecimal(Convert.ToDouble(fileSize) / (1024 * 1024)), 2); //大小。
                 tip2.text = "更新包大小：" + fileSizeChanged.ToString() + "M";

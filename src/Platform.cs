@@ -404,9 +404,8 @@ public class Platform : MonoBehaviour
 
                 if (carController != null && carController.isRotatePos)
                 {
-                    // This builds a raw quaternion from an angle value, not a proper rotation by
-                    // that many degrees.
-                    rotate = new Quaternion(0,UnityEngine.Random.Range(-180, 180),0,0);
+                    // A random yaw of -180 to 180 degrees.
+                    rotate = Quaternion.Euler(0,UnityEngine.Random.Range(-180, 180),0);
                     newGameObj.transform.localRotation = rotate;
                 }
 

@@ -99,6 +99,10 @@ public class PlayerParkour : MonoBehaviour
 		MainController.hasUltPowerupsSkill = false;
 		ultSkillEntity = UltSkillEntityMgr.GetInstance().GetByCarEntity(carEntity);
 		carEntity.UltSkillEntity = ultSkillEntity;
+		// A run starts with no power-up running, whatever the end of the last run cut short.
+		ultSkillEntity.hasTmpUltPickup = false;
+		ultSkillEntity.hasTmpUltSpeedUp = false;
+		ultSkillEntity.hasTmpUltHit = false;
 
 		//绑定人形
 		Animation carBeastAnimation = car.transform.Find("CarBeast").GetComponent<Animation>();
@@ -141,6 +145,7 @@ public class PlayerParkour : MonoBehaviour
 			transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + Time.deltaTime * moveSpeed);
 			totalDistance += moveSpeed * Time.deltaTime;
 			parkourData.moveZPos = (int)totalDistance;
+			mouseEventHandler();
 			MoveHandler();
 			ImpactHandler();
 			UltSkillHander();
@@ -461,9 +466,8 @@ public class PlayerParkour : MonoBehaviour
 
 	private IEnumerator DoTmpUltPickup()
 	{
-		// yield return null only waits one frame and does not exit, so a second call still runs
-		// and the counter may rise twice.
-		if (ultSkillEntity.hasTmpUltPickup) yield return null;
+		// A pickup collected while one is active ends here; the running one keeps its time.
+		if (ultSkillEntity.hasTmpUltPickup) yield break;
 		ultSkillEntity.hasTmpUltPickup = true;
 		TmpUltIsReleasing += 1;
 		yield return new WaitForSeconds(ultSkillEntity.liftTime + 2.5f);
@@ -474,7 +478,7 @@ public class PlayerParkour : MonoBehaviour
 
 	private IEnumerator DoTmpUltSpeedUpHit()
 	{
-		if (ultSkillEntity.hasTmpUltSpeedUp) yield return null;
+		if (ultSkillEntity.hasTmpUltSpeedUp) yield break;
 		ultSkillEntity.hasTmpUltSpeedUp = true;
 		ultSkillEntity.hasTmpUltHit = true;
 		TmpUltIsReleasing += 1;

@@ -201,5 +201,9 @@ public class RegisterScene : SceneBase {
 
             SceneMgr.GetInstance().SwitchingScene(SceneType.RegisterOKScene);               
         }
+        else
+        {
+            LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("注册失败，请您重试！");
+        }
     }
 }

@@ -91,7 +91,7 @@ public class SNSScene : SceneBase {
 	protected override void OnDestroyFront()
 	{
 		base.OnDestroyFront();
-		
+		ModelMgr.GetInstance().GetModel<UserModel>().ValueUpdateEvent -= OnValueUpdateEventArgs;
 	}
 	
 	protected override void OnClick(GameObject target)
@@ -306,7 +306,12 @@ public class SNSScene : SceneBase {
 				return;
 			}
 
-			int friendID = int.Parse(IDInput.value);
+			int friendID;
+			if (!int.TryParse(IDInput.value, out friendID))
+			{
+				LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("请您输入好友ID");
+				return;
+			}
 
 			ActionParam param = new ActionParam();
 			param["friendID"] = friendID;
@@ -489,6 +494,10 @@ public class SNSScene : SceneBase {
 
 	private void FindFriendResp(ActionResult action)
 	{
+		if (action == null)
+		{
+			return;
+		}
 		if ("HAS".Equals(action["status"])){
 			TipsLabel.text = "该用户已是您的好友！";
 
@@ -590,7 +599,7 @@ public class SNSScene : SceneBase {
 		
 		foreach (SNSItemData myThis in list)
 		{
-			GameObject TempItem = new GameObject();
+			GameObject TempItem = null;
 			
 			
 			

@@ -331,9 +331,7 @@ public class ShopScene : SceneBase
 
         foreach (ItemBaseInfo item in list)
         {
-            // This placeholder object is left in the scene whenever one of the branches below
-            // replaces it.
-            GameObject newItem = new GameObject();
+            GameObject newItem = null;
             if (type == SEQ)
             {
                 newItem = (GameObject)Instantiate(ShopItemClone);

@@ -266,8 +266,7 @@ public class StrongScene : SceneBase
         if (action != null)
         {
             int success = action.Get<int>("Result");
-            // Only Result values 1 and 2 are handled. For any other value, or a null action, the
-            // pressed button stays disabled until the scene is opened again.
+            // Any other Result reloads the details, which enable the buttons below the top level.
             if (success == 1)
             {
                 // The details are re-requested after a one-second delay rather than at once. The
@@ -285,6 +284,10 @@ public class StrongScene : SceneBase
                 skinTransform.Find("Panel/UltSpeed/UltSpeed/BtnStrongUltSpeed").GetComponent<BoxCollider>().enabled = true;
                 skinTransform.Find("Panel/RasieTotal/RasieTotal/BtnStrongRasieTotal").GetComponent<BoxCollider>().enabled = true;
                 LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("钻石不足，升级失败！");
+            }
+            else
+            {
+                CarStrongDetailRequest();
             }
         }
     }

@@ -299,6 +299,8 @@ public class TaskScene : SceneBase
             {
                 LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("领取失败！");
             }
+            // A refused claim reloads the tasks, which enables its button again.
+            if (result != 1) TaskDetailRequest();
         }
 
     }

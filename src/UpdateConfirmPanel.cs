@@ -80,7 +80,9 @@ public class UpdateConfirmPanel : PanelBase
         try
         {
             HttpWebRequest vGetCountRequest = (HttpWebRequest)HttpWebRequest.Create(_updateUrl);
-            long vContentLengthtemp = (await vGetCountRequest.GetResponseAsync()).ContentLength;
+            WebResponse vResponse = await vGetCountRequest.GetResponseAsync();
+            long vContentLengthtemp = vResponse.ContentLength;
+            vResponse.Close();
             decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(vContentLengthtemp) / (1024.0 * 1024.0)), 2);
             tip2.text = "更新包大小：" + z.ToString() + "M";
         }

@@ -100,11 +100,10 @@ public class UserModel : BaseModel
             {
                 return;
             }
-            // Values at or below zero still end up stored as given, because the assignment below
-            // overwrites this one.
+            // Values below zero are stored, and reported, as zero.
             if (value <= 0)
             {
-                mEnergyWind = 0;
+                value = 0;
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             // Each energy kind's key is also the energyType string that addEnergy matches.
@@ -128,7 +127,7 @@ public class UserModel : BaseModel
             }
             if (value <= 0)
             {
-                mEnergyFire = 0;
+                value = 0;
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "FIRE";
@@ -150,7 +149,7 @@ public class UserModel : BaseModel
             }
             if (value <= 0)
             {
-                mEnergyThunder = 0;
+                value = 0;
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "THUNDER";
@@ -171,7 +170,7 @@ public class UserModel : BaseModel
                 return;
 
             if (value <= 0)
-                mEnergyIce = 0;
+                value = 0;
 
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "ICE";
@@ -221,7 +220,7 @@ public class UserModel : BaseModel
                 return;
 
             if (value <= 0)
-                mExp = 0;
+                value = 0;
 
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "exp";
@@ -245,7 +244,7 @@ public class UserModel : BaseModel
 
 
             if (value <= 0)
-                mLv = 0;
+                value = 0;
 
 
 
@@ -271,7 +270,7 @@ public class UserModel : BaseModel
 
 
             if (value <= 0)
-                mGold = 0;
+                value = 0;
 
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "gold";
@@ -301,10 +300,9 @@ public class UserModel : BaseModel
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "NewMailCount";
+            args.oldValue = mNewMailCount;
             mNewMailCount = value;
             args.newValue = value;
-            // This reads the property after it has been updated, so oldValue equals newValue here.
-            args.oldValue = newMailCount;
             DispatchValueUpdateEvent(args);
 
         }
@@ -413,7 +411,7 @@ public class UserModel : BaseModel
 
 
             if (value <= 0)
-                mAction = 0;
+                value = 0;
 
 
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();

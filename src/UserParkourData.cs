@@ -139,7 +139,7 @@ public class UserParkourData : BaseModel
             }
             if (value <= 0)
             {
-                mEnergyWind = 0;
+                value = 0;
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "WIND";
@@ -162,7 +162,7 @@ public class UserParkourData : BaseModel
             }
             if (value <= 0)
             {
-                mEnergyFire = 0;
+                value = 0;
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "FIRE";
@@ -184,7 +184,7 @@ public class UserParkourData : BaseModel
             }
             if (value <= 0)
             {
-                mEnergyThunder = 0;
+                value = 0;
             }
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "THUNDER";
@@ -205,7 +205,7 @@ public class UserParkourData : BaseModel
                 return;
 
             if (value <= 0)
-                mEnergyIce = 0;
+                value = 0;
 
             ValueUpdateEventArgs args = new ValueUpdateEventArgs();
             args.key = "ICE";

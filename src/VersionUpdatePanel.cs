@@ -146,7 +146,12 @@ public class VersionUpdatePanel : PanelBase
     {
         HttpWebRequest vRquest = (HttpWebRequest)HttpWebRequest.Create(uri);
         HttpWebRequest vGetCountRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
-        long vContentLength = vGetCountRequest.GetResponse().ContentLength;
+        // The requests and reads are waited for across frames, so a slow network does not hold
+        // the game up.
+        var vCountResponse = vGetCountRequest.GetResponseAsync();
+        while (!vCountResponse.IsCompleted) yield return null;
+        long vContentLength = vCountResponse.Result.ContentLength;
+        vCountResponse.Result.Close();
         long vStartPos = 0;
         FileStream fs;
         if (File.Exists(saveFile))
@@ -172,15 +177,21 @@ public class VersionUpdatePanel : PanelBase
 
             print(vStartPos);
         }
-        Stream ns = vRquest.GetResponse().GetResponseStream();
+        var vResponse = vRquest.GetResponseAsync();
+        while (!vResponse.IsCompleted) yield return null;
+        Stream ns = vResponse.Result.GetResponseStream();
         int length = 8192;
         byte[] nbytes = new byte[length];
         int nReadSize = 0;
-        nReadSize = ns.Read(nbytes, 0, length);
+        var read = ns.ReadAsync(nbytes, 0, length);
+        while (!read.IsCompleted) yield return null;
+        nReadSize = read.Result;
         while (nReadSize > 0)
         {
             fs.Write(nbytes, 0, nReadSize);
-            nReadSize = ns.Read(nbytes, 0, length);
+            read = ns.ReadAsync(nbytes, 0, length);
+            while (!read.IsCompleted) yield return null;
+            nReadSize = read.Result;
             t = "已下载:" + fs.Length / 1024 + "kb /" + vContentLength / 1024 + "kb";
             decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(fs.Length) / System.Convert.ToDouble(vContentLength)), 2);
             precentSlider.value = float.Parse(z.ToString());

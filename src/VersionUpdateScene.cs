@@ -155,23 +155,30 @@ public class VersionUpdateScene : SceneBase
         }
 
         //向服务器请求，获得服务器回应数据流
-        var ns = request.GetResponse().GetResponseStream();
+        // The response and each block are waited for across frames, so a slow network does not
+        // hold the game up; a block that has already come is written at once.
+        var response = request.GetResponseAsync();
+        while (!response.IsCompleted) yield return null;
+        var ns = response.Result.GetResponseStream();
         var len = 8192;
         var nbytes = new byte[len];
         var nReadSize = 0;
-        nReadSize = ns.Read(nbytes, 0, len);
+        var read = ns.ReadAsync(nbytes, 0, len);
+        while (!read.IsCompleted) yield return null;
+        nReadSize = read.Result;
 
         while (nReadSize > 0)
         {
             fs.Write(nbytes, 0, nReadSize);
-            nReadSize = ns.Read(nbytes, 0, len);
+            read = ns.ReadAsync(nbytes, 0, len);
             downloadLength = fs.Length;
             decimal proc = Math.Round(Convert.ToDecimal(Convert.ToDouble(fs.Length) / Convert.ToDouble(countLength)), 4);
             precentSlider.value = float.Parse(proc.ToString());
             t = Math.Round((decimal)(proc * 100), 2).ToString() + "% " + downloadSpeed;
             mPrecent.text = t;
 
-            yield return false;
+            while (!read.IsCompleted) yield return false;
+            nReadSize = read.Result;
         }
         ns.Close();
         fs.Close();

@@ -87,6 +87,14 @@ public class RunTests : GameTest
         host.Wait(0.5f);
         Assert.True(Mathf.Abs(Player().transform.position.y) < 0.01f);
         Assert.Equal(GameState.PLAYING, MainController.gameState);
+
+        // the keys and a swipe steer as the buttons do
+        host.Execute("key D");
+        Assert.True(host.WaitFor(() => Mathf.Abs(Player().transform.position.x) < 0.01f));
+        host.Execute("drag -200");
+        Assert.True(host.WaitFor(() => Mathf.Abs(Player().transform.position.x + 15) < 0.01f));
+        host.Execute("key W");
+        Assert.True(host.WaitFor(() => Player().transform.position.y > 20));
     }
 
     /// <summary>Puts a copy of a track item that many units ahead of the player, in its lane.</summary>
@@ -124,6 +132,14 @@ public class RunTests : GameTest
         GameObject car = Place("ObstCar", 160);
         Assert.True(host.WaitFor(() => !car.activeSelf));
         Assert.True(ball.transform.position.z > car.transform.position.z - 10);
+        // it zig-zags between x -40 and 40, and its last leg crosses back to 15 to 30 on the other side
+        float side = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            host.Wait(1f / 30);
+            if (Mathf.Abs(ball.transform.position.x) > 35) side = ball.transform.position.x > 0 ? 1 : -1;
+        }
+        Assert.InRange(-side * ball.transform.position.x, 10f, 35f);
 
         // ult power-up 11: speed-up and hit for a while, obstacle cars are knocked away
         Place("UltSpeedUpHit", 40);
@@ -246,6 +262,15 @@ public class RunTests : GameTest
         host.Wait(5);
         host.Execute("click BtnSpeedUpHit");
         Assert.Equal("1", Hud("buttons/BtnSpeedUpHit/SpeedUpHitCount"));
+        host.Execute("click BtnPickup");
+        // those two, taken while the first ones still run, end with them and cut no later ones short
+        Assert.True(host.WaitFor(() => !player.UltIsHitting && !player.UltIsPickup));
+        Place("UltSpeedUpHit", 40);
+        Place("UltPickup", 60);
+        Assert.True(host.WaitFor(() => player.UltIsHitting && player.UltIsPickup));
+        host.Wait(6);
+        Assert.True(player.UltIsHitting && player.UltIsPickup);
+        ClearObstacles();
 
         // the gauge is empty: no transform button until the ult power-up fills it
         Assert.False(Shown("buttons/BtnTran"));
@@ -261,8 +286,8 @@ public class RunTests : GameTest
         host.Execute("click BtnStop");
         host.Execute("click BtnExit");
         Assert.True(host.WaitFor(() => user.Items[GameServer.SpeedUpHitPowerup] == 1));
-        Assert.Equal(7, user.Items[GameServer.PickupPowerup]);
-        Assert.True(host.WaitFor(() => package[1].Num == 7));
+        Assert.Equal(6, user.Items[GameServer.PickupPowerup]);
+        Assert.True(host.WaitFor(() => package[1].Num == 6));
         Assert.Equal(1, package[0].Num);
     }
 

@@ -47,6 +47,16 @@ public class UpdateTests : GameTest
         return file;
     }
 
+    /// <summary>The server holds the file back for 3 s: the frames go on meanwhile.</summary>
+    private void FramesRunWhileTheDownloadStalls()
+    {
+        server.ReleaseBlockMs = 3000;
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        host.Wait(0.5f);
+        Assert.InRange(clock.Elapsed.TotalSeconds, 0, 2);
+        server.ReleaseBlockMs = 10;
+    }
+
     [Fact]
     public void LoadingOffersTheUpdateWithItsSize()
     {
@@ -76,6 +86,7 @@ public class UpdateTests : GameTest
         Offer();
         host.Execute("click BtnOK");
         Assert.True(host.WaitFor(() => Scene("VersionUpdateScene")));
+        FramesRunWhileTheDownloadStalls();
         HashSet<string> seen = new HashSet<string>();
         Downloaded(Label("Scene/VersionUpdateScene/VersionUpdateScene(Clone)/PrecentSlider/PrecentLabel"), seen);
         Assert.Contains(seen, text => Regex.IsMatch(text, @"^\d+(\.\d+)?% [1-9]\d* KB/s$"));
@@ -163,6 +174,7 @@ public class UpdateTests : GameTest
         host.Execute("click VersionUpdatePanel(Clone)/BtnOK");
         Assert.Null(host.FindActive("VersionUpdatePanel(Clone)/BtnOK", go => true));
         Assert.NotNull(host.FindActive("VersionUpdatePanel(Clone)/PrecentSlider", go => true));
+        FramesRunWhileTheDownloadStalls();
         Downloaded(Label(panel + "PrecentLabel"), new HashSet<string>());
         Assert.Equal("已下载:1536kb /1536kb", Label(panel + "PrecentLabel").text);
         Assert.Equal("下载完成！", Label(panel + "LoadingLabel").text);

@@ -258,7 +258,7 @@ namespace Vuforia
             ARObjectShowEffect.gameObject.SetActive(false);
             yield return new WaitForSeconds(0.5f);
             
-            ARShowAudio.PlayOneShot(TranAudioClip);
+            tranAudio.PlayOneShot(TranAudioClip);
             //变形
             yield return new WaitForSeconds(1f);
             animationMgr.TranOnly();

@@ -177,7 +177,11 @@ namespace Server
                     }
                     ctx.Response.ContentType = "application/octet-stream";
                     ctx.Response.ContentLength64 = file.Length - from;
-                    ctx.Response.OutputStream.Write(file, (int)from, (int)(file.Length - from));
+                    for (int at = (int)from; at < file.Length; at += 16384)
+                    {
+                        ctx.Response.OutputStream.Write(file, at, Math.Min(16384, file.Length - at));
+                        if (file == release?.File) Thread.Sleep(ReleaseBlockMs);
+                    }
                 }
                 ctx.Response.Close();
             }

@@ -20,6 +20,8 @@ namespace Server
         public Release Release;
         /// <summary>The offsets the release file was served from, one per download, in order.</summary>
         public readonly List<long> ReleaseReads = new List<long>();
+        /// <summary>The release goes out 16 KB at a time, this many milliseconds apart, as over a network.</summary>
+        public int ReleaseBlockMs = 10;
 
         /// <summary>Where the release is downloaded from: this server's HTTP listener.</summary>
         public string ReleaseUrl
