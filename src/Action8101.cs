@@ -20,7 +20,7 @@ public class Action8101 :GameAction
     {
         actionResult = new ActionResult();
         // Result is stored as an int.
-        actionResult["Result"] = (object)reader.getInt();
+        actionResult["Result"] = reader.getInt();
     }
 
     public override ActionResult GetResponseData()

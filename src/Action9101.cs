@@ -22,12 +22,11 @@ public class Action9101 : GameAction
     {
         Debug.Log("Action9101...DecodePackage");
         actionResult = new ActionResult();
-        actionResult["UserID"] = (int)reader.getInt();
-        actionResult["MaxFriendCount"] = (int)reader.getInt();
-        int count = (int)reader.getInt();
-        actionResult["FriendCount"] = count;
+        actionResult["UserID"] = reader.getInt();
+        actionResult["MaxFriendCount"] = reader.getInt();
+        actionResult["FriendCount"] = reader.getInt();
         List<SNSItemData> list = new List<SNSItemData>();
-        // Bound is the FriendCount just stored, equal to count; zero yields an empty list.
+        // Bound is the FriendCount just stored; zero yields an empty list.
         for (int index = 0, length = actionResult.Get<int>("FriendCount"); index < length; index++)
         {
             SNSItemData item = new SNSItemData();

@@ -25,12 +25,11 @@ public class Action9110 : GameAction
         // third int bounds the loop.
         actionResult["Count"] = reader.getInt();
         actionResult["PageCount"] = reader.getInt();
-        var listCount = (int)reader.getInt();
+        var listCount = reader.getInt();
         Debug.Log("actionResult[Count]" + actionResult["Count"] +" PageCount:" + actionResult["PageCount"] + "listCount " + listCount);
         List<SNSItemData> list = new List<SNSItemData>();
         for (int i = 0; i < listCount; i++)
         {
-            ActionResult result = new ActionResult();
             SNSItemData item = new SNSItemData();
             UserMail userMail = new UserMail();
             reader.recordBegin();
