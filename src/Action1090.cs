@@ -18,8 +18,7 @@ public class Action1090 : GameAction
     protected override void DecodePackage(NetReader reader)
     {
         actionResult = new ActionResult();
-        int result = reader.getInt();
-        actionResult["result"] = result;
+        actionResult["result"] = reader.getInt();
     }
 
     public override ActionResult GetResponseData()

@@ -29,8 +29,7 @@ public class Action2006 : GameAction
             reader.recordBegin();
             info.friendID = reader.readString();
             info.name = reader.readString();
-            string iconPath = reader.readString();
-            info.icon = iconPath;
+            info.icon = reader.readString();
             reader.recordEnd();
             list.Add(info);
             Debug.Log(info.name + ":" + info.friendID + ":" + info.lv);

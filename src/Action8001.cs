@@ -23,8 +23,7 @@ public class Action8001 : GameAction
         actionResult = new ActionResult();
         bool todayIsSignIn;
         // Any nonzero byte counts as signed in today.
-        byte b = reader.getByte();
-        if (b == 0)
+        if (reader.getByte() == 0)
         {
             todayIsSignIn = false;
         }
