@@ -41,13 +41,13 @@ public class Action2007 : GameAction
             Debug.Log("AndroidUpdateUrl" + actionResult["AndroidUpdateUrl"]);
             Debug.Log("IOSUpdateUrl" + actionResult["IOSUpdateUrl"]);
             Debug.Log("VersionCode" + actionResult["VersionCode"]);
-           vm.title = actionResult.Get<string>("Title");
-           vm.desc = actionResult.Get<string>("Desc");
-           vm.VersionCode = actionResult.Get<string>("VersionCode");
+            vm.title = actionResult.Get<string>("Title");
+            vm.desc = actionResult.Get<string>("Desc");
+            vm.VersionCode = actionResult.Get<string>("VersionCode");
 
-                vm.updateUrl = actionResult.Get<string>("AndroidUpdateUrl");
-                Debug.Log("android系统");
-                vm.updateUrl = actionResult.Get<string>("AndroidUpdateUrl");
+            vm.updateUrl = actionResult.Get<string>("AndroidUpdateUrl");
+            Debug.Log("android系统");
+            vm.updateUrl = actionResult.Get<string>("AndroidUpdateUrl");
 
         }
         
