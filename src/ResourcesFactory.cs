@@ -28,9 +28,7 @@ public class ResourcesFactory:MonoBehaviour
 
 	public GameObject CreateUltSkillEffect (string carName)
 	{
-		string prefabPath = UltSkillEntityMgr.GetUltSkillPath (carName);
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject (prefabPath, true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject (UltSkillEntityMgr.GetUltSkillPath (carName), true);
 	}
 
 	/*
@@ -39,8 +37,7 @@ public class ResourcesFactory:MonoBehaviour
 	public AudioClip CreateTranAudio (CarEntity carEntity)
 	{
 		// The transform sound is looked up by car id with the suffix T, under Sounds/Characters.
-		string path = "Sounds/Characters/" + carEntity.id + "T";
-		return CreateAudio (path, true);
+		return CreateAudio ("Sounds/Characters/" + carEntity.id + "T", true);
 	}
 
 	/**
@@ -48,14 +45,12 @@ public class ResourcesFactory:MonoBehaviour
 	 */
 	public AudioClip CreateARShowAudio (CarEntity carEntity)
 	{
-		string path = "Sounds/Characters/AR_" + carEntity.energyType;
-		return CreateAudio (path, true);
+		return CreateAudio ("Sounds/Characters/AR_" + carEntity.energyType, true);
 	}
 
 	public AudioClip CreateBaseAudio (string name)
 	{
-		string path = "Sounds/" + name;
-		return CreateAudio (path, true);
+		return CreateAudio ("Sounds/" + name, true);
 	}
 
 	public AudioClip CreateUltSkillAudioPath (string name)
@@ -65,14 +60,12 @@ public class ResourcesFactory:MonoBehaviour
 
 	public AudioClip CreateJumpAudio ()
 	{
-		string path = string.Empty;
-		return CreateAudio (path, true);
+		return CreateAudio (string.Empty, true);
 	}
 
 	public AudioClip CreateImpactAudio ()
 	{
-		string path = string.Empty;
-		return CreateAudio (path, true);
+		return CreateAudio (string.Empty, true);
 	}
 
 
@@ -81,61 +74,52 @@ public class ResourcesFactory:MonoBehaviour
 	/// </summary>
 	private AudioClip CreateAudio (string path, bool isCache)
 	{
-		AudioClip controllerPrefab = ResourceMgr.GetInstance ().Create (path, isCache) as AudioClip;
-		return controllerPrefab;
+		return ResourceMgr.GetInstance ().Create (path, isCache) as AudioClip;
 	}
 
 	public GameObject CreateFlashBallEffect ()
 	{
-		GameObject ball = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/ULT_FlashBallEffect", true);
-		return ball;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/ULT_FlashBallEffect", true);
 	}
 
 	public GameObject CreateSpeedUpEffect ()
 	{
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/ULT_SpeedUpEffect", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/ULT_SpeedUpEffect", true);
 	}
 
 	public GameObject CreateBombEffect ()
 	{
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/BombEffect", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/BombEffect", true);
 	}
 
 	public GameObject CreateCarBombEffect ()
 	{
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/CarBombEffect", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/CarBombEffect", true);
 	}
 
 	//拾取能量球特效
 	public GameObject CreatePickupEffect ()
 	{
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/PickupEffect", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/PickupEffect", true);
 	}
 
 	//拾取道具特效
 	public GameObject CreatePowerupsEffect ()
 	{
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/PickupCommonEffect", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/PickupCommonEffect", true);
 	}
 
 	//碰撞特效
 	public GameObject CreateImpartEffect ()
 	{
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/ImpartEffect", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/ImpartEffect", true);
 	}
 
 	public GameObject CreateAREffectContainer (string energyType)
 	{
 		// Each energy type has its own AR effect folder, so a new type needs a matching prefab
 		// folder.
-		GameObject effect = ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/AR/" + energyType + "/AREffectContainer", true);
-		return effect;
+		return ResourceMgr.GetInstance ().CreateGameObject ("Prefabs/Effect/AR/" + energyType + "/AREffectContainer", true);
 
 	}
 }
