@@ -19,7 +19,7 @@ public class MainController : MonoBehaviour
 
     public static bool hasUltPowerupsSkill = false;
 
-    IEnumerator DelayXX(float time)
+    IEnumerator Delay(float time)
     {
         yield return new WaitForSeconds(time);
     }

@@ -52,9 +52,9 @@ public class ModelMgr
     {
         // Every cached model gets Destroy before the cache empties, so the next GetModel builds a
         // fresh one.
-        foreach (BaseModel con in dictionary.Values)
+        foreach (BaseModel model in dictionary.Values)
         {
-            con.Destroy();
+            model.Destroy();
         }
         dictionary.Clear();
     }

@@ -77,7 +77,7 @@ namespace Assets.Scripts.Server
         }
         public byte[] BuildHearbeatPackage()
         {
-            NetWriter newWriter = NetWriter.Instance;
+            NetWriter writer = NetWriter.Instance;
             MessagePack msgHeader = new MessagePack();
             msgHeader.MsgId = NetWriter.MsgId;
             // ActionId 1 marks the heartbeat, and its body is empty.
@@ -87,10 +87,10 @@ namespace Assets.Scripts.Server
 
             byte[] headBuffer = ZyGames.Framework.Common.Serialization.ProtoBufUtils.Serialize(msgHeader, true);
 
-            newWriter.SetHeadBuffer(headBuffer);
-            newWriter.SetBodyData(new byte[0]);
+            writer.SetHeadBuffer(headBuffer);
+            writer.SetBodyData(new byte[0]);
 
-            var data = newWriter.PostData();
+            var data = writer.PostData();
             // Clears the shared writer so the next request does not carry heartbeat data.
             NetWriter.resetData();
             return data;
