@@ -6,15 +6,14 @@ public class NewBehaviourScript : MonoBehaviour {
     static System.Random rnd = new System.Random();
 
 	void Main () {
-        float[] a = new float[4] { 0.98f, 0.55f, 0.23f, 0.01f };
-        int[] b = new int[4];
+        float[] prob = new float[4] { 0.98f, 0.55f, 0.23f, 0.01f };
+        int[] counts = new int[4];
         for (int i = 0; i < 1770000; i++)
         {
-            int num = Get(a);
-            b[num]++;
+            counts[Get(prob)]++;
         }
         Debug.Log("结果：");
-        foreach (var item in b)
+        foreach (var item in counts)
         {
             Debug.Log(item);
         }
