@@ -314,8 +314,8 @@ public class CarBarnMgr  {
     {
         // Loads the transformed car-beast prefab for the current car name, not the base prefab,
         // and puts it in carGameObject.
-        string nexus = "Prefabs/Characters/" + currentCarName + "/CarBeast";
-        GameObject beast = ResourceMgr.GetInstance().CreateGameObject(nexus,true);
+        string resCarBeastPrefab = "Prefabs/Characters/" + currentCarName + "/CarBeast";
+        GameObject beast = ResourceMgr.GetInstance().CreateGameObject(resCarBeastPrefab,true);
         CarEntity car = this.cars[this.currentCarName];
         car.carGameObject = beast;
         return car;

@@ -445,16 +445,16 @@ public class LotteryPanel : PanelBase
 
         // The TweenRotation already on the needle only serves as a template for the curve and the
         // current angle. Each spin adds a fresh tween.
-        TweenRotation container = needle.GetComponent<TweenRotation>();
+        TweenRotation template = needle.GetComponent<TweenRotation>();
         TweenRotation copy = needle.AddComponent<TweenRotation>();
-        copy.from = new Vector3(0, 0, container.transform.localEulerAngles.z);
+        copy.from = new Vector3(0, 0, template.transform.localEulerAngles.z);
         copy.to = new Vector3(0, 0, -1800f + area);
         copy.duration = 5.0f;
         // DesTween is registered both by name and as a delegate. It destroys the tween held in
         // mNowTween, which is the only one running.
         copy.callWhenFinished = "DesTween";
         copy.onFinished.Add(new EventDelegate(DesTween));
-        copy.animationCurve = container.animationCurve;
+        copy.animationCurve = template.animationCurve;
 
         copy.Play(true);
         // A new spin replaces the previous tween if that one is still running.

@@ -11,8 +11,8 @@ public class SceneTurntable : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        UIEventListener ue1 = UIEventListener.Get(btnStart);
-        ue1.onClick = ClickUIButton;
+        UIEventListener listener = UIEventListener.Get(btnStart);
+        listener.onClick = ClickUIButton;
 
         mArea = XmlMgr.GetInstance().GetProbabilityAll();
     }

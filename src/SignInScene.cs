@@ -168,8 +168,8 @@ public class SignInScene : SceneBase
             BoxCollider BtnIsTake = ItemUI.transform.Find("BtnSignInBG").GetComponent<BoxCollider>();
             BoxCollider BtnIsOutOfDayBox = ItemUI.transform.Find("BtnIsOutOfDay").GetComponent<BoxCollider>();
 
-            UITexture EggSmadd2Icon = ItemUI.transform.Find("IconLoading").GetComponent<UITexture>();
-            SetAsyncImage(item.ImgID, EggSmadd2Icon);
+            UITexture Icon = ItemUI.transform.Find("IconLoading").GetComponent<UITexture>();
+            SetAsyncImage(item.ImgID, Icon);
 
             BtnIsOutOfDay.SetActive(false);
             BtnIsFuturaDay.SetActive(false);

@@ -265,9 +265,9 @@ public class StrongScene : SceneBase
     {
         if (action != null)
         {
-            int success = action.Get<int>("Result");
+            int result = action.Get<int>("Result");
             // Any other Result reloads the details, which enable the buttons below the top level.
-            if (success == 1)
+            if (result == 1)
             {
                 // The details are re-requested after a one-second delay rather than at once. The
                 // buttons stay disabled until that response re-enables them for stats still below
@@ -277,7 +277,7 @@ public class StrongScene : SceneBase
                 Net.Instance.Send(1008, null, null, true, false);
                 LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("升级成功！");
             }
-            else if (success == 2)
+            else if (result == 2)
             {
                 //重新启用按钮
                 skinTransform.Find("Panel/UltTime/UltTime/BtnStrongUltTime").GetComponent<BoxCollider>().enabled = true;
