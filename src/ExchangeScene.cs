@@ -100,8 +100,7 @@ public class ExchangeScene : SceneBase
         { //踢账号下线则response会返回null
             return;
         }
-        // State is read but unused; the tip text alone reports the outcome.
-        int state = action.Get<int>("state");
+        // The tip text alone reports the outcome.
         string desc = action.Get<string>("desc");     
 
         LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips(desc);

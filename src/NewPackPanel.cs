@@ -119,7 +119,6 @@ public class NewPackPanel : PanelBase
             return;
         }
         // The panel stays open on any result; only desc is shown to the player.
-        int result = action.Get<int>("result");
         string desc = action.Get<string>("desc");
 
         LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips(desc);        

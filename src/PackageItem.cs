@@ -13,7 +13,7 @@ public class PackageItem : MonoBehaviour
         ItemID.text = data.ItemID.ToString();
         Desc.text = data.ItemDetail.Desc;
         UserPackageItemID.text = data.ID.ToString();
-        Num.text = data.Num.ToString(); ;
+        Num.text = data.Num.ToString();
 
         Icon.spriteName = data.ItemDetail.HeadID;
 

@@ -437,8 +437,7 @@ public class StrongScene : SceneBase
         }
         // Keeps the integer part, the dot and exactly one digit after it, truncating rather than
         // rounding: "3.47" gives "3.4", and "12.0" gives "12.0".
-        string s = strData.Substring(0, dot + 2);
-        return s;
+        return strData.Substring(0, dot + 2);
     }
     private void HideGameObject(GameObject c)
     {

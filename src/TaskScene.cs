@@ -84,8 +84,8 @@ public class TaskScene : SceneBase
 
     protected override void OnClick(GameObject target)
     {
-        base.OnClick(target as GameObject);
-        ButtonClick(target as GameObject);
+        base.OnClick(target);
+        ButtonClick(target);
     }
 
     public override void OnInit(params object[] sceneArgs)
@@ -368,8 +368,7 @@ public class TaskScene : SceneBase
 
     private string ChangeDataToD(string strData)
     {
-        string strRel = strData.Substring(0, strData.IndexOf(".") + 2);
-        return strRel;
+        return strData.Substring(0, strData.IndexOf(".") + 2);
     }
 
     private void HideGameObject(GameObject c)
