@@ -78,7 +78,7 @@ public class CarBarnMgr  {
         this.beasts = new Dictionary<string, BeastEntity>();
         // The practice car is only added when MobileType is 1, so the car count and every index
         // after it depend on that setting.
-        if (GameSetting.Instance.MobileType == 1)
+        if (GameSetting.Instance.MobileType == GameSetting.SystemType.Android)
         {
             initOne(5000, 1, "LIANXI", "练习车",S1, mDefault, "WIND", "速度及操控良好，但无法爆裂变身");
         }

@@ -62,7 +62,7 @@ public class PackageItemListModel : BaseModel
         {
             // ItemType 5 items are grouped by CarIdentity. Identities other than S1, S2 and S3 are
             // dropped. ItemType 2 are powerups. Every other type is ignored.
-            if (5.Equals(info.ItemType))
+            if (EnumShopItemType.Car.Equals(info.ItemType))
             {
                 if ("S1".Equals(info.CarIdentity))
                 {
@@ -77,7 +77,7 @@ public class PackageItemListModel : BaseModel
                     mSeq3List.Add(info);
                 }
             }
-            else if (2.Equals(info.ItemType))
+            else if (EnumShopItemType.Powerup.Equals(info.ItemType))
             {
                 mPowerupList.Add(info);
             }

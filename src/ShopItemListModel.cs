@@ -55,7 +55,7 @@ public class ShopItemListModel : BaseModel
         {
             // Only type 5 items with a CarIdentity of S1 to S4 land in a car list; type 5 with any
             // other identity and every other type except 2 are dropped.
-            if (5.Equals(item.ItemType))
+            if (EnumShopItemType.Car.Equals(item.ItemType))
             {
                 if ("S1".Equals(item.CarIdentity))
                 {
@@ -74,7 +74,7 @@ public class ShopItemListModel : BaseModel
                     mSeq4List.Add(item);
                 }
             }
-            else if (2.Equals(item.ItemType))
+            else if (EnumShopItemType.Powerup.Equals(item.ItemType))
             {
                 mPowerupList.Add(item);
             }
