@@ -77,7 +77,7 @@ public class ARReadyScene : SceneBase
 
         // Both coroutines run on this scene's behaviour and stop if it is destroyed or disabled.
         StartCoroutine(PlayText());
-        StartCoroutine(ARVufforiaScene());
+        StartCoroutine(ARVuforiaScene());
     }
 
 
@@ -94,7 +94,7 @@ public class ARReadyScene : SceneBase
         }
     }
 
-    IEnumerator ARVufforiaScene()
+    IEnumerator ARVuforiaScene()
     {
 
         // Throws if no object is tagged NGUICamera or it has no AudioSource.
@@ -104,7 +104,7 @@ public class ARReadyScene : SceneBase
 
         // 0.5 s is about two and a half dot steps before the camera scene is instantiated.
         yield return new WaitForSeconds(0.5f);
-        scene = ResourceMgr.GetInstance().CreateGameObject("Game/AR/ARVufforiaScene",true);
+        scene = ResourceMgr.GetInstance().CreateGameObject("Game/AR/ARVuforiaScene",true);
         GameObject rootUI3D = GameObject.FindGameObjectWithTag("UI Root 3D");
         scene.SetActive(true);
         // The camera scene is parented under the 3D UI root before the switch to ARScene.

@@ -98,7 +98,7 @@ public class ARScene : SceneBase
         {
 			//删除
 			GameObject uiroot3D = GameObject.FindGameObjectWithTag("UI Root 3D");
-			// Destroys everything under the 3D UI root, including the ARVufforiaScene clone and
+			// Destroys everything under the 3D UI root, including the ARVuforiaScene clone and
 			// the car models moved into it, before leaving.
 			NGUITools.DestroyChildren(uiroot3D.transform);
             SceneMgr.GetInstance().SwitchingScene(SceneType.MainScene);
@@ -158,14 +158,14 @@ public class ARScene : SceneBase
         }
     }
     /// <summary>
-    /// Needs a child named after TrackName under ARVufforiaScene(Clone); Find returning null makes
+    /// Needs a child named after TrackName under ARVuforiaScene(Clone); Find returning null makes
     /// the .gameObject access throw.
     /// </summary>
     private IEnumerator DoTransfer(string carName)
     {
         Debug.Log("DoTransfer");
         GameObject rootUI3D = GameObject.FindGameObjectWithTag("UI Root 3D");
-        GameObject modelGO = rootUI3D.transform.Find("ARVufforiaScene(Clone)/" + TrackName).gameObject;
+        GameObject modelGO = rootUI3D.transform.Find("ARVuforiaScene(Clone)/" + TrackName).gameObject;
         Debug.Log("modelGO.name="+modelGO.name);
         Vuforia.AlphaTrackableEventHandler AlphaTrackableEventHandler = modelGO.GetComponent<Vuforia.AlphaTrackableEventHandler>();
         AlphaTrackableEventHandler.DoTransferMsg();          

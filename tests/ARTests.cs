@@ -7,7 +7,7 @@ using Xunit;
 
 public class ARTests : GameTest
 {
-    private const string Camera3D = "UI Root 3D/ARVufforiaScene(Clone)";
+    private const string Camera3D = "UI Root 3D/ARVuforiaScene(Clone)";
 
     private User LogInToMenu(int arGuideFlag)
     {
