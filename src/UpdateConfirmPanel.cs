@@ -114,11 +114,11 @@ public class UpdateConfirmPanel : PanelBase
             if (_updateUrl != null)
             {
 
-                if (GameSetting.Instance.MobileType == 2)
+                if (GameSetting.Instance.MobileType == GameSetting.SystemType.IOS)
                 {
                     Application.OpenURL(_updateUrl);
                 }
-                else if (GameSetting.Instance.MobileType == 1)
+                else if (GameSetting.Instance.MobileType == GameSetting.SystemType.Android)
                 {
                     SceneMgr.GetInstance().SwitchingScene(SceneType.VersionUpdateScene);
                 }

@@ -108,11 +108,11 @@ public class VersionUpdatePanel : PanelBase
             if (_updateUrl != null)
             {
                 
-                if (GameSetting.Instance.MobileType == 2)
+                if (GameSetting.Instance.MobileType == GameSetting.SystemType.IOS)
                 {
                     Application.OpenURL(_updateUrl);
                 }
-                else if (GameSetting.Instance.MobileType == 1)
+                else if (GameSetting.Instance.MobileType == GameSetting.SystemType.Android)
                 {
                     skinTransform.Find("BtnOK").GetComponent<UISprite>().gameObject.SetActive(false);
                     skinTransform.Find("BtnCancel").GetComponent<UISprite>().gameObject.SetActive(false);
