@@ -83,8 +83,8 @@ public class UpdateConfirmPanel : PanelBase
             WebResponse vResponse = await vGetCountRequest.GetResponseAsync();
             long vContentLengthtemp = vResponse.ContentLength;
             vResponse.Close();
-            decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(vContentLengthtemp) / (1024.0 * 1024.0)), 2);
-            tip2.text = "更新包大小：" + z.ToString() + "M";
+            decimal sizeInMB = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(vContentLengthtemp) / (1024.0 * 1024.0)), 2);
+            tip2.text = "更新包大小：" + sizeInMB.ToString() + "M";
         }
         catch (WebException e)
         {

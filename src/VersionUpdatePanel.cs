@@ -14,7 +14,7 @@ public class VersionUpdatePanel : PanelBase
     private UILabel mPrecent;//百分比
     private UISlider precentSlider;//百分比滑动条
     private UILabel mLabel;//提示
-    private string t;
+    private string progressText;
     private string path { get { return Application.persistentDataPath + "/ApkCache/"; } }
 
     #region 重写父类
@@ -161,7 +161,7 @@ public class VersionUpdatePanel : PanelBase
             if (vContentLength - vStartPos <= 0)
             {
                 fs.Close();
-                t = "已经";
+                progressText = "已经";
                 yield break;
             }
             fs.Seek(vStartPos, SeekOrigin.Current);
@@ -192,10 +192,10 @@ public class VersionUpdatePanel : PanelBase
             read = ns.ReadAsync(nbytes, 0, length);
             while (!read.IsCompleted) yield return null;
             nReadSize = read.Result;
-            t = "已下载:" + fs.Length / 1024 + "kb /" + vContentLength / 1024 + "kb";
-            decimal z = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(fs.Length) / System.Convert.ToDouble(vContentLength)), 2);
-            precentSlider.value = float.Parse(z.ToString());
-            mPrecent.text = t;
+            progressText = "已下载:" + fs.Length / 1024 + "kb /" + vContentLength / 1024 + "kb";
+            decimal progress = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(fs.Length) / System.Convert.ToDouble(vContentLength)), 2);
+            precentSlider.value = float.Parse(progress.ToString());
+            mPrecent.text = progressText;
             yield return false;//暂停协同程序，然后在下一帧继续运行。
         }
         ns.Close();

@@ -25,7 +25,7 @@ public class VersionUpdateScene : SceneBase
     private string path { get { return Application.persistentDataPath + "/" + "ApkCache/"; } }
     private long fileSize;
     private string apkName;
-    private string t;
+    private string progressText;
 
     public VersionUpdateScene()
     {
@@ -137,7 +137,7 @@ public class VersionUpdateScene : SceneBase
             if (countLength - lStartPos <= 0)
             {
                 fs.Close();
-                t = "已经";
+                progressText = "已经";
                 yield break;
             }
 
@@ -174,8 +174,8 @@ public class VersionUpdateScene : SceneBase
             downloadLength = fs.Length;
             decimal proc = Math.Round(Convert.ToDecimal(Convert.ToDouble(fs.Length) / Convert.ToDouble(countLength)), 4);
             precentSlider.value = float.Parse(proc.ToString());
-            t = Math.Round((decimal)(proc * 100), 2).ToString() + "% " + downloadSpeed;
-            mPrecent.text = t;
+            progressText = Math.Round((decimal)(proc * 100), 2).ToString() + "% " + downloadSpeed;
+            mPrecent.text = progressText;
 
             while (!read.IsCompleted) yield return false;
             nReadSize = read.Result;
