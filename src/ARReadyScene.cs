@@ -98,8 +98,7 @@ public class ARReadyScene : SceneBase
     {
 
         // Throws if no object is tagged NGUICamera or it has no AudioSource.
-        AudioSource BackGroundSource = GameObject.FindGameObjectWithTag("NGUICamera").GetComponent<AudioSource>();
-        BackGroundSource.Stop();
+        GameObject.FindGameObjectWithTag("NGUICamera").GetComponent<AudioSource>().Stop();
 
 
         // 0.5 s is about two and a half dot steps before the camera scene is instantiated.

@@ -18,8 +18,7 @@ public class ARScene : SceneBase
 
     private string STATISTIC_SCREENSHOT= "statistic.png";
     public static string GetDefaultFilePath() {
-        string path = Application.persistentDataPath + "/";
-        return path;
+        return Application.persistentDataPath + "/";
     }
     public static bool IsFileExist(string name)
     {
@@ -167,8 +166,7 @@ public class ARScene : SceneBase
         GameObject rootUI3D = GameObject.FindGameObjectWithTag("UI Root 3D");
         GameObject modelGO = rootUI3D.transform.Find("ARVuforiaScene(Clone)/" + TrackName).gameObject;
         Debug.Log("modelGO.name="+modelGO.name);
-        Vuforia.AlphaTrackableEventHandler AlphaTrackableEventHandler = modelGO.GetComponent<Vuforia.AlphaTrackableEventHandler>();
-        AlphaTrackableEventHandler.DoTransferMsg();          
+        modelGO.GetComponent<Vuforia.AlphaTrackableEventHandler>().DoTransferMsg();
         // The 0.5 s wait lets the transfer effect start, and DelayHide hide the car at 0.3 s,
         // before the AR content is destroyed.
         yield return new WaitForSeconds(0.5f);
@@ -221,11 +219,9 @@ public class ARScene : SceneBase
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass javaClass = new AndroidJavaClass("com.example.refresgallery.RefreshFromUnity");
-		string callMethd="RefreshGallery";
-		string path2="/storage/emulated/0/Pictures/Screenshots";
 		// Android-only: the static Java method receives the current activity and the folder to
 		// rescan.
-		javaClass.CallStatic(callMethd, jo,path2);
+		javaClass.CallStatic("RefreshGallery", jo, "/storage/emulated/0/Pictures/Screenshots");
 
 		yield return null;
 	}

@@ -23,8 +23,7 @@ public class Capture : MonoBehaviour {
     /// </summary>
     public static string GetDefaultFilePath()
     {
-        string path = Application.persistentDataPath + "/";
-        return path;
+        return Application.persistentDataPath + "/";
     }
     public static bool IsFileExist(string name)
     {
