@@ -75,9 +75,7 @@ public class LoadingScene : SceneBase {
         BoxCollider[] colliders = this.skinTransform.GetComponentsInChildren<BoxCollider>();
         foreach (BoxCollider item in colliders)
         {
-            UIEventListener
-
-            listener = UIEventListener.Get(item.gameObject);
+            UIEventListener listener = UIEventListener.Get(item.gameObject);
             listener.onClick = this.ButtonClick;
         }
         this.skinTransform.Find("BtnOK").GetComponent<UISprite>().gameObject.SetActive(false);

@@ -174,7 +174,7 @@ public class VersionUpdateScene : SceneBase
             downloadLength = fs.Length;
             decimal proc = Math.Round(Convert.ToDecimal(Convert.ToDouble(fs.Length) / Convert.ToDouble(countLength)), 4);
             precentSlider.value = float.Parse(proc.ToString());
-            progressText = Math.Round((decimal)(proc * 100), 2).ToString() + "% " + downloadSpeed;
+            progressText = Math.Round(proc * 100, 2).ToString() + "% " + downloadSpeed;
             mPrecent.text = progressText;
 
             while (!read.IsCompleted) yield return false;
@@ -197,8 +197,6 @@ public class VersionUpdateScene : SceneBase
 
     private string getApkName(string url)
     {
-        var strFileName = string.Empty;
-        strFileName = url.Substring(url.LastIndexOf('/') + 1);
-        return strFileName;
+        return url.Substring(url.LastIndexOf('/') + 1);
     }
 }
