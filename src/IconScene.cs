@@ -81,9 +81,7 @@ public class IconScene : SceneBase
         BoxCollider[] colliders = skinTransform.GetComponentsInChildren<BoxCollider>();
         foreach (var item in colliders)
         {
-            UIEventListener
-
-            listener = UIEventListener.Get(item.gameObject);
+            UIEventListener listener = UIEventListener.Get(item.gameObject);
             listener.onClick = ButtonClick;
         }
         //初始化头像列表
@@ -262,9 +260,7 @@ public class IconScene : SceneBase
         BoxCollider[] colliders = skinTransform.GetComponentsInChildren<BoxCollider>();
         foreach (var item in colliders)
         {
-            UIEventListener
-
-            listener = UIEventListener.Get(item.gameObject);
+            UIEventListener listener = UIEventListener.Get(item.gameObject);
             listener.onClick = ButtonClick;
         }
     }

@@ -68,9 +68,7 @@ public class LoginScene : SceneBase
         BoxCollider[] colliders = skinTransform.GetComponentsInChildren<BoxCollider>();
         foreach (BoxCollider item in colliders)
         {
-            UIEventListener
-
-            listener = UIEventListener.Get(item.gameObject);
+            UIEventListener listener = UIEventListener.Get(item.gameObject);
             listener.onClick = ButtonClick;
         }
     }
