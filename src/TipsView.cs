@@ -4,10 +4,10 @@ public class TipsView : MonoBehaviour {
 
     public void StartTips(string content)
     {
-        TweenPosition tween = transform.GetComponent<TweenPosition>() as TweenPosition;
-        TweenAlpha tween2 = transform.GetComponent<TweenAlpha>() as TweenAlpha;
-        UILabel tipsLabel = transform.Find("Label").GetComponent<UILabel>() as UILabel;
-        UISprite tipsSprite = transform.Find("TipsSprite").GetComponent<UISprite>() as UISprite;
+        TweenPosition tween = transform.GetComponent<TweenPosition>();
+        TweenAlpha tween2 = transform.GetComponent<TweenAlpha>();
+        UILabel tipsLabel = transform.Find("Label").GetComponent<UILabel>();
+        UISprite tipsSprite = transform.Find("TipsSprite").GetComponent<UISprite>();
         tipsLabel.text =content;
         tipsSprite.width = tipsLabel.width + 40;
         tween2.onFinished.Add(new EventDelegate(ReturnPlayStop));
