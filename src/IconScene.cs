@@ -207,7 +207,6 @@ public class IconScene : SceneBase
     //发送头像列表请求
     private void IconItemListRequest()
     {
-        ActionParam argv = new ActionParam();
         Net.Instance.Send((int)ProtoIndexes.S_GetPlayerHeadIconRequest, this.IconItemListResponse, null, true, false);
     }
     //头像列表返回消息

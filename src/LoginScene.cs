@@ -101,7 +101,6 @@ public class LoginScene : SceneBase
             }
             else
             {
-                ActionParam reg = new ActionParam();
                 GameSetting.Instance.Pid = account.value;
                 GameSetting.Instance.Password = password.value;
                 try
