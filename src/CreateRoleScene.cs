@@ -186,15 +186,15 @@ public class CreateRoleScene : SceneBase
 
     private void CreateRoteResponse(ActionResult action)
     {
-        int resut = action.Get<int>("result");
+        int result = action.Get<int>("result");
 
         // Result 1 is a nickname length error and 2 a duplicate name; every other value, including
         // a missing field read as 0, is treated as success.
-        if (resut == 1)
+        if (result == 1)
         {
             LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("昵称只能在1~12个字符之间！");
         }
-        else if (resut == 2)
+        else if (result == 2)
         {
             LogicMgr.GetInstance().GetLogic<LogicTips>().AddTips("昵称已被使用！");
         }

@@ -94,10 +94,10 @@ public class EditRoleScene : SceneBase
 
         UserModel user = ModelMgr.GetInstance().GetModel<UserModel>();
         // A stored sex of 1 shows boy; every other value shows girl and resets sex to 0.
-        int motherSex = user.sex;
+        int userSex = user.sex;
         nameInput.value = user.nickName;
 
-        if (motherSex == 1)
+        if (userSex == 1)
         {
             Boy();
         }

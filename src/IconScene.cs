@@ -195,8 +195,8 @@ public class IconScene : SceneBase
     private void SaveIconResponse(ActionResult action)
     {
         if (null == action) return;//服务端数据为空
-        int reuslt = action.Get<int>("Result");
-        if(reuslt==1)
+        int result = action.Get<int>("Result");
+        if(result==1)
         {
             LogicTips logTip = LogicMgr.GetInstance().GetLogic<LogicTips>();
             logTip.AddTips("头像设置成功！");
@@ -239,21 +239,21 @@ public class IconScene : SceneBase
         int i = 0;
         foreach (var iconItemVO in list)
         {
-            GameObject barCarClone = GameObject.Instantiate(IconItemClone) as GameObject;
-            barCarClone.name = i.ToString();
-            barCarClone.transform.parent = IconItemClone.transform.parent;
-            barCarClone.transform.localEulerAngles = Vector3.zero;
-            barCarClone.transform.localScale = Vector3.one;
+            GameObject itemClone = GameObject.Instantiate(IconItemClone) as GameObject;
+            itemClone.name = i.ToString();
+            itemClone.transform.parent = IconItemClone.transform.parent;
+            itemClone.transform.localEulerAngles = Vector3.zero;
+            itemClone.transform.localScale = Vector3.one;
             Vector3 cloneLocalPosition = Vector3.zero;
             int rowShift = i / 5;//行偏移
             int columnShift = i % 5;//列偏移
             cloneLocalPosition = new Vector3(-440 + columnShift * 220, -40 - rowShift * 230, 0);//位调
-            barCarClone.transform.localPosition = cloneLocalPosition;
-            IconItem icon = barCarClone.GetComponent<IconItem>();
+            itemClone.transform.localPosition = cloneLocalPosition;
+            IconItem icon = itemClone.GetComponent<IconItem>();
             icon.InitData(iconItemVO);
-            barCarClone.SetActive(true);//显示item
+            itemClone.SetActive(true);//显示item
             ++i;
-            mNowMoveListItem.Add(barCarClone);//保存当前的item列表            
+            mNowMoveListItem.Add(itemClone);//保存当前的item列表            
         }
         //点击事件初始化
         BoxCollider[] colliders = skinTransform.GetComponentsInChildren<BoxCollider>();
