@@ -34,7 +34,7 @@ public class RankingPanel : PanelBase
     UISprite BtnProvince;
     UISprite BtnOther;
     UILabel CityLabel;
-    private List<RankingServerData> mFriendList;
+    private List<RankingServerData> mRankingList;
     private List<GameObject> mNowMoveListItem;
     #region sprite
 
@@ -136,11 +136,11 @@ public class RankingPanel : PanelBase
         {
             return;
         }
-            mFriendList = action.Get<List<RankingServerData>>("list");
+            mRankingList = action.Get<List<RankingServerData>>("list");
             // Old rows are destroyed before the new ones are built, so a changed filter never
             // stacks two lists.
             DestroyMoveList();
-            this.ShowItemList(mFriendList, 1);
+            this.ShowItemList(mRankingList, 1);
             int userRanking = action.Get<int>("userRanking");
             showUserRanking(userRanking);
     }
