@@ -79,9 +79,9 @@ public class RegisterScene : SceneBase {
 
         BoxCollider[] myBoxColider = skinTransform.GetComponentsInChildren<BoxCollider>();
 
-        foreach (BoxCollider myThis in myBoxColider)
+        foreach (BoxCollider box in myBoxColider)
         {
-            UIEventListener myListener = UIEventListener.Get(myThis.gameObject);
+            UIEventListener myListener = UIEventListener.Get(box.gameObject);
             myListener.onClick = ButtonClick;
         }
 

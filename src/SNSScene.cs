@@ -174,9 +174,9 @@ public class SNSScene : SceneBase {
 		TipsLabel = skinTransform.Find("Panel/TopFindFriend/TipsLabel").GetComponent<UILabel>();
 
 		BoxCollider[] myBoxColider = skinTransform.GetComponentsInChildren<BoxCollider>();
-		foreach (BoxCollider myThis in myBoxColider)
+		foreach (BoxCollider box in myBoxColider)
 		{
-			UIEventListener myListener = UIEventListener.Get(myThis.gameObject);
+			UIEventListener myListener = UIEventListener.Get(box.gameObject);
 			myListener.onClick = ButtonClick;
 		}
 
@@ -597,7 +597,7 @@ public class SNSScene : SceneBase {
 		}
 		
 		
-		foreach (SNSItemData myThis in list)
+		foreach (SNSItemData data in list)
 		{
 			GameObject TempItem = null;
 			
@@ -642,13 +642,13 @@ public class SNSScene : SceneBase {
 				TempItem.transform.localPosition = TempVector3;
 			}
 			
-			SNSItem SNSItemT = TempItem.GetComponent<SNSItem>();
+			SNSItem snsItem = TempItem.GetComponent<SNSItem>();
 			
 			
 			
 			
 			
-			SNSItemT.InitData(myThis, type);
+			snsItem.InitData(data, type);
 			
 			TempItem.SetActive(true);
 			
@@ -659,9 +659,9 @@ public class SNSScene : SceneBase {
 		
 		
 		BoxCollider[] myBoxColider = skinTransform.GetComponentsInChildren<BoxCollider>();
-		foreach (BoxCollider myThis in myBoxColider)
+		foreach (BoxCollider box in myBoxColider)
 		{
-			UIEventListener myListener = UIEventListener.Get(myThis.gameObject);
+			UIEventListener myListener = UIEventListener.Get(box.gameObject);
 			myListener.onClick = ButtonClick;
 		}
 		
