@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 
 /// <summary>
-/// 头像设计二期
+/// 头像设计
 /// </summary>
 public class IconScene : SceneBase
 {
