@@ -29,8 +29,7 @@ namespace Assets.Scripts.Game.Parkour.Env
         /// The position is truncated toward zero before the band lookup.
         /// </summary>
         public int GetGoType(float mPos){
-            int pos = (int)mPos;
-            return GetEvnGoType(pos);
+            return GetEvnGoType((int)mPos);
         }
 
         /// <summary>
@@ -40,7 +39,7 @@ namespace Assets.Scripts.Game.Parkour.Env
         public int GetEvnGoType(int pos){
             if (listEnvGoConf == null)
             {
-                return 0;
+                return EnumEnvGOType.Empty;
             }
             foreach (EnvGoConf envGoConf in listEnvGoConf)
             {
@@ -50,7 +49,7 @@ namespace Assets.Scripts.Game.Parkour.Env
                     return envGoConf.GetEvnType();
                 }
             }
-            return 0;
+            return EnumEnvGOType.Empty;
         }
 
         private void DoInit()
@@ -163,38 +162,38 @@ namespace Assets.Scripts.Game.Parkour.Env
             int random =UnityEngine.Random.Range(1, 10000);
             if (startObst <= random && random <= this.endObst)
             {
-                return -1;
+                return EnumEnvGOType.Obst;
             }
             
             if (startEnergy <= random && random <= this.endEnergy){
-                return 1;
+                return EnumEnvGOType.Energy;
             }
 
             if (startUltPickup <= random && random <= this.endUltPickup){
-                return 13;
+                return EnumEnvGOType.UltPickup;
             }
 
             if (startUltSpeedUpHit <= random && random <= this.endUltSpeedUpHit){
-                return 12;
+                return EnumEnvGOType.UltSpeedUpHit;
             }
 
             if (startUltHasSkill <= random && random <= this.endUltHasSkill)
             {
-                return 11;
+                return EnumEnvGOType.UltHasSkill;
             }
 
             if (startBomb <= random && random <= this.endBomb){
-                return -3;
+                return EnumEnvGOType.Bomb;
             }
 
             if (startBall <= random && random <= this.endBall){
-                return 14;
+                return EnumEnvGOType.Ball;
             }
 
             if (startAround <= random && random <= this.endAround){
-                return -2;
+                return EnumEnvGOType.AroundObst;
             }
-            return 0;
+            return EnumEnvGOType.Empty;
         }
     }
 }
