@@ -239,7 +239,7 @@ public class Platform : MonoBehaviour
 
     /// <summary>
     /// Fills every lane with candidate spawn points. The actual type at each point comes from
-    /// EvnGoConfMgr by distance, not from the powerUps rows.
+    /// EnvGoConfMgr by distance, not from the powerUps rows.
     /// </summary>
     void createPowerups()
     {
@@ -259,18 +259,18 @@ public class Platform : MonoBehaviour
                                      new int[]{EnumEnvGOType.Obst,0,0,0,0,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy},
                                      new int[]{EnumEnvGOType.Obst,0,0,0,0,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy,EnumEnvGOType.Energy}};
 
-        int siez = 130;
+        int size = 130;
         //人为调整  
-        int obstType = (int)(platformLength / siez);
-        float dist = platformLength / obstType;
-        int max = obstType;
+        int pointCount = (int)(platformLength / size);
+        float dist = platformLength / pointCount;
+        int max = pointCount;
 
         for (int trackIndex = 0; trackIndex < xOffsetDist.Length; trackIndex++)
         {
-            max = obstType;
-            dist = platformLength / obstType;
-            // With siez fixed at 130 this branch never runs, so every lane gets the same count.
-            if (siez >= 145)
+            max = pointCount;
+            dist = platformLength / pointCount;
+            // With size fixed at 130 this branch never runs, so every lane gets the same count.
+            if (size >= 145)
             {
                 if (trackIndex == 1 || trackIndex == 3)
                 {
@@ -330,13 +330,6 @@ public class Platform : MonoBehaviour
                 return;
         }
 
-        var lineArray = new List<Vector3>();
-        lineArray.Add(new Vector3(-10, -3, 4.1f));
-        lineArray.Add(new Vector3(-10, -3, -4.1f));
-        lineArray.Add(new Vector3(10, -3, 4.1f));
-        lineArray.Add(new Vector3(10, -3, -4.1f));
-        lineArray.Add(new Vector3(0, -3, 11f));
-        lineArray.Add(new Vector3(0, -3, -11f));
         float offset = 60;
         // Single-pass loop; continue acts as an early skip for the probabilistic spawns below.
         for (int i = 0; i < 1; i++)
@@ -372,8 +365,7 @@ public class Platform : MonoBehaviour
                     Vector3 v = init;
                     // VM is the arc's peak z. For 6 items at spacing 8 this is (3 + 0.5) * 8 = 28,
                     // so with z = 8..48 the heights rise to about 12.9 at the middle.
-                    float VM = v.x + (((int)(Number / 2)) + (float)((Number % 2 == 0) ? 0.5f : 1)) * dist;
-                    float y = init.y + UnityEngine.Mathf.Pow(init.z + 0 + 1 - VM, 2) / Number;
+                    float VM = v.x + (Number / 2 + ((Number % 2 == 0) ? 0.5f : 1)) * dist;
                     for (int k = 0; k < Number; ++k)
                     {
                         init.z = init.z + dist;
