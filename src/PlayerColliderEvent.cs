@@ -320,15 +320,15 @@ public class PlayerColliderEvent : MonoBehaviour
             // Types 11, 12 and 13 each start a different temporary power-up. All of them reuse the
             // type-11 effect pool, which builds the same power-ups prefab.
             int t = upo.UltPowerupsType;
-            if (t == 11)
+            if (t == EnumUltPowerupsType.SPEEDUP)
             {
                 playerParkour.ControllTmpUltSpeedUpHit();
             }
-            if (t == 12)
+            if (t == EnumUltPowerupsType.AUTO_PICKUP)
             {
                 playerParkour.ControllTmpUltPickup();
             }
-            if (t == 13)
+            if (t == EnumUltPowerupsType.HAVE_ULTSKILL)
             {
                 playerParkour.ControllTmpHaveSkill();
             }
