@@ -88,24 +88,24 @@ public class ReadyScene : SceneBase
 	private IEnumerator InitGameObject()
 	{
 		GameObject rootUI3D = GameObject.FindGameObjectWithTag("UI Root 3D");
-		GameObject effect = ResourcesFactory.GetInstance().CreateUltSkillEffect(CarBarnMgr.GetInstance().GetParkourCarName());
-		GameObject effect2 = ResourcesFactory.GetInstance().CreateFlashBallEffect();
-		GameObject effect3 = ResourcesFactory.GetInstance().CreateSpeedUpEffect();
-		GameObject effect4 = ResourcesFactory.GetInstance().CreateCarBombEffect();
-		GameObject effect5 = ResourcesFactory.GetInstance().CreatePickupEffect();
-		GameObject effect6 = ResourcesFactory.GetInstance().CreatePowerupsEffect();
-		GameObject effect7 = ResourcesFactory.GetInstance().CreateImpartEffect();
+		GameObject ultSkillEffect = ResourcesFactory.GetInstance().CreateUltSkillEffect(CarBarnMgr.GetInstance().GetParkourCarName());
+		GameObject flashBallEffect = ResourcesFactory.GetInstance().CreateFlashBallEffect();
+		GameObject speedUpEffect = ResourcesFactory.GetInstance().CreateSpeedUpEffect();
+		GameObject carBombEffect = ResourcesFactory.GetInstance().CreateCarBombEffect();
+		GameObject pickupEffect = ResourcesFactory.GetInstance().CreatePickupEffect();
+		GameObject powerupsEffect = ResourcesFactory.GetInstance().CreatePowerupsEffect();
+		GameObject impartEffect = ResourcesFactory.GetInstance().CreateImpartEffect();
 		// The effects created above are parented to the 3D root, and the loop below then destroys
 		// every child of that root, themselves included.
-		effect2.transform.parent = rootUI3D.transform;
-		effect3.transform.parent = rootUI3D.transform;
-		effect4.transform.parent = rootUI3D.transform;
-		effect5.transform.parent = rootUI3D.transform;
-		effect6.transform.parent = rootUI3D.transform;
-		effect7.transform.parent = rootUI3D.transform;
-		if (effect != null)
+		flashBallEffect.transform.parent = rootUI3D.transform;
+		speedUpEffect.transform.parent = rootUI3D.transform;
+		carBombEffect.transform.parent = rootUI3D.transform;
+		pickupEffect.transform.parent = rootUI3D.transform;
+		powerupsEffect.transform.parent = rootUI3D.transform;
+		impartEffect.transform.parent = rootUI3D.transform;
+		if (ultSkillEffect != null)
 		{
-			effect.transform.parent = rootUI3D.transform;
+			ultSkillEffect.transform.parent = rootUI3D.transform;
 		}
 		for (int i = 0; i < rootUI3D.transform.childCount; i++)
 		{
