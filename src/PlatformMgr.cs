@@ -49,10 +49,10 @@ public class PlatformMgr
 	public void init()
 	{
 		entitys = new Dictionary<string, PlatformEntity>();
-		initOne(2, "Platform2", 1, 3400f, 0.07f, "Platform2", "永恒隧道", "永恒隧道", "Prefabs/Evn/Platform2");
-		initOne(1, "Platform1", 1, 3710f, 0.2f, "Platform1", "疾风都市", "疾风都市", "Prefabs/Evn/Platform1");
-		initOne(3, "Platform3", 1, 3470f, 0.07f, "Platform3", "远古森林", "远古森林", "Prefabs/Evn/Platform3");
-		initOne(4, "Platform4", 1, 3520f, 0.07f, "Platform_4", "熔炎竞技场", "熔炎竞技场", "Prefabs/Evn/Platform4");
+		initOne(2, "Platform2", Classic_Platform_Type, 3400f, 0.07f, "Platform2", "永恒隧道", "永恒隧道", "Prefabs/Evn/Platform2");
+		initOne(1, "Platform1", Classic_Platform_Type, 3710f, 0.2f, "Platform1", "疾风都市", "疾风都市", "Prefabs/Evn/Platform1");
+		initOne(3, "Platform3", Classic_Platform_Type, 3470f, 0.07f, "Platform3", "远古森林", "远古森林", "Prefabs/Evn/Platform3");
+		initOne(4, "Platform4", Classic_Platform_Type, 3520f, 0.07f, "Platform_4", "熔炎竞技场", "熔炎竞技场", "Prefabs/Evn/Platform4");
 		isInit = true;
 	}
 
@@ -65,8 +65,7 @@ public class PlatformMgr
 
 	public PlatformEntity GetPlatformByName(string name)
 	{
-		PlatformEntity platformEntity = entitys[name];
-		return platformEntity;
+		return entitys[name];
 	}
 
 	public int GetPlatformCount()
@@ -124,7 +123,6 @@ public class PlatformMgr
 	public GameObject CreateCurrentPlatform()
 	{
 		PlatformEntity platformEntity = CurrentPlatform();
-		GameObject gameObject = ResourceMgr.GetInstance().CreateGameObject(platformEntity.resPrefab, true);
-		return gameObject;
+		return ResourceMgr.GetInstance().CreateGameObject(platformEntity.resPrefab, true);
 	}
 }
