@@ -12,7 +12,7 @@ public class UltSkillEntityMgr
 	public const float TranTime = 4f;
 
 	/// <summary>
-	/// Not read here; Init and SysData write the 5-second base lifetime as the literal 5f instead.
+	/// The base lifetime of every skill, in seconds; SysData adds the upgrade to it.
 	/// </summary>
 	private const float ULT_SKILL_TIME = 5f;
 
@@ -54,7 +54,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity.id = 5000;
 		ultSkillEntity.name = "LIANXI";
 		ultSkillEntity.desc = ultSkillEntity.name;
-		ultSkillEntity.liftTime = 5f;
+		ultSkillEntity.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity.hasUltPickup = false;
 		ultSkillEntity.pickupPrefab = string.Empty;
 		ultSkillEntity.pickupDir = "A";
@@ -67,7 +67,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity2.id = 5101;
 		ultSkillEntity2.name = "YING";
 		ultSkillEntity2.desc = ultSkillEntity2.name;
-		ultSkillEntity2.liftTime = 5f;
+		ultSkillEntity2.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity2.hasUltPickup = true;
 		ultSkillEntity2.pickupPrefab = string.Empty;
 		ultSkillEntity2.pickupDir = "A";
@@ -80,7 +80,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity3.id = 5102;
 		ultSkillEntity3.name = "FEILONG";
 		ultSkillEntity3.desc = ultSkillEntity3.name;
-		ultSkillEntity3.liftTime = 5f;
+		ultSkillEntity3.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity3.hasUltPickup = true;
 		ultSkillEntity3.pickupPrefab = string.Empty;
 		ultSkillEntity3.pickupDir = "A";
@@ -93,7 +93,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity4.id = 5103;
 		ultSkillEntity4.name = "XIE";
 		ultSkillEntity4.desc = ultSkillEntity4.name;
-		ultSkillEntity4.liftTime = 5f;
+		ultSkillEntity4.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity4.hasUltSpeedUp = true;
 		ultSkillEntity4.speedUpPrefab = string.Empty;
 		ultSkillEntity4.speedUpSpeed = 0.5f;
@@ -105,7 +105,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity5.id = 5104;
 		ultSkillEntity5.name = "ZHIZHU";
 		ultSkillEntity5.desc = ultSkillEntity5.name;
-		ultSkillEntity5.liftTime = 5f;
+		ultSkillEntity5.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity5.hasUltSpeedUp = true;
 		ultSkillEntity5.speedUpPrefab = string.Empty;
 		ultSkillEntity5.speedUpSpeed = 0.5f;
@@ -117,7 +117,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity6.id = 5105;
 		ultSkillEntity6.name = "ZHANFU";
 		ultSkillEntity6.desc = ultSkillEntity6.name;
-		ultSkillEntity6.liftTime = 5f;
+		ultSkillEntity6.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity6.hasUltPickup = true;
 		ultSkillEntity6.pickupPrefab = string.Empty;
 		ultSkillEntity6.pickupDir = "A";
@@ -130,7 +130,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity7.id = 5106;
 		ultSkillEntity7.name = "GANGJIA";
 		ultSkillEntity7.desc = ultSkillEntity7.name;
-		ultSkillEntity7.liftTime = 5f;
+		ultSkillEntity7.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity7.hasUltPickup = true;
 		ultSkillEntity7.pickupPrefab = string.Empty;
 		ultSkillEntity7.pickupDir = "A";
@@ -143,7 +143,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity8.id = 5201;
 		ultSkillEntity8.name = "XIONGSHI";
 		ultSkillEntity8.desc = ultSkillEntity8.name;
-		ultSkillEntity8.liftTime = 5f;
+		ultSkillEntity8.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity8.hasUltSpeedUp = true;
 		ultSkillEntity8.speedUpPrefab = string.Empty;
 		ultSkillEntity8.speedUpSpeed = 0.5f;
@@ -155,7 +155,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity9.id = 5202;
 		ultSkillEntity9.name = "BAOLONG";
 		ultSkillEntity9.desc = ultSkillEntity9.name;
-		ultSkillEntity9.liftTime = 5f;
+		ultSkillEntity9.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity9.hasUltSpeedUp = true;
 		ultSkillEntity9.speedUpPrefab = string.Empty;
 		ultSkillEntity9.speedUpSpeed = 0.5f;
@@ -167,7 +167,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity10.id = 5203;
 		ultSkillEntity10.name = "XINGXING";
 		ultSkillEntity10.desc = ultSkillEntity10.name;
-		ultSkillEntity10.liftTime = 5f;
+		ultSkillEntity10.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity10.hasUltSpeedUp = true;
 		ultSkillEntity10.speedUpPrefab = string.Empty;
 		ultSkillEntity10.speedUpSpeed = 0.5f;
@@ -179,7 +179,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity11.id = 5204;
 		ultSkillEntity11.name = "TANGLANG";
 		ultSkillEntity11.desc = ultSkillEntity11.name;
-		ultSkillEntity11.liftTime = 5f;
+		ultSkillEntity11.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity11.hasUltSpeedUp = true;
 		ultSkillEntity11.speedUpPrefab = string.Empty;
 		ultSkillEntity11.speedUpSpeed = 0.5f;
@@ -191,7 +191,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity12.id = 5205;
 		ultSkillEntity12.name = "YANLONG";
 		ultSkillEntity12.desc = ultSkillEntity12.name;
-		ultSkillEntity12.liftTime = 5f;
+		ultSkillEntity12.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity12.hasUltSpeedUp = true;
 		ultSkillEntity12.speedUpPrefab = string.Empty;
 		ultSkillEntity12.speedUpSpeed = 0.5f;
@@ -203,7 +203,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity13.id = 5206;
 		ultSkillEntity13.name = "JUE";
 		ultSkillEntity13.desc = ultSkillEntity13.name;
-		ultSkillEntity13.liftTime = 5f;
+		ultSkillEntity13.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity13.hasUltSpeedUp = true;
 		ultSkillEntity13.speedUpPrefab = string.Empty;
 		ultSkillEntity13.speedUpSpeed = 0.5f;
@@ -215,7 +215,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity14.id = 5301;
 		ultSkillEntity14.name = "ZHANXIONG";
 		ultSkillEntity14.desc = ultSkillEntity14.name;
-		ultSkillEntity14.liftTime = 5f;
+		ultSkillEntity14.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity14.hasUltSpeedUp = true;
 		ultSkillEntity14.speedUpPrefab = string.Empty;
 		ultSkillEntity14.speedUpSpeed = 0.5f;
@@ -227,7 +227,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity15.id = 5302;
 		ultSkillEntity15.name = "SHILONG";
 		ultSkillEntity15.desc = ultSkillEntity15.name;
-		ultSkillEntity15.liftTime = 5f;
+		ultSkillEntity15.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity15.hasUltSpeedUp = true;
 		ultSkillEntity15.speedUpPrefab = string.Empty;
 		ultSkillEntity15.speedUpSpeed = 0.5f;
@@ -239,7 +239,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity16.id = 5303;
 		ultSkillEntity16.name = "NIU";
 		ultSkillEntity16.desc = ultSkillEntity16.name;
-		ultSkillEntity16.liftTime = 5f;
+		ultSkillEntity16.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity16.hasUltSpeedUp = true;
 		ultSkillEntity16.speedUpPrefab = string.Empty;
 		ultSkillEntity16.speedUpSpeed = 0.5f;
@@ -251,7 +251,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity17.id = 5304;
 		ultSkillEntity17.name = "FEIMA";
 		ultSkillEntity17.desc = ultSkillEntity17.name;
-		ultSkillEntity17.liftTime = 5f;
+		ultSkillEntity17.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity17.hasUltSpeedUp = true;
 		ultSkillEntity17.speedUpPrefab = string.Empty;
 		ultSkillEntity17.speedUpSpeed = 0.5f;
@@ -263,7 +263,7 @@ public class UltSkillEntityMgr
 		ultSkillEntity18.id = 5401;
 		ultSkillEntity18.name = "LAOHU";
 		ultSkillEntity18.desc = ultSkillEntity18.name;
-		ultSkillEntity18.liftTime = 5f;
+		ultSkillEntity18.liftTime = ULT_SKILL_TIME;
 		ultSkillEntity18.hasUltSpeedUp = true;
 		ultSkillEntity18.speedUpPrefab = string.Empty;
 		ultSkillEntity18.speedUpSpeed = 0.5f;
@@ -312,7 +312,7 @@ public class UltSkillEntityMgr
 				{
 					value.strongUltSpeed = strong.strongUltSpeed;
 					// The incoming liftTime is an extra on top of the base, not a total.
-					value.liftTime = 5f + strong.liftTime;
+					value.liftTime = ULT_SKILL_TIME + strong.liftTime;
 				}
 			}
 		}
@@ -328,8 +328,7 @@ public class UltSkillEntityMgr
 		{
 			return null;
 		}
-		UltSkillEntity ultSkillEntity = entitys[carEntity.name];
-		return ultSkillEntity;
+		return entitys[carEntity.name];
 	}
 
 	/// <summary>
@@ -337,7 +336,6 @@ public class UltSkillEntityMgr
 	/// </summary>
 	public UltSkillEntity GetByName(string name)
 	{
-		UltSkillEntity ultSkillEntity = entitys[name];
-		return ultSkillEntity;
+		return entitys[name];
 	}
 }
