@@ -137,21 +137,19 @@ public class CarObstControll : MonoBehaviour
 
     private void Moving(){
         float xP = player.transform.position.x;
-        float yP = player.transform.position.y;
         float zP = player.transform.position.z;
 
         float xO = transform.position.x;
-        float yO = transform.position.y;
         float zO = transform.position.z;
 
-        float diffY = zO - zP;
+        float diffZ = zO - zP;
         float diffX = xO - xP;
         if(isMoving && isMovable){
             moveHorizontal();
         }
-        // The test diffY > -100 adds nothing. In effect a car can start a lane change only while
+        // The test diffZ > -100 adds nothing. In effect a car can start a lane change only while
         // it is 230 to 240 units ahead of the player.
-        if (diffY > -100 && isHoriMove && diffY < 240 && diffY > 230) {
+        if (diffZ > -100 && isHoriMove && diffZ < 240 && diffZ > 230) {
             // The car swerves away from a player who is 5 to 17 units off to one side.
             if(diffX>5 && diffX< 17 && !isMoving ){
 
