@@ -110,9 +110,9 @@ public class PlayerParkour : MonoBehaviour
 		animationMgr = new AnimationMgr(car.transform.Find("CarBeast").gameObject, carBeastAnimation);
 		animationMgr.carBeastName = carEntity.name;
 		//初始化collider
-		GameObject car1 = GameObject.FindGameObjectWithTag("CarCollider");
-		GameObject beast = GameObject.FindGameObjectWithTag("BeastCollider");
-		carBeastColliderMgr = new CarBeastColliderMgr(this.gameObject, car1, beast);
+		GameObject carCollider = GameObject.FindGameObjectWithTag("CarCollider");
+		GameObject beastCollider = GameObject.FindGameObjectWithTag("BeastCollider");
+		carBeastColliderMgr = new CarBeastColliderMgr(this.gameObject, carCollider, beastCollider);
 
 		ultSkillEnergyMgr = UltSkillEnergyMgr.getInstance();
 		ultEffectAudioSource = transform.FindChild("UltSkillEffect").GetComponent<AudioSource>();
@@ -179,7 +179,7 @@ public class PlayerParkour : MonoBehaviour
 		// matching subtractions on stop can still apply.
 		moveSpeed = priMoveSpeed + cross + strongMoveSpeed;
 
-		//step 1 : 判断换道
+		//判断换道
 		if (nowLaneIndex != targetLaneIndex)
 		{
 			if (!hasImpact)
@@ -538,7 +538,6 @@ public class PlayerParkour : MonoBehaviour
 		string energyType = carEntity.energyType;
 		float z = transform.position.z;
 		float x = transform.position.x;
-		float y = transform.position.y;
 		GameObject platform = MainController.currentPlatform;
 		Platform pf = platform.GetComponent<Platform>();
 		List<GameObject> energyList = pf.getEnergyList();
@@ -550,7 +549,6 @@ public class PlayerParkour : MonoBehaviour
 			Vector3 currentPosition = obj.transform.position;
 			float currentZ = currentPosition.z;
 			float currentX = currentPosition.x;
-			float currentY = currentPosition.y;
 			float distanceZ = currentZ - z;
 			float distanceX = currentX - x;
 			// Only objects strictly ahead, within the z reach, and inside the side band are taken;
@@ -577,18 +575,15 @@ public class PlayerParkour : MonoBehaviour
 		List<GameObject> returnObstList = new List<GameObject>();
 		float z = transform.position.z;
 		float x = transform.position.x;
-		float y = transform.position.y;
 		GameObject platform = MainController.currentPlatform;
 		Platform pf = platform.GetComponent<Platform>();
 		List<GameObject> obstList = pf.getObstList();
 		foreach (GameObject obj in obstList)
 		{
 			if (obj == null) continue;
-			CarObstControll carObst = obj.GetComponent<CarObstControll>();
 			Vector3 currentPosition = obj.transform.position;
 			float currentZ = currentPosition.z;
 			float currentX = currentPosition.x;
-			float currentY = currentPosition.y;
 			float distanceZ = currentZ - z;
 			float distanceX = currentX - x;
 			if (distanceZ < zOffsetPosition && distanceZ > 0
