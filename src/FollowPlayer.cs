@@ -39,7 +39,7 @@ public class FollowPlayer : MonoBehaviour
 			float z = player.transform.position.z + offsetZ;
 			// A lerp factor of deltaTime*5 gives frame-rate dependent smoothing. It moves nothing
 			// outside PLAYING.
-			float z2 = Mathf.Lerp(base.transform.position.z, z, Time.deltaTime * (float)speed);
+			float z2 = Mathf.Lerp(base.transform.position.z, z, Time.deltaTime * speed);
 			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, z2);
 		}
 	}

@@ -119,8 +119,7 @@ public class ParkourScene : SceneBase
     {
         // Stops the camera's audio source when the run begins; throws if no object is tagged
         // NGUICamera.
-        AudioSource a = GameObject.FindGameObjectWithTag("NGUICamera").GetComponent<AudioSource>();
-        a.Stop();
+        GameObject.FindGameObjectWithTag("NGUICamera").GetComponent<AudioSource>().Stop();
 
         player = GameObject.FindGameObjectWithTag("Player");
         windCountLabel = skinTransform.Find("energy/WindCount").GetComponent<UILabel>();

@@ -22,8 +22,7 @@ public class RandomController : MonoBehaviour
 
     public int GetRanking(float[] area)
     {
-        int ranking = Get(area);
-        return ranking;
+        return Get(area);
     }
 
     /// <summary>
