@@ -69,7 +69,7 @@ public class PlatformScene : SceneBase
 		goldLabel = skinTransform.Find("Gold").GetComponent<UILabel>();
 		headIconSprite = skinTransform.Find("HeadIconSprite").GetComponent<UISprite>();
 		UserName = skinTransform.Find("UserName").GetComponent<UILabel>();
-		InitEnereyData();
+		InitUserData();
 		// Shows whatever track the cursor holds, so a choice made earlier persists across visits.
 		CurrentPlatform();
 		BoxCollider[] componentsInChildren = skinTransform.GetComponentsInChildren<BoxCollider>();
@@ -130,7 +130,7 @@ public class PlatformScene : SceneBase
 	/// Skips filling gold, icon and name when no user model or nickname exists, so the labels keep
 	/// their skin text.
 	/// </summary>
-	private void InitEnereyData()
+	private void InitUserData()
 	{
 		UserModel model = ModelMgr.GetInstance().GetModel<UserModel>();
 		if (model == null || model.nickName == null)
