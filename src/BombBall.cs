@@ -52,7 +52,7 @@ public class BombBall : MonoBehaviour
                     IsMoving = false;
                     MoveCount = 6;
                     // After six legs one round ends and bobbing resumes; this reads as a
-                    // six-by-six budget, but the shown code never sets IsMoving again after a
+                    // six-by-six budget, but only another HitMsg sets IsMoving again after a
                     // round.
                     MoveOverCount--;
                 }

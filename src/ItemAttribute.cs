@@ -25,7 +25,7 @@ public static class EnumEnvGOType
     public const int UltSpeedUpHit     = 12; //射击
     public const int UltPickup         = 13; //吸附
     public const int UltHasSkill       = 11; //获得大招技能
-    public const int Bomb              = - 3;// 射击 圆雷
+    public const int Bomb              = -3;// 射击 圆雷
     public const int Ball              = 14;//碰撞加速
     public const int AroundObst         = -2;//障碍环绕
 
