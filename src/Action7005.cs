@@ -55,7 +55,7 @@ public class Action7005 : GameAction
             
             UltSkillEntity ult = new UltSkillEntity();
             ult.id = vo.ItemID;
-            ult.liftTime = vo.CarUltSkillLifeTime;
+            ult.lifeTime = vo.CarUltSkillLifeTime;
             ult.strongUltSpeed = vo.CarUltSpeed;
             utslist.Add(ult);
         }

@@ -201,7 +201,7 @@ public class PlayerParkour : MonoBehaviour
 		{
 			// Only the first call waits; after that, each call shows or hides the model every 0.02
 			// s by parity, turns back to car form at step 50 and restores scale at step 100.
-			yield return new WaitForSeconds(ultSkillEntity.liftTime + 4);
+			yield return new WaitForSeconds(ultSkillEntity.lifeTime + 4);
 		}
 		if ((flashIndex % 2) == 0)
 		{
@@ -419,8 +419,8 @@ public class PlayerParkour : MonoBehaviour
 		// Overwrites, rather than adds to, any current bonus; MoveHandler caps it at 100.
 		strongMoveSpeed = 20 + carEntity.UltSkillEntity.strongUltSpeed;
 		// The skill lasts its lifetime plus the 4 s transform plus 2.5 s, e.g. lifetime 5 gives
-		// 11.5 s; AutoTranCar returns to car form about 1 s after liftTime + 4.
-		yield return new WaitForSeconds(ultSkillEntity.liftTime + 4 + 2.5f);
+		// 11.5 s; AutoTranCar returns to car form about 1 s after lifeTime + 4.
+		yield return new WaitForSeconds(ultSkillEntity.lifeTime + 4 + 2.5f);
 		if (ultSkillEntity.hasUltPickup) UltPickupStop();
 		if (ultSkillEntity.hasUltSpeedUp) UltSpeedUpStop();
 		if (ultSkillEntity.hasUltHit) UltHitObstStop();
@@ -470,7 +470,7 @@ public class PlayerParkour : MonoBehaviour
 		if (ultSkillEntity.hasTmpUltPickup) yield break;
 		ultSkillEntity.hasTmpUltPickup = true;
 		TmpUltIsReleasing += 1;
-		yield return new WaitForSeconds(ultSkillEntity.liftTime + 2.5f);
+		yield return new WaitForSeconds(ultSkillEntity.lifeTime + 2.5f);
 		ultSkillEntity.hasTmpUltPickup = false;
 		TmpUltIsReleasing -= 1;
 		UltPickupStop();
@@ -484,7 +484,7 @@ public class PlayerParkour : MonoBehaviour
 		TmpUltIsReleasing += 1;
 		UltIsHitting = true;
 		Debug.Log("DoTmpUltSpeedUpHit:" + UltIsHitting);
-		yield return new WaitForSeconds(ultSkillEntity.liftTime + 2.5f);
+		yield return new WaitForSeconds(ultSkillEntity.lifeTime + 2.5f);
 		TmpUltIsReleasing -= 1;
 		ultSkillEntity.hasTmpUltHit = false;
 		ultSkillEntity.hasTmpUltSpeedUp = false;
@@ -701,7 +701,7 @@ public class PlayerParkour : MonoBehaviour
 	{
 		if (UltIsHidden == false)
 		{
-			StartCoroutine(UltSkillCarHidden(ultSkillEntity.liftTime, 0));
+			StartCoroutine(UltSkillCarHidden(ultSkillEntity.lifeTime, 0));
 			UltIsHidden = true;
 		}
 	}
@@ -715,7 +715,7 @@ public class PlayerParkour : MonoBehaviour
 		{
 			transform.localScale = new Vector3(0f, 0f, 1f);
 		}
-		// time goes down 0.02 per 0.02 s step, so the blink lasts about liftTime seconds and ends
+		// time goes down 0.02 per 0.02 s step, so the blink lasts about lifeTime seconds and ends
 		// at full scale.
 		if (time <= 0f)
 		{

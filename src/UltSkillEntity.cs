@@ -19,7 +19,7 @@ public class UltSkillEntity : BaseModel
     /// <summary>
     /// A duration value for the skill.
     /// </summary>
-    public float liftTime { get; set; }
+    public float lifeTime { get; set; }
 
 
     public bool hasUltPickup { get; set; }
