@@ -83,7 +83,7 @@ public class ARGuideScene : SceneBase
             PlayerPrefs.SetString("ARGuideFlag", "1");
 
             //发送网络请求
-            Net.Instance.Send(2008, SetGuideFagResponse);
+            Net.Instance.Send(2008, SetGuideFlagResponse);
         }
     }
 
@@ -91,7 +91,7 @@ public class ARGuideScene : SceneBase
     /// 引导完成回应
     /// </summary>
     /// <param name="action"></param>
-    private void SetGuideFagResponse(ActionResult action)
+    private void SetGuideFlagResponse(ActionResult action)
     {
         // The scene changes only on the reply; if none arrives the player stays on this screen.
         SceneMgr.GetInstance().SwitchingScene(SceneType.ARReadyScene);

@@ -182,7 +182,7 @@ public class ARScene : SceneBase
 	/// </summary>
 	private IEnumerator ShotThumb() {
 		// ToFileTime counts 100 ns ticks, so two captures never get the same name.
-		string picNamme = "爆裂飞车_" + System.DateTime.Now.ToFileTime() + ".png";
+		string picName = "爆裂飞车_" + System.DateTime.Now.ToFileTime() + ".png";
 		RenderTexture rt = new RenderTexture (Screen.width, Screen.height, 24);
 		int width = rt.width;
 		int height = rt.height;
@@ -213,7 +213,7 @@ public class ARScene : SceneBase
 		RenderTexture.active = null;
 		Destroy(rt);
 		Destroy(thumb2d);
-		string path = "/storage/emulated/0/Pictures/Screenshots/"+picNamme;
+		string path = "/storage/emulated/0/Pictures/Screenshots/"+picName;
 		System.IO.File.WriteAllBytes (path, b);
 		
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

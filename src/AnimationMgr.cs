@@ -16,7 +16,7 @@ public class AnimationMgr : MonoBehaviour
 
 	private Animation animation;
 	private GameObject carBeast;
-	private bool isTraning = false;
+	private bool isTraining = false;
 
 	public string carBeastName;
 

@@ -128,8 +128,8 @@ public class BombBall : MonoBehaviour
     /// </summary>
     public void HitMsg(){
         IsStart = true;
-        int ramdomI = Random.Range(0, 10);
-        if(ramdomI>5){
+        int randomI = Random.Range(0, 10);
+        if(randomI>5){
             MoveDir = 1;
         }else{
             MoveDir = -1;
@@ -146,8 +146,8 @@ public class BombBall : MonoBehaviour
         if(MoveDir == 1){
             MoveDir = 1;
             if(MoveCount == 1){
-                int ramdomI = Random.Range(0, 10);
-                if(ramdomI>3)
+                int randomI = Random.Range(0, 10);
+                if(randomI>3)
                     targetPos.x = 16f;
                 else
                     targetPos.x = 30f;             
@@ -160,8 +160,8 @@ public class BombBall : MonoBehaviour
             }
         }else{
             if(MoveCount == 1){
-                int ramdomI = Random.Range(0, 10);
-                if(ramdomI>3)
+                int randomI = Random.Range(0, 10);
+                if(randomI>3)
                     targetPos.x = -15f;
                 else
                     targetPos.x = -30f;            

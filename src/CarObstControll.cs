@@ -55,8 +55,8 @@ public class CarObstControll : MonoBehaviour
         isHoriMove = canHoriMove;
         if(isHoriMove){
             // About 30% of the cars meant to move sideways are made static for this spawn.
-            int ramdom = Random.Range(0, 10);
-            if(ramdom>=7)
+            int random = Random.Range(0, 10);
+            if(random>=7)
                 isHoriMove = false;
         }
         // Colliders that HitFlyMsg turned off are turned back on so a reused car can collide
@@ -306,12 +306,12 @@ public class CarObstControll : MonoBehaviour
         if (dir == ImpartDir.RIGHT || dir == ImpartDir.RIGHT_FORWARD)
         {
             impactMoveTime -= Time.deltaTime;
-            float totateSpeed = Time.deltaTime * 20;
+            float rotateSpeed = Time.deltaTime * 20;
             if (dir == ImpartDir.RIGHT_FORWARD)
             {
-                totateSpeed *= -1;
+                rotateSpeed *= -1;
             }
-            transform.Rotate(Vector3.up * totateSpeed);
+            transform.Rotate(Vector3.up * rotateSpeed);
             transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + Time.deltaTime * impactMoveSpeed);
             if (impactMoveTime <= 0)
             {
@@ -323,12 +323,12 @@ public class CarObstControll : MonoBehaviour
         if (dir == ImpartDir.LEFT || dir == ImpartDir.LEFT_FORWARD)
         {
             impactMoveTime -= Time.deltaTime;
-            float totateSpeed = Time.deltaTime * 20;
+            float rotateSpeed = Time.deltaTime * 20;
             if (dir == ImpartDir.LEFT)
             {
-                totateSpeed *= -1;
+                rotateSpeed *= -1;
             }
-            transform.Rotate(Vector3.up * totateSpeed);
+            transform.Rotate(Vector3.up * rotateSpeed);
             transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + Time.deltaTime * impactMoveSpeed*1.2f);
             if (impactMoveTime <= 0)
             {

@@ -158,7 +158,7 @@ public class CreateRoleScene : SceneBase
             action["City"] = city;
             action["SSKey"] = SSKey;
 
-            Net.Instance.Send(1005, CreateRoteResponse, action);
+            Net.Instance.Send(1005, CreateRoleResponse, action);
         }
         if (click.name.Equals("BtnCity"))
         {
@@ -184,7 +184,7 @@ public class CreateRoleScene : SceneBase
         }
     }
 
-    private void CreateRoteResponse(ActionResult action)
+    private void CreateRoleResponse(ActionResult action)
     {
         int result = action.Get<int>("result");
 

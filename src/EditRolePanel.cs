@@ -124,7 +124,7 @@ public class EditRolePanel : PanelBase
             action["NickName"] = nickNameTmp;
             action["Sex"] = sexTmp;
             action["City"] = cityTmp;
-            Net.Instance.Send(1006, EditRoleResopnse, action);
+            Net.Instance.Send(1006, EditRoleResponse, action);
 
         }
         if (click.name.Equals("BtnEditPassword"))
@@ -141,7 +141,7 @@ public class EditRolePanel : PanelBase
     /// The local UserModel is updated only on result 1, so a failed save leaves the model as it
     /// was. Result 2 means the nickname is taken.
     /// </summary>
-    private void EditRoleResopnse(ActionResult action)
+    private void EditRoleResponse(ActionResult action)
     {
         int result = action.Get<int>("Result");
         if (result == 1)

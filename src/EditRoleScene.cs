@@ -134,7 +134,7 @@ public class EditRoleScene : SceneBase
             param["Sex"] = sex;
             // No client-side nickname check here, unlike create; an empty nickname is sent and
             // left to the server.
-            Net.Instance.Send(1006, EditRoleResopnse, param);
+            Net.Instance.Send(1006, EditRoleResponse, param);
         }
 
         if (click.name.Equals("BtnCancel"))
@@ -176,7 +176,7 @@ public class EditRoleScene : SceneBase
     /// 修改昵称返回
     /// </summary>
     /// <param name="action"></param>
-    private void EditRoleResopnse(ActionResult action)
+    private void EditRoleResponse(ActionResult action)
     {
         // Success here is Result == 1, unlike the create reply, where 1 is an error code.
         int result = action.Get<int>("Result");

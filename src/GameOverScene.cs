@@ -101,12 +101,12 @@ public class GameOverScene : SceneBase
 
             float modifyDistance = 1.0f;
             // S2 cars earn 10% and S3 cars 20% more; any other identity uses 1.0.
-            string currantCarIdentity = user.currentCar.identity;
-            if (currantCarIdentity == "S2")
+            string currentCarIdentity = user.currentCar.identity;
+            if (currentCarIdentity == "S2")
             {
                 modifyDistance = 1.1f;
             }
-            if (currantCarIdentity == "S3")
+            if (currentCarIdentity == "S3")
             {
                 modifyDistance = 1.2f;
             }

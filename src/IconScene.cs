@@ -129,9 +129,9 @@ public class IconScene : SceneBase
         detailEditPanel.SetActive(false);
     }
     //获取兄弟结点值
-    private string GetSiblingsText(GameObject MyNode, string sliblingsName)
+    private string GetSiblingsText(GameObject MyNode, string siblingsName)
     {
-        Transform mySibling = MyNode.transform.parent.FindChild(sliblingsName);
+        Transform mySibling = MyNode.transform.parent.FindChild(siblingsName);
         if (null == mySibling) return null;
         UILabel sliblingLabel = mySibling.GetComponent<UILabel>();
         return sliblingLabel.text;

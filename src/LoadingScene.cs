@@ -9,8 +9,8 @@ public class LoadingScene : SceneBase {
     private string[] stringArr = new string[] { "", ".", "..", "..." };
 
     private UILabel mLabel;
-    private UILabel mPrecent;
-    private UISlider precentSlider;
+    private UILabel mPercent;
+    private UISlider percentSlider;
 
     private UISprite updateConfirmPanel;
     private UILabel tip1;
@@ -64,13 +64,13 @@ public class LoadingScene : SceneBase {
     private void InitData()
     {
         this.VersionUpdateCheck();
-        this.mPrecent = this.skinTransform.Find("PrecentLabel").GetComponent<UILabel>();
-        this.precentSlider = this.skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
+        this.mPercent = this.skinTransform.Find("PrecentLabel").GetComponent<UILabel>();
+        this.percentSlider = this.skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
         this.mLabel = this.skinTransform.Find("LoadingLabel").GetComponent<UILabel>();
 
         this.updateConfirmPanel = this.skinTransform.Find("UpdateConfirm").GetComponent<UISprite>();
 
-        precentSlider.value = 0.0f;
+        percentSlider.value = 0.0f;
 
         BoxCollider[] colliders = this.skinTransform.GetComponentsInChildren<BoxCollider>();
         foreach (BoxCollider item in colliders)
@@ -123,14 +123,14 @@ public class LoadingScene : SceneBase {
             GameObject go = carEntity.carGameObject;
             go.SetActive(false);
             go.transform.parent = rootUI3D.transform;
-            precentSlider.value += per;
-            mPrecent.text = Math.Ceiling(precentSlider.value * 100) + "%";
+            percentSlider.value += per;
+            mPercent.text = Math.Ceiling(percentSlider.value * 100) + "%";
             yield return new WaitForSeconds(0.01f);
             GameObject.Destroy(go);
         }
         carBarnMgr.ResetCarIndex();
-        mPrecent.text = 100 + "%";
-        precentSlider.value = 1;
+        mPercent.text = 100 + "%";
+        percentSlider.value = 1;
         yield return new WaitForSeconds(0.2f);
         SceneMgr.GetInstance().SwitchingScene(SceneType.LoginScene);
     }
@@ -152,10 +152,10 @@ public class LoadingScene : SceneBase {
 
     private void VersionUpdateCheck()
     {
-        Net.Instance.Send((int)ProtoIndexes.S_CheckLocalVersion, this.VersionUpdateRespone, null, true, true);
+        Net.Instance.Send((int)ProtoIndexes.S_CheckLocalVersion, this.VersionUpdateResponse, null, true, true);
     }
 
-    private async void VersionUpdateRespone(ActionResult action)
+    private async void VersionUpdateResponse(ActionResult action)
     {
         Debug.Log("versionUpdate:" + action["result"]);
         int result = action.Get<int>("result");

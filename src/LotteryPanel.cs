@@ -370,9 +370,9 @@ public class LotteryPanel : PanelBase
         int RecoredCount = actionResult.Get<int>("RecoredCount");
         if (RecoredCount > 0)
         {
-            List<LotteryRecord> recoredList = actionResult.Get<List<LotteryRecord>>("list");
-            LotteryOne(recoredList[0].LotteryTops);
-            loadItem(recoredList);
+            List<LotteryRecord> recordList = actionResult.Get<List<LotteryRecord>>("list");
+            LotteryOne(recordList[0].LotteryTops);
+            loadItem(recordList);
         }
     }
 

@@ -13,10 +13,10 @@ public class Main : MonoBehaviour
     public static string HTTP_SERVER_IP = "http://203.0.113.2:8088/Service.aspx";
     void Start()
     {
-        string severIP = PlayerPrefs.GetString("Config_ServerIP");
-        if (!string.IsNullOrEmpty(severIP))
+        string serverIP = PlayerPrefs.GetString("Config_ServerIP");
+        if (!string.IsNullOrEmpty(serverIP))
         {
-            SERVER_IP = severIP;
+            SERVER_IP = serverIP;
         }
         string httpIP = PlayerPrefs.GetString("Config_HttpServerIP");
         if (!string.IsNullOrEmpty(httpIP))

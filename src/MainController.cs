@@ -15,7 +15,7 @@ public class MainController : MonoBehaviour
     /// Set every frame by the Platform the player is currently within.
     /// </summary>
     public static GameObject currentPlatform;            //当前平台
-    public static PlatformEntity ParkourPlatromEntity; //跑酷时选择的平台地图
+    public static PlatformEntity ParkourPlatformEntity; //跑酷时选择的平台地图
 
     public static bool hasUltPowerupsSkill = false;
 

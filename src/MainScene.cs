@@ -100,7 +100,7 @@ public class MainScene : SceneBase
         // requested and the energy fields are filled in its response.
         if (userModel.userId <= 0)
         {
-            Net.Instance.Send(1008, GetUserInfoRespone, null, true, false);
+            Net.Instance.Send(1008, GetUserInfoResponse, null, true, false);
         }
         else
         {
@@ -230,7 +230,7 @@ public class MainScene : SceneBase
 
     }
 
-    private void GetUserInfoRespone(ActionResult action)
+    private void GetUserInfoResponse(ActionResult action)
     {
         InitEnergyData();
     }
@@ -242,12 +242,12 @@ public class MainScene : SceneBase
     {
         if ("0".Equals(PlayerPrefs.GetString("UpdateTipsFlag")))
         {
-            Net.Instance.Send(2007, VersionUpdateRespone, null, true, false);
+            Net.Instance.Send(2007, VersionUpdateResponse, null, true, false);
         }
     }
 
     /// <summary>
-    /// "UpdateTipsFlag" is read here as an int, but VersionUpdateRespone writes it as a string.
+    /// "UpdateTipsFlag" is read here as an int, but VersionUpdateResponse writes it as a string.
     /// PlayerPrefs keeps the two types apart, so the two methods do not see each other's value.
     /// </summary>
     private void CheckBtnHide() 
@@ -266,7 +266,7 @@ public class MainScene : SceneBase
         }
     }
 
-    void VersionUpdateRespone(ActionResult action)
+    void VersionUpdateResponse(ActionResult action)
     {
         Debug.Log("versionUpdate:" + action["result"]);
         PlayerPrefs.SetString("UpdateTipsFlag", "1");

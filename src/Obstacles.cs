@@ -18,7 +18,7 @@ public class Obstacles : MonoBehaviour
     float distanceMax = 500;
     float distanceMin = 100;
     float moveSpeed = 300;
-    float needMoveLenght = 0;
+    float needMoveLength = 0;
     float moveLenght=50;
     int moveNum = 1;
     
@@ -48,7 +48,7 @@ public class Obstacles : MonoBehaviour
                     // collider within 100 units.
                     if (canMove (new Vector3 (div, 0, 0)) && canMove (new Vector3 (div, 0, -1))) {
                         isMove = false;
-                        needMoveLenght = 0;
+                        needMoveLength = 0;
                     }
                     // moveNum is used up even when the move was cancelled, so the car gets one try
                     // only.
@@ -80,20 +80,20 @@ public class Obstacles : MonoBehaviour
             }
         }
 
-        needMoveLenght = moveLenght;
+        needMoveLength = moveLenght;
     }
 
     private void moveHorizontal(){
-        if (isMove && needMoveLenght>0)
+        if (isMove && needMoveLength>0)
         {
             transform.position = new Vector3(transform.position.x + div * moveSpeed * Time.deltaTime, 
                 transform.position.y,
                 transform.position.z);
             // Moves 50 units at 300 units/s, which takes about 1/6 s.
-            needMoveLenght -= Mathf.Abs(moveSpeed * Time.deltaTime);
+            needMoveLength -= Mathf.Abs(moveSpeed * Time.deltaTime);
         }else{
             isMove = false;
-            needMoveLenght = 0;
+            needMoveLength = 0;
         }
     }
 

@@ -232,9 +232,9 @@ public class PackageScene : SceneBase
     /// <summary>
     /// Returns null when the sibling does not exist. The sibling must carry a UILabel.
     /// </summary>
-    private string GetSiblingsText(GameObject MyNode, string sliblingsName)
+    private string GetSiblingsText(GameObject MyNode, string siblingsName)
     {
-        Transform trans = MyNode.transform.parent.FindChild(sliblingsName);
+        Transform trans = MyNode.transform.parent.FindChild(siblingsName);
         if (trans == null)
         {
             return null;

@@ -195,8 +195,8 @@ public class Platform : MonoBehaviour
         isCreatNextPlatform = false;
         energyList = new List<GameObject>();
         obstList = new List<GameObject>();
-        platformEntity = MainController.ParkourPlatromEntity;
-        platformLength = platformEntity.lenght;
+        platformEntity = MainController.ParkourPlatformEntity;
+        platformLength = platformEntity.length;
 
         powerupGoCount = 0;
         ultGoCount = 0;

@@ -19,42 +19,42 @@ public class PlatformCreater : MonoBehaviour
     /// </summary>
     public void createPlatform()
     {
-        var oldPatform = CeateNewPlatform();
+        var oldPlatform = CreateNewPlatform();
         platform1 = platform2;
-        platform2 = oldPatform;
+        platform2 = oldPlatform;
     }
 
     public void Start()
     {
         platformEntity = PlatformMgr.GetInstance().CurrentPlatform();
-        platform2 = this.CeateNewPlatform();
+        platform2 = this.CreateNewPlatform();
     }
 
-    GameObject CeateNewPlatform()
+    GameObject CreateNewPlatform()
     {
         platformCount += 1;
-        GameObject newPatform;
+        GameObject newPlatform;
         // Only the first two calls instantiate. After that, the segment behind the player is moved
         // forward.
         if (platform1 == null)
         {
-            newPatform = PlatformMgr.GetInstance().CreateCurrentPlatform();
+            newPlatform = PlatformMgr.GetInstance().CreateCurrentPlatform();
         }
         else
         {
-            newPatform = platform1;
+            newPlatform = platform1;
         }
 
-        newPatform.SetActive(true);
-        Platform platform = newPatform.GetComponent<Platform>();
+        newPlatform.SetActive(true);
+        Platform platform = newPlatform.GetComponent<Platform>();
         platform.index = platformCount;
         platform.DoInit();
-        newPatform.transform.parent = this.transform.parent;
-        newPatform.transform.localRotation = Quaternion.identity;
-        newPatform.transform.localScale = Vector3.one;
+        newPlatform.transform.parent = this.transform.parent;
+        newPlatform.transform.localRotation = Quaternion.identity;
+        newPlatform.transform.localScale = Vector3.one;
         // Segment n sits at z = n * length. It is assumed to line up with Platform's check that
         // uses the end position and the shared length.
-        newPatform.transform.localPosition = new Vector3(0, 0, platformCount * platformEntity.lenght);
-        return newPatform;
+        newPlatform.transform.localPosition = new Vector3(0, 0, platformCount * platformEntity.length);
+        return newPlatform;
     }
 }

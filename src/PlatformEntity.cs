@@ -15,11 +15,11 @@ public class PlatformEntity : BaseModel
     /// The type argument is accepted but not stored. The type property is a string, while this
     /// argument is an int.
     /// </summary>
-    public PlatformEntity(int id, string name, int type, float lenght, float shadowStrength, string atlasSprite, string text, string desc, string resPrefab)
+    public PlatformEntity(int id, string name, int type, float length, float shadowStrength, string atlasSprite, string text, string desc, string resPrefab)
     {
         this.id = id;
         this.name = name;
-        this.lenght = lenght;
+        this.length = length;
         this.shadowStrength = shadowStrength;
         this.atlasSprite = atlasSprite;
         this.resPrefab = resPrefab;
@@ -38,7 +38,7 @@ public class PlatformEntity : BaseModel
     /// </summary>
     public string type { get; set; }
 
-    public float lenght { get; set; }
+    public float length { get; set; }
 
     public float shadowStrength { get; set; }
 

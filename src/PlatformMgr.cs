@@ -56,9 +56,9 @@ public class PlatformMgr
 		isInit = true;
 	}
 
-	private void initOne(int id, string name, int type, float lenght, float shadowStrength, string atlasSprite, string text, string desc, string resPrefab)
+	private void initOne(int id, string name, int type, float length, float shadowStrength, string atlasSprite, string text, string desc, string resPrefab)
 	{
-		PlatformEntity platformEntity = new PlatformEntity(id, name, type, lenght, shadowStrength, atlasSprite, text, desc, resPrefab);
+		PlatformEntity platformEntity = new PlatformEntity(id, name, type, length, shadowStrength, atlasSprite, text, desc, resPrefab);
 		entitys.Add(name, platformEntity);
 		platformNameList.Add(name);
 	}

@@ -85,7 +85,7 @@ public class PlatformScene : SceneBase
 		if (click.name.Equals("BtnStart"))
 		{
 			// Stored before the scene switch so the run uses the track on screen.
-			MainController.ParkourPlatromEntity = PlatformMgr.GetInstance().CurrentPlatform();
+			MainController.ParkourPlatformEntity = PlatformMgr.GetInstance().CurrentPlatform();
 			SceneMgr.GetInstance().SwitchingScene(SceneType.ReadyScene);
 		}
 		else if (click.name.Equals("BtnBack"))

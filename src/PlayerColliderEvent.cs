@@ -39,11 +39,11 @@ public class PlayerColliderEvent : MonoBehaviour
         // stay active for up to nine more frames before it is cleared.
         if (Time.frameCount % 10 == 0)
         {
-            RefleshEffectCache();
+            RefreshEffectCache();
         }
     }
     //每10帧刷新缓存，将已经播放完毕未失活的特效销毁。
-    private void RefleshEffectCache()
+    private void RefreshEffectCache()
     {
         //遍历env缓存
         foreach (Dictionary<string, GameObject> values in this.cache.Values)

@@ -57,7 +57,7 @@ public class PlayerParkour : MonoBehaviour
 	private UserParkourData parkourData;
 	private AudioClip bombAudioClip;
 
-	private bool isTraning = false;
+	private bool isTraining = false;
 	//平台ＯＳ类型
 	private string PlatformOS;
 
@@ -75,7 +75,7 @@ public class PlayerParkour : MonoBehaviour
 		user = ModelMgr.GetInstance().GetModel<UserModel>();
 
 		//平台灯光加载
-		PlatformEntity plat = MainController.ParkourPlatromEntity;
+		PlatformEntity plat = MainController.ParkourPlatformEntity;
 		float shadowStrength = plat.shadowStrength;
 		if (shadowStrength != 0)
 		{
@@ -148,7 +148,7 @@ public class PlayerParkour : MonoBehaviour
 			mouseEventHandler();
 			MoveHandler();
 			ImpactHandler();
-			UltSkillHander();
+			UltSkillHandler();
 			TmpUltSkillHander();
 		}
 	}
@@ -318,7 +318,7 @@ public class PlayerParkour : MonoBehaviour
 	{
 		if (animationMgr.isTran)
 		{
-			isTraning = true;
+			isTraining = true;
 			animationMgr.Tran();
 			StartCoroutine(DelayTranCollider());
 
@@ -328,7 +328,7 @@ public class PlayerParkour : MonoBehaviour
 	//跳跃
 	private void ControllMoveJump()
 	{
-		if (animationMgr.isTran || isTraning) return;
+		if (animationMgr.isTran || isTraining) return;
 		if (animationMgr.isTran == false)
 		{
 			animationMgr.Jump();
@@ -431,7 +431,7 @@ public class PlayerParkour : MonoBehaviour
 		UltIsReleasing -= 1;
 	}
 
-	private void UltSkillHander()
+	private void UltSkillHandler()
 	{
 		if (UltIsReleasing == 0) return;
 		if (ultSkillEntity.hasUltPickup) UltPickup();
@@ -781,8 +781,8 @@ public class PlayerParkour : MonoBehaviour
 	private IEnumerator DelayTranCollider()
 	{
 		yield return new WaitForSeconds(1.0f);
-		isTraning = false;
-		// isTraning allows jumps again after 1 s; the car collider only comes back after 3 s, and
+		isTraining = false;
+		// isTraining allows jumps again after 1 s; the car collider only comes back after 3 s, and
 		// not at all if the player has transformed again.
 		yield return new WaitForSeconds(2.0f);
 		if (animationMgr.isTran == false)

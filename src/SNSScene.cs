@@ -24,7 +24,7 @@ public class SNSScene : SceneBase {
 	private List<SNSItemData> mFriendList;
 	private List<GameObject> mNowMoveListItem;
 
-	private UILabel mFriednsNumsLabel;
+	private UILabel mFriendsNumsLabel;
 	
 	GameObject MyFriendItemClone;
 	GameObject MyMailItemClone;
@@ -116,7 +116,7 @@ public class SNSScene : SceneBase {
 	
 	void InitData(params object[] sceneArgs)
 	{
-		mFriednsNumsLabel = new UILabel();
+		mFriendsNumsLabel = new UILabel();
 		
 
 		mNowMoveListItem = new List<GameObject>();
@@ -443,7 +443,7 @@ public class SNSScene : SceneBase {
 		DestroyMoveList();
 		ShowItemList(mFriendList,MY_FRIEND);
 
-		mFriednsNumsLabel.text = mFriendList.Count.ToString() + " / 100";
+		mFriendsNumsLabel.text = mFriendList.Count.ToString() + " / 100";
 
 	}
 
@@ -518,7 +518,7 @@ public class SNSScene : SceneBase {
 		DestroyMoveList();
 		ShowItemList(mFriendList, FIND_FRIEND);
 
-		mFriednsNumsLabel.text = mFriendList.Count.ToString() + " / 100";
+		mFriendsNumsLabel.text = mFriendList.Count.ToString() + " / 100";
 
 		HideSystemFriendUI();
 
@@ -704,9 +704,9 @@ public class SNSScene : SceneBase {
 
 	
 	
-	private string GetSiblingsText(GameObject MyNode,string sliblingsName)
+	private string GetSiblingsText(GameObject MyNode,string siblingsName)
 	{
-		Transform SiblingTransform = MyNode.transform.parent.FindChild(sliblingsName);
+		Transform SiblingTransform = MyNode.transform.parent.FindChild(siblingsName);
 		
 		if (SiblingTransform == null) {
 			return null;		

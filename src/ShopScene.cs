@@ -398,9 +398,9 @@ public class ShopScene : SceneBase
     /// <summary>
     /// Returns null when the sibling is missing; a sibling without a UILabel throws.
     /// </summary>
-    private string GetSiblingsText(GameObject MyNode, string sliblingsName)
+    private string GetSiblingsText(GameObject MyNode, string siblingsName)
     {
-        Transform trans = MyNode.transform.parent.FindChild(sliblingsName);
+        Transform trans = MyNode.transform.parent.FindChild(siblingsName);
         if (trans == null)
         {
             return null;

@@ -294,9 +294,9 @@ public class SignInScene : SceneBase
     }
     #endregion //请求数据
 
-    private string GetSiblingsText(GameObject MyNode, string sliblingsName)
+    private string GetSiblingsText(GameObject MyNode, string siblingsName)
     {
-        Transform trans = MyNode.transform.parent.FindChild(sliblingsName);
+        Transform trans = MyNode.transform.parent.FindChild(siblingsName);
         if (trans == null)
         {
             return null;

@@ -82,7 +82,7 @@ public class TrainingGuideEndScene : SceneBase
             // does nothing.
             SceneMgr.GetInstance().SwitchingScene(SceneType.CarBarnScene); 
             //发送网络请求
-            Net.Instance.Send(2008, SetGuideFagResponse);
+            Net.Instance.Send(2008, SetGuideFlagResponse);
         }
 
         //激活赛车，完成新手引导
@@ -92,7 +92,7 @@ public class TrainingGuideEndScene : SceneBase
             SceneMgr.GetInstance().SwitchingScene(SceneType.CarBarnScene);
 
             //发送网络请求
-            Net.Instance.Send(2008, SetGuideFagResponse);
+            Net.Instance.Send(2008, SetGuideFlagResponse);
         }
             
     }
@@ -101,7 +101,7 @@ public class TrainingGuideEndScene : SceneBase
     /// 引导完成回应
     /// </summary>
     /// <param name="action"></param>
-    private void SetGuideFagResponse(ActionResult action)
+    private void SetGuideFlagResponse(ActionResult action)
     {
         
     }

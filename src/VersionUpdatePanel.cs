@@ -11,8 +11,8 @@ public class VersionUpdatePanel : PanelBase
     private string _desc;
     private string _updateUrl;
     private int _result;
-    private UILabel mPrecent;//百分比
-    private UISlider precentSlider;//百分比滑动条
+    private UILabel mPercent;//百分比
+    private UISlider percentSlider;//百分比滑动条
     private UILabel mLabel;//提示
     private string progressText;
     private string path { get { return Application.persistentDataPath + "/ApkCache/"; } }
@@ -116,11 +116,11 @@ public class VersionUpdatePanel : PanelBase
                 {
                     skinTransform.Find("BtnOK").GetComponent<UISprite>().gameObject.SetActive(false);
                     skinTransform.Find("BtnCancel").GetComponent<UISprite>().gameObject.SetActive(false);
-                    mPrecent = skinTransform.Find("PrecentLabel").GetComponent<UILabel>();
-                    precentSlider = skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
+                    mPercent = skinTransform.Find("PrecentLabel").GetComponent<UILabel>();
+                    percentSlider = skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
                     mLabel = skinTransform.Find("LoadingLabel").GetComponent<UILabel>();
-                    mPrecent.gameObject.SetActive(true);
-                    precentSlider.gameObject.SetActive(true);
+                    mPercent.gameObject.SetActive(true);
+                    percentSlider.gameObject.SetActive(true);
                     mLabel.gameObject.SetActive(true);
                     string saveName = System.Guid.NewGuid().ToString();
                     if (!Directory.Exists(path))
@@ -144,7 +144,7 @@ public class VersionUpdatePanel : PanelBase
 
     private IEnumerator FPointDown(string uri, string saveFile)
     {
-        HttpWebRequest vRquest = (HttpWebRequest)HttpWebRequest.Create(uri);
+        HttpWebRequest vRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
         HttpWebRequest vGetCountRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
         // The requests and reads are waited for across frames, so a slow network does not hold
         // the game up.
@@ -173,11 +173,11 @@ public class VersionUpdatePanel : PanelBase
 
         if (vStartPos > 0)
         {
-            vRquest.AddRange((int)vStartPos);
+            vRequest.AddRange((int)vStartPos);
 
             print(vStartPos);
         }
-        var vResponse = vRquest.GetResponseAsync();
+        var vResponse = vRequest.GetResponseAsync();
         while (!vResponse.IsCompleted) yield return null;
         Stream ns = vResponse.Result.GetResponseStream();
         int length = 8192;
@@ -194,8 +194,8 @@ public class VersionUpdatePanel : PanelBase
             nReadSize = read.Result;
             progressText = "已下载:" + fs.Length / 1024 + "kb /" + vContentLength / 1024 + "kb";
             decimal progress = System.Math.Round(System.Convert.ToDecimal(System.Convert.ToDouble(fs.Length) / System.Convert.ToDouble(vContentLength)), 2);
-            precentSlider.value = float.Parse(progress.ToString());
-            mPrecent.text = progressText;
+            percentSlider.value = float.Parse(progress.ToString());
+            mPercent.text = progressText;
             yield return false;//暂停协同程序，然后在下一帧继续运行。
         }
         ns.Close();

@@ -10,8 +10,8 @@ using UnityEngine;
 public class VersionUpdateScene : SceneBase
 {
     private UILabel mLabel;
-    private UILabel mPrecent;
-    private UISlider precentSlider;
+    private UILabel mPercent;
+    private UISlider percentSlider;
 
     private int _result;
     private string _updateUrl;
@@ -81,8 +81,8 @@ public class VersionUpdateScene : SceneBase
 
     private void InitData()
     {
-        mPrecent = skinTransform.Find("PrecentSlider/PrecentLabel").GetComponent<UILabel>();
-        precentSlider = skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
+        mPercent = skinTransform.Find("PrecentSlider/PrecentLabel").GetComponent<UILabel>();
+        percentSlider = skinTransform.Find("PrecentSlider").GetComponent<UISlider>();
         mLabel = skinTransform.Find("LoadingLabel").GetComponent<UILabel>();
 
         VersionUpdateModel versModel = ModelMgr.GetInstance().GetModel <VersionUpdateModel>();
@@ -173,9 +173,9 @@ public class VersionUpdateScene : SceneBase
             read = ns.ReadAsync(nbytes, 0, len);
             downloadLength = fs.Length;
             decimal proc = Math.Round(Convert.ToDecimal(Convert.ToDouble(fs.Length) / Convert.ToDouble(countLength)), 4);
-            precentSlider.value = float.Parse(proc.ToString());
+            percentSlider.value = float.Parse(proc.ToString());
             progressText = Math.Round(proc * 100, 2).ToString() + "% " + downloadSpeed;
-            mPrecent.text = progressText;
+            mPercent.text = progressText;
 
             while (!read.IsCompleted) yield return false;
             nReadSize = read.Result;

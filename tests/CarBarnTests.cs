@@ -194,7 +194,7 @@ public class CarBarnTests : GameTest
         string picture = host.FindActive("PlatformPicBg", go => true).GetComponent<UISprite>().spriteName;
         host.Execute("click BtnStart");
         Assert.True(host.WaitFor(() => Scene("ReadyScene")));
-        Assert.Equal(names[2], MainController.ParkourPlatromEntity.text);
-        Assert.Equal(picture, MainController.ParkourPlatromEntity.atlasSprite);
+        Assert.Equal(names[2], MainController.ParkourPlatformEntity.text);
+        Assert.Equal(picture, MainController.ParkourPlatformEntity.atlasSprite);
     }
 }

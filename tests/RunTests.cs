@@ -22,7 +22,7 @@ public class RunTests : GameTest
         {
             PlatformMgr.GetInstance().ForwardPlatform();
         }
-        MainController.ParkourPlatromEntity = PlatformMgr.GetInstance().CurrentPlatform();
+        MainController.ParkourPlatformEntity = PlatformMgr.GetInstance().CurrentPlatform();
         SceneMgr.GetInstance().SwitchingScene(SceneType.ReadyScene);
     }
 

@@ -28,7 +28,7 @@ namespace Vuforia
         //动画管理
         private AnimationMgr animationMgr;
         //是否第一次发现虚拟模型
-        private bool isFirsFound = false;
+        private bool isFirstFound = false;
         //是否重新现实
         private bool isReset = false;
         //是否变形
@@ -154,7 +154,7 @@ namespace Vuforia
 
 
             // Stops ARObjectFound from calling init again on later detections.
-            isFirsFound = true;
+            isFirstFound = true;
             //发现模型时的声音
             InitAudio();
         }
@@ -173,16 +173,16 @@ namespace Vuforia
             // A change between found states (detected, tracked, extended) is no new detection.
             if (hasFound) { return; }
             hasFound = true;
-            if (isFirsFound == false)
+            if (isFirstFound == false)
             {
                 init();
             }
             // Detection can come before InitARScene has located ARScene, so look it up here too.
             if (ARSceneGO == null)
             {
-                GameObject arSenceGO = GameObject.Find("UI Root/Scene/ARScene");
+                GameObject arSceneGO = GameObject.Find("UI Root/Scene/ARScene");
 
-                if (arSenceGO != null) { ARSceneGO = arSenceGO.GetComponent<ARScene>(); }
+                if (arSceneGO != null) { ARSceneGO = arSceneGO.GetComponent<ARScene>(); }
                 
             }
 
