@@ -31,7 +31,7 @@ public class FollowPlayer : MonoBehaviour
 	private void Update()
 	{
 		playerPos = player.transform.position;
-		offsetZ = playerPos.z - base.transform.position.z;
+		offsetZ = playerPos.z - transform.position.z;
 		// The target z works out to roughly 2*playerZ - cameraZ - (CameraDistance + 38).
 		offsetZ -= playerParkour.CameraDistance + startZ;
 		if (MainController.gameState == GameState.PLAYING)
@@ -39,8 +39,8 @@ public class FollowPlayer : MonoBehaviour
 			float z = player.transform.position.z + offsetZ;
 			// A lerp factor of deltaTime*5 gives frame-rate dependent smoothing. It moves nothing
 			// outside PLAYING.
-			float z2 = Mathf.Lerp(base.transform.position.z, z, Time.deltaTime * speed);
-			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, z2);
+			float z2 = Mathf.Lerp(transform.position.z, z, Time.deltaTime * speed);
+			transform.position = new Vector3(transform.position.x, transform.position.y, z2);
 		}
 	}
 }

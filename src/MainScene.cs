@@ -242,7 +242,7 @@ public class MainScene : SceneBase
     {
         if ("0".Equals(PlayerPrefs.GetString("UpdateTipsFlag")))
         {
-            Net.Instance.Send(2007, VersionUpdateResponse, null, true, false);
+            Net.Instance.Send((int)ProtoIndexes.S_CheckLocalVersion, VersionUpdateResponse, null, true, false);
         }
     }
 

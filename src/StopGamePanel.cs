@@ -93,7 +93,7 @@ public class StopGamePanel : PanelBase
 			// goes back to PLAYING.
 			if (MainController.gameState == GameState.READY)
 			{
-				base.gameObject.SetActive(false);
+				gameObject.SetActive(false);
 				Close();
 			}
 			else
@@ -144,7 +144,7 @@ public class StopGamePanel : PanelBase
 		if (index == 0)
 		{
 			MainController.gameState = GameState.PLAYING;
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			Close();
 		}
 		yield return new WaitForSeconds(0.8f);
