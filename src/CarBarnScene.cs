@@ -300,7 +300,7 @@ public class CarBarnScene : SceneBase
         else
         {
             // 播放传送门动效
-            StartCoroutine(this.initCarTransform2());
+            StartCoroutine(this.initCarTransformWithEffect());
         }
     }
     // 名字
@@ -379,7 +379,7 @@ public class CarBarnScene : SceneBase
     }
 
     // 披金挂银动效
-    IEnumerator initCarTransform2()
+    IEnumerator initCarTransformWithEffect()
     {
         // The delays let the transfer particle effect play before the car appears: 0.2 s before
         // the effect and 0.3 s before the car is placed.

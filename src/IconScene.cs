@@ -133,8 +133,8 @@ public class IconScene : SceneBase
     {
         Transform mySibling = MyNode.transform.parent.FindChild(siblingsName);
         if (null == mySibling) return null;
-        UILabel sliblingLabel = mySibling.GetComponent<UILabel>();
-        return sliblingLabel.text;
+        UILabel siblingLabel = mySibling.GetComponent<UILabel>();
+        return siblingLabel.text;
     }
     //显示详情面板
     private void ShowDetailEditPanel(string itemID)

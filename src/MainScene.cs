@@ -262,7 +262,7 @@ public class MainScene : SceneBase
         }
         else
         {
-            Net.Instance.Send(1090, CheckBtnHideRespone, null, true, false);
+            Net.Instance.Send(1090, CheckBtnHideResponse, null, true, false);
         }
     }
 
@@ -277,7 +277,7 @@ public class MainScene : SceneBase
         }
     }
 
-    void CheckBtnHideRespone(ActionResult action)
+    void CheckBtnHideResponse(ActionResult action)
     {
         int result = action.Get<int>("result");
         // The server result is cached, so once it returns 1 the three buttons are shown from

@@ -19,7 +19,7 @@ public class Obstacles : MonoBehaviour
     float distanceMin = 100;
     float moveSpeed = 300;
     float needMoveLength = 0;
-    float moveLenght=50;
+    float moveLength=50;
     int moveNum = 1;
     
     void Start() 
@@ -80,7 +80,7 @@ public class Obstacles : MonoBehaviour
             }
         }
 
-        needMoveLength = moveLenght;
+        needMoveLength = moveLength;
     }
 
     private void moveHorizontal(){

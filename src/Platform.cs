@@ -13,7 +13,7 @@ public class Platform : MonoBehaviour
 
     public int index;
     GameObject player;
-    bool isCreatNextPlatform = false;
+    bool isCreateNextPlatform = false;
 
     public GameObject[] cloneObst;             //障碍物
     public GameObject[] cloneAroundObst;       //旁边障碍物
@@ -192,7 +192,7 @@ public class Platform : MonoBehaviour
     /// </summary>
     public void DoInit()
     {
-        isCreatNextPlatform = false;
+        isCreateNextPlatform = false;
         energyList = new List<GameObject>();
         obstList = new List<GameObject>();
         platformEntity = MainController.ParkourPlatformEntity;
@@ -216,9 +216,9 @@ public class Platform : MonoBehaviour
             MainController.currentPlatform = this.transform.gameObject;
         // Asks for the next segment once, when the player is within 1000 units of this segment's
         // end.
-        if (s > (l - 1000) && isCreatNextPlatform == false)
+        if (s > (l - 1000) && isCreateNextPlatform == false)
         {
-            isCreatNextPlatform = true;
+            isCreateNextPlatform = true;
             Camera.main.SendMessage("createPlatform");
         }
         // Once the player is 100 units past the end, all pooled children are returned and the
@@ -290,9 +290,9 @@ public class Platform : MonoBehaviour
                 // inside its own slot.
                 float powZ = i * dist - UnityEngine.Random.Range(0, dist * 2 / 3);
                 int indx = UnityEngine.Random.Range(0, powerUps.GetLength(0));
-                int[] typs = powerUps[indx];
+                int[] types = powerUps[indx];
                 //为当前跑道 生成道具
-                this.createTrackPowerups(srcZ, powZ, trackIndex, typs);
+                this.createTrackPowerups(srcZ, powZ, trackIndex, types);
 
             }
         }

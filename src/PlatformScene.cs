@@ -75,8 +75,8 @@ public class PlatformScene : SceneBase
 		BoxCollider[] componentsInChildren = skinTransform.GetComponentsInChildren<BoxCollider>();
 		foreach (BoxCollider boxCollider in componentsInChildren)
 		{
-			UIEventListener uIEventListener = UIEventListener.Get(boxCollider.gameObject);
-			uIEventListener.onClick = ButtonClick;
+			UIEventListener listener = UIEventListener.Get(boxCollider.gameObject);
+			listener.onClick = ButtonClick;
 		}
 	}
 

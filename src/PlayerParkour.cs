@@ -64,7 +64,7 @@ public class PlayerParkour : MonoBehaviour
 	//正常形态下的技能处理
 	private int flashIndex = 0;
 	private int UltIsReleasing = 0;
-	private float TmpSkillLiftTime;
+	private float TmpSkillLifeTime;
 
 	// Use this for initialization
 	void Awake()
@@ -149,7 +149,7 @@ public class PlayerParkour : MonoBehaviour
 			MoveHandler();
 			ImpactHandler();
 			UltSkillHandler();
-			TmpUltSkillHander();
+			TmpUltSkillHandler();
 		}
 	}
 
@@ -440,7 +440,7 @@ public class PlayerParkour : MonoBehaviour
 		if (ultSkillEntity.hasUltHidden) UltHidden();
 	}
 
-	private void TmpUltSkillHander()
+	private void TmpUltSkillHandler()
 	{
 		if (TmpUltIsReleasing == 0) return;
 		if (ultSkillEntity.hasTmpUltPickup) UltPickup();

@@ -73,8 +73,8 @@ public class StopGamePanel : PanelBase
 		BoxCollider[] componentsInChildren = skinTransform.GetComponentsInChildren<BoxCollider>();
 		foreach (BoxCollider boxCollider in componentsInChildren)
 		{
-			UIEventListener uIEventListener = UIEventListener.Get(boxCollider.gameObject);
-			uIEventListener.onClick = ButtonClick;
+			UIEventListener listener = UIEventListener.Get(boxCollider.gameObject);
+			listener.onClick = ButtonClick;
 		}
 		panel = skinTransform.Find("Panel").gameObject;
 		panel.SetActive(true);

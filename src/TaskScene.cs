@@ -155,22 +155,22 @@ public class TaskScene : SceneBase
         else if (click.name.Equals("BtnGold"))
         {
             (skinTransform.Find("Panel/Gold/BtnGold").GetComponent<BoxCollider>()).enabled = false;
-            TaskLvRasieRequest(1);
+            TaskLvRaiseRequest(1);
         }
         else if (click.name.Equals("BtnActiveCar"))
         {
             (skinTransform.Find("Panel/ActiveCar/BtnActiveCar").GetComponent<BoxCollider>()).enabled = false;
-            TaskLvRasieRequest(2);
+            TaskLvRaiseRequest(2);
         }
         else if (click.name.Equals("BtnScore"))
         {
             (skinTransform.Find("Panel/Score/BtnScore").GetComponent<BoxCollider>()).enabled = false;
-            TaskLvRasieRequest(3);
+            TaskLvRaiseRequest(3);
         }
         else if (click.name.Equals("BtnSign"))
         {
             (skinTransform.Find("Panel/Sign/BtnSign").GetComponent<BoxCollider>()).enabled = false;
-            TaskLvRasieRequest(4);
+            TaskLvRaiseRequest(4);
         }
 
     }
@@ -274,18 +274,18 @@ public class TaskScene : SceneBase
     /// <summary>
     /// 发送领取请求
     /// </summary>
-    private void TaskLvRasieRequest(int taskType)
+    private void TaskLvRaiseRequest(int taskType)
     {
         ActionParam param = new ActionParam();
         param["taskType"] = taskType;
-        Net.Instance.Send(8101, TaskLvRasieResponse, param, true, false);
+        Net.Instance.Send(8101, TaskLvRaiseResponse, param, true, false);
     }
 
     /// <summary>
     /// 领取结果
     /// </summary>
     /// <param name="action"></param>
-    private void TaskLvRasieResponse(ActionResult action)
+    private void TaskLvRaiseResponse(ActionResult action)
     {
         if (action != null)
         {
